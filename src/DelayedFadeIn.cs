@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Pooled fade-in: the sprite is transparent until FadeStart, then alpha ramps to the stored
+/// colour's alpha by FadeEnd.
+/// </summary>
+public class DelayedFadeIn : MonoBehaviour, IRecyclable
+{
+	public float FadeStart;
+	public float FadeEnd = 0.25f;
+	public SpriteRenderer SpriteRenderer;
+	public UnityEvent UEStartFade;
+	public UnityEvent UEEndFade;
+	public Chronos.Timeline Timeline;
+
+	Color color = Color.white;
+	float deltaTime = 1;
+	float time;
+
+	void Awake()
+	{
+		color = SpriteRenderer.color;
+	}
+
+	public void Despawn()
+	{
+		
+	}
+
+	public void Respawn()
+	{
+		SpriteRenderer.color = Color.clear;
+		time = 0;
+
+		// Fade length; FadeStart equal to FadeEnd makes it zero and the alpha divide by zero.
+		deltaTime = FadeEnd - FadeStart;
+	}
+
+	void Update()
+	{
+		var oldTime = time;
+		time += Timeline.deltaTime;
+
+		
+		if(time >= FadeStart)
+		{
+			if (oldTime < FadeStart)
+				UEStartFade.Invoke();
+
+			if (oldTime < FadeEnd && time >= FadeEnd)
+			{
+				UEEndFade.Invoke();
+				SpriteRenderer.color = color;
+			}
+			// Runs after the end-of-fade assignment, so alpha keeps rising past full once time
+			// exceeds FadeEnd.
+			SpriteRenderer.color = new Color(color.r, color.g, color.b, color.a * ((time - FadeStart) / deltaTime));
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using Sirenix.Serialization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class GatewayAltar : MonoBehaviour
+{
+	public string Scene = "";
+	public Animator Animator;
+	public SpriteRenderer Gem;
+
+	/// <summary>
+	/// The GemVisible flag is only logged; every call fires the Spawn trigger.
+	/// </summary>
+	public void Set(bool GemVisible)
+	{
+		Debug.Log(Scene + " : " + GemVisible);
+		Animator.SetTrigger("Spawn");
+	}
+}

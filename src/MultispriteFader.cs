@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[ExecuteInEditMode]
+public class MultispriteFader : MonoBehaviour {
+
+	public SpriteRenderer[] SpriteRenderers;
+	/// <summary>
+	/// Each renderer's base alpha is recorded the first time it is seen and then scaled by Alpha.
+	/// </summary>
+	Dictionary<SpriteRenderer, float> sprites = new Dictionary<SpriteRenderer, float> ();
+
+	[Range(0, 1)]
+	public float Alpha = 1;
+
+	void Start () {
+
+	}
+
+	public bool InitializeToOne = true;
+
+	void Update () {
+
+		foreach (var sprite in SpriteRenderers) {
+
+			var color = sprite.color;
+
+			if (!sprites.ContainsKey (sprite)) {
+				// With InitializeToOne, a renderer's own starting alpha is ignored.
+				sprites.Add (sprite, InitializeToOne ? 1 : sprite.color.a);
+			}
+
+			color.a = sprites [sprite] * Alpha;
+			sprite.color = color;
+
+		}
+
+	}
+
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class RandomUtil
+{
+    public static float BottomHeavy
+    {
+        get
+        {
+            // Squaring a uniform value skews results toward 0; for example, 0.5 becomes 0.25.
+            var value = Random.value;
+            return value * value;
+        }
+    }
+
+    public static float TopHeavy
+    {
+        get
+        {
+            var value = Random.value;
+            return 1 - (value * value);
+        }
+    }
+
+    public static T Item<T>(T[] array)
+    {
+        return array[Random.Range(0, array.Length)];
+    }
+
+    public static T Item<T>(List<T> list)
+    {
+        return list[Random.Range(0, list.Count)];
+    }
+
+    public static T ItemTopHeavy<T>(T[] array)
+    {
+        // The value is below 1, so the floored index stays within the array.
+        return array[Mathf.FloorToInt(TopHeavy * array.Length)];
+    }
+
+    public static T ItemBottomHeavy<T>(T[] array)
+    {
+        return array[Mathf.FloorToInt(BottomHeavy * array.Length)];
+    }
+
+    /// <summary>
+    /// Picks an element with probability weight divided by the total. If all weights sum to zero,
+    /// it returns default.
+    /// </summary>
+    public static T ItemWeighted<T>(T[] sortedArray, ItemWeight<T> weight)
+    {
+        var list = sortedArray.ToList();
+
+        // calculate maximum random range value
+        var sum = list.Sum(x => weight(x));
+        // dice lies in [0, sum), so the first element whose running sum passes it is chosen.
+        var dice = Random.Range(0, sum);
+        float sum2 = 0;
+        foreach (var element in list)
+        {
+            sum2 += weight(element);
+            if (dice < sum2)
+            {
+                return element;
+            }
+        }
+
+        return default;
+    }
+}

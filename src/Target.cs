@@ -1,0 +1,8 @@
+using FundamentalGameplayKit;
+using UnityEngine;
+
+public class Target : MonoBehaviour {
+
+	public Transform Transform = null;
+
+}
