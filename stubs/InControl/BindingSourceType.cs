@@ -1,0 +1,8 @@
+// Stand-in for InControl (InControl.BindingSourceType), not the package itself: the kind of a binding source.
+namespace InControl
+{
+    public enum BindingSourceType
+    {
+        None, DeviceBindingSource, KeyBindingSource, MouseBindingSource
+    }
+}

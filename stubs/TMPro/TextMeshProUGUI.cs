@@ -1,0 +1,6 @@
+// Stand-in for TextMesh Pro (TMPro.TextMeshProUGUI), not the package itself: a UI text component that keeps its text
+// and colour and draws nothing.
+namespace TMPro
+{
+    public class TextMeshProUGUI : TMP_Text { }
+}

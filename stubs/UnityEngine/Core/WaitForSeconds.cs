@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine (UnityEngine.WaitForSeconds), not the engine itself: a coroutine waits this many
+// seconds of scaled game time.
+namespace UnityEngine
+{
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine (UnityEngine.Vector2Int), not the engine itself: a 2D integer vector.
+using System;
+
+namespace UnityEngine
+{
+    public struct Vector2Int : IEquatable<Vector2Int>
+    {
+        public int x;
+        public int y;
+
+        public Vector2Int(int x, int y) { this.x = x; this.y = y; }
+
+        public static Vector2Int zero => new Vector2Int(0, 0);
+        public static Vector2Int one => new Vector2Int(1, 1);
+
+        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
+        public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
+        public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
+
+        public bool Equals(Vector2Int other) => this == other;
+        public override bool Equals(object obj) => obj is Vector2Int v && this == v;
+        public override int GetHashCode() => x ^ (y << 2);
+        public override string ToString() => $"({x}, {y})";
+    }
+}

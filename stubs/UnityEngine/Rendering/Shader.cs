@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine (UnityEngine.Shader), not the engine itself: a named shader; nothing is compiled.
+namespace UnityEngine
+{
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+}
