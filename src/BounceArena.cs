@@ -189,7 +189,7 @@ public class BounceArenaGameMode : StoreConsumer<Save>
 			list.Add(back);
 			list.Add(new HierarchyButton("arcade_level_menu_retry", b => {
 				Game.Instance.FadeThenLoadScene("Bounce Arena", "arcade");
-			}, forceVisible: true));
+			}, true));
 			list.Add(root);
 			list.Add(save);
 			return new HierarchyGroup(name, list, true);

@@ -275,7 +275,7 @@ public class CampaignLevel : StoreConsumer<Save> {
         PostStats();
         save.Save((s, e) => {
             hud.GetComponentInChildren<CampaignScoreUI>().gameObject.SetActive(false);
-            resultUI.Show(Player.Instance == null ? CampaignLevelResult.Died : CampaignLevelResult.Cleared,
+            resultUI.Show(Player.Instance == null ? CampaignLevelResult.Failure : CampaignLevelResult.Success,
                 Game.Instance.LocalizationManager.GetString("chapter_" + LevelObject.Chapter.ToLower()) + " - " + Game.Instance.LocalizationManager.GetString(LevelObject.Scene),
                 Interpreter.CurrentWave.ToString() + "/" + Interpreter.WaveCount, gems.ToString(), save.Gems.ToString(), (Mathf.Round(duration * 10) / 10).ToString(), tries.ToString());
         });

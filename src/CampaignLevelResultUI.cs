@@ -44,7 +44,7 @@ public class CampaignLevelResultUI : MonoBehaviour
 		yield return new WaitForSeconds(.5f);
 
 		// A win focuses the exit button; any other non-endless result focuses retry.
-		Game.Instance.EventSystem.SetSelectedGameObject(result == CampaignLevelResult.Win ? ExitButton.gameObject : RetryButton.gameObject);
+		Game.Instance.EventSystem.SetSelectedGameObject(result == CampaignLevelResult.Success ? ExitButton.gameObject : RetryButton.gameObject);
 	}
 
 	public void DoRetry()

@@ -2,8 +2,6 @@ using MelsaTia.BaseSystem;
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void HealthChangedHandler(Health sender, float delta, Damage source);
-
 /// <summary>
 /// Health value with invulnerability after each accepted hit and events for harm, healing, overheal
 /// and death.

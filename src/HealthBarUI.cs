@@ -26,6 +26,6 @@ public class HealthBarUI : MonoBehaviour {
     if (Player.Instance == null) {
       return;
     }
-    Bar.Set(Mathf.FloorToInt(Player.Instance.Health.Max), Mathf.FloorToInt(Player.Instance.Health.Value));
+    Bar.Set(Mathf.FloorToInt(Player.Instance.Health.Max), Mathf.FloorToInt(Player.Instance.Health.Value), 0);
   }
 }

@@ -11,7 +11,6 @@ using Chronos;
 using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;
 
-public delegate void InterpreterCommandHandler(string[] strings);
 /// <summary>
 /// Reads a text script line by line and runs each command as a coroutine step; text after '#' on a
 /// line is ignored.

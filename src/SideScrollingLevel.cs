@@ -31,11 +31,11 @@ public class SideScrollingLevel : LevelGenerator
 
         this.SideScrollingSections.Clear();
 
-        var startPiece = Instantiate(this.StartPieces.Item(), Vector3.zero, root);
+        var startPiece = Instantiate(RandomUtil.Item(this.StartPieces), Vector3.zero, root);
 
         for (int i = 1; i <= this.Sections; ++i)
         {
-            var piece = Instantiate(this.RewardPieces.Item(), Vector3.right * i * sectionWidth, root);
+            var piece = Instantiate(RandomUtil.Item(this.RewardPieces), Vector3.right * i * sectionWidth, root);
 
             // Each section runs from the previous piece's right edge to 3 units past the next
             // reward piece's left edge. The sections therefore overlap each reward room slightly.
@@ -54,7 +54,7 @@ public class SideScrollingLevel : LevelGenerator
             startPiece = piece;
         }
 
-        var endPiece = Instantiate(this.EndPieces.Item(), Vector3.right * startPiece.Bounds.max.x, root);
+        var endPiece = Instantiate(RandomUtil.Item(this.EndPieces), Vector3.right * startPiece.Bounds.max.x, root);
         this.ExitTrigger = endPiece.GetComponentInChildren<TriggerArea>();
         // Rows run 8 units past the level bounds so the ground and ceiling cover the end piece.
         this.GenerateRow(random, root, d => GroundPieces, 0, 3, (int)bounds.Level.max.x + 8, false);

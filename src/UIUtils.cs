@@ -9,7 +9,7 @@ public static class UIUtils
     /// Corner 0 is bottom-left and corner 2 is top-right, so the rect spans the full world-space
     /// extent.
     /// </summary>
-    public static Rect WorldRect(RectTransform rectTransform)
+    public static Rect WorldRect(this RectTransform rectTransform)
     {
         var corners = new Vector3[4];
         rectTransform.GetWorldCorners(corners);
