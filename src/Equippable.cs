@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of every item a player can hold: weapons, ultimates, upgrades, abilities and the shop's
+/// special items. Items are child objects of the EquippableManager.
+/// </summary>
+public class Equippable : MonoBehaviour
+{
+	public Sprite Icon;
+	/// <summary>
+	/// Load it takes of the save's EquipmentLoad.
+	/// </summary>
+	public int EquipCost = 1;
+	public EquippableType EquippableType;
+	/// <summary>
+	/// Hidden items are not offered at level-up and get no HUD icon.
+	/// </summary>
+	public bool Hidden;
+	/// <summary>
+	/// Chosen on the equip screen.
+	/// </summary>
+	public bool IsEquipped;
+
+	/// <summary>
+	/// Save id and localization key: the object's name, which the equip list writes to the save.
+	/// </summary>
+	public string Id => name;
+
+	/// <summary>
+	/// Gives the item to the player: adds it to the player's equipped items and raises its Equipped
+	/// event. Subclasses apply their effect after calling this.
+	/// </summary>
+	public virtual void Equip(Player player)
+	{
+		player.EquippedItems.Add(this);
+		player.Equipped?.Invoke(player, this);
+	}
+}

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The instances of one prefab. Instantiate hands out the last despawned instance, or a new clone
+/// of the prefab when none is free; either way it is placed, activated and respawned before it is
+/// returned. Instances destroyed with their parent or scene are dropped.
+/// </summary>
+public class ObjectPool
+{
+	readonly PoolObject prefab;
+	readonly List<PoolObject> instances = new List<PoolObject>();
+	readonly List<PoolObject> free = new List<PoolObject>();
+
+	public ObjectPool(PoolObject prefab)
+	{
+		this.prefab = prefab;
+	}
+
+	/// <summary>
+	/// Uses the prefab's own rotation and no parent.
+	/// </summary>
+	public PoolObject Instantiate(Vector3 position)
+	{
+		return Instantiate(position, prefab.transform.rotation);
+	}
+
+	/// <summary>
+	/// The parent is the transform the object should move with; null leaves it at the scene root.
+	/// </summary>
+	public PoolObject Instantiate(Vector3 position, Quaternion rotation, Transform parent = null)
+	{
+		PoolObject instance = null;
+		while (instance == null && free.Count > 0)
+		{
+			instance = free[free.Count - 1];
+			free.RemoveAt(free.Count - 1);
+		}
+
+		if (instance == null)
+		{
+			instance = Object.Instantiate(prefab, position, rotation, parent);
+			instance.Pool = this;
+			instances.Add(instance);
+			instance.gameObject.SetActive(true);
+			instance.OnCreation();
+		}
+		else
+		{
+			instance.transform.SetParent(parent, false);
+			instance.transform.position = position;
+			instance.transform.rotation = rotation;
+			instance.gameObject.SetActive(true);
+		}
+
+		instance.Respawn();
+		return instance;
+	}
+
+	internal void Return(PoolObject instance)
+	{
+		if (!free.Contains(instance))
+		{
+			free.Add(instance);
+		}
+	}
+
+	/// <summary>
+	/// Despawns every instance that is out of the pool and still active.
+	/// </summary>
+	internal void DespawnAll()
+	{
+		instances.RemoveAll(d => d == null);
+		free.RemoveAll(d => d == null);
+		foreach (var instance in instances.ToArray())
+		{
+			if (instance.gameObject.activeSelf && !free.Contains(instance))
+			{
+				instance.Despawn(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.Audio;
+
+/// <summary>
+/// One-shot sounds. Each plays on its own object, kept across scene loads and destroyed when the
+/// clip has ended, through the mixer's "Sound" group (the SoundVolume that AudioMixerManager sets).
+/// </summary>
+public static class SoundManager
+{
+    public static void PlayAtPosition(Vector3 position, AudioClip clip, float volume = 1f)
+    {
+        if (clip == null)
+        {
+            return;
+        }
+        var player = new GameObject("Sound: " + clip.name);
+        player.transform.position = position;
+        Object.DontDestroyOnLoad(player);
+        var source = player.AddComponent<AudioSource>();
+        source.outputAudioMixerGroup = MixerGroup("Sound");
+        source.clip = clip;
+        source.volume = volume;
+        source.Play();
+        Object.Destroy(player, clip.length);
+    }
+
+    /// <summary>
+    /// The first group of the AudioMixerManager's mixer whose path matches name; null (straight
+    /// to the listener) when there is no such mixer.
+    /// </summary>
+    internal static AudioMixerGroup MixerGroup(string name)
+    {
+        var manager = Object.FindObjectOfType<AudioMixerManager>();
+        if (manager == null || manager.Mixer == null)
+        {
+            return null;
+        }
+        var groups = manager.Mixer.FindMatchingGroups(name);
+        return groups.Length > 0 ? groups[0] : null;
+    }
+}
