@@ -1,0 +1,211 @@
+using InControl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class PlayerTests
+{
+	/// <summary>
+	/// Boots the game (Game and its Controls), goes to an empty level scene, and lays a solid floor
+	/// whose top is at y = 0.
+	/// </summary>
+	static void World()
+	{
+		TestWorld.Reset();
+		Boot.Start();
+		EngineHost.Frame();
+		SceneManager.LoadScene("Level");
+		EngineHost.Frame();
+		Solid("Ground", new Vector2(0, -0.5f), new Vector2(20, 1));
+	}
+
+	static GameObject Solid(string name, Vector2 position, Vector2 size)
+	{
+		var go = new GameObject(name);
+		go.transform.position = position;
+		go.AddComponent<BoxCollider2D>().size = size;
+		return go;
+	}
+
+	static void Press(Key key)
+	{
+		InputManager.SetKey(key, true);
+		EngineHost.Frame();
+		InputManager.SetKey(key, false);
+		EngineHost.Frame();
+	}
+
+	[Fact]
+	public void JumpLeavesTheGroundAndLandsAgain()
+	{
+		World();
+		var player = PlayerBuilder.Build(Vector3.zero);
+		EngineHost.Frames(10);
+		Assert.True(player.JumpAction.Grounded);
+		int jumps = 0, landings = 0;
+		var impact = Vector2.zero;
+		player.JumpAction.UEJump.AddListener(() => jumps++);
+		player.JumpAction.UELand.AddListener(v => { landings++; impact = v; });
+
+		Press(Key.Space);
+		EngineHost.Frames(30);
+		Assert.Equal(1, jumps);
+		Assert.False(player.JumpAction.Grounded);
+		Assert.True(player.transform.position.y > 2);
+
+		EngineHost.Frames(180);
+		Assert.True(player.JumpAction.Grounded);
+		Assert.Equal(1, landings);
+		Assert.True(impact.y < -10, "the landing reports the falling velocity: " + impact);
+		Assert.Equal(0, player.transform.position.y, 1);
+	}
+
+	[Fact]
+	public void LandingOnAnEnemyStompsIt()
+	{
+		World();
+		var enemy = Solid("Enemy", new Vector2(0, 0.5f), Vector2.one);
+		enemy.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+		var health = enemy.AddComponent<Health>();
+		health.InvulnerableTimer.Length = 0.2f;
+		enemy.AddComponent<HitArea>().Health = health;
+		var spikes = enemy.AddComponent<DamageAreaBase>();
+		spikes.DisableOnStomp = true;
+		var player = PlayerBuilder.Build(new Vector3(0, 3, 0));
+
+		EngineHost.Frames(50);
+		Assert.Equal(health.Max - player.StompAction.Damage.Amount, health.Value);
+		Assert.False(spikes.enabled);
+		Assert.True(player.Rigidbody2D.velocity.y > 0, "the stomp bounces the player up");
+		Assert.Equal(player.Health.Max, player.Health.Value);
+	}
+
+	[Fact]
+	public void CollectingAGemRaisesCurrencyOnceAfterItsDelay()
+	{
+		World();
+		var player = PlayerBuilder.Build(Vector3.zero);
+		var gem = new GameObject("Gem");
+		gem.transform.position = new Vector3(0, 0.5f, 0);
+		gem.AddComponent<CircleCollider2D>().isTrigger = true;
+		var pickup = gem.AddComponent<CurrencyPickup>();
+		pickup.Amount = 5;
+		pickup.GenerateUltimatePower = true;
+		pickup.DestroyObj = gem.AddComponent<DestroyObject>();
+		pickup.Respawn();
+
+		EngineHost.Frames(15);
+		Assert.Equal(0, player.Currency.Amount);
+		EngineHost.Frames(15);
+		Assert.Equal(5, player.Currency.Amount);
+		Assert.Equal(5 * player.Currency.PowerPerGem, player.UltimatePower.Value, 4);
+		Assert.False(gem, "the collected gem is destroyed");
+	}
+
+	/// <summary>
+	/// Thresholds 500, 1000, 2000, 4000, 8000: the excess is kept, one add can pay for several
+	/// levels, and the last index is the max level.
+	/// </summary>
+	[Theory]
+	[InlineData(499, 0, 499)]
+	[InlineData(600, 1, 100)]
+	[InlineData(1600, 2, 100)]
+	[InlineData(20000, 4, 12500)]
+	public void ExperienceCrossingThresholdsGivesUpgradePoints(int amount, int level, float value)
+	{
+		TestWorld.Reset();
+		PlayerBuilder.Build(Vector3.zero);
+		var experience = Player.Instance.Experience;
+
+		experience.DoAddExperience(amount, silent: true);
+		if (level == 4)
+		{
+			// At the max level more experience is ignored.
+			experience.DoAddExperience(100, silent: true);
+		}
+		Assert.Equal(level, experience.Level);
+		Assert.Equal(level, experience.UpgradePoints);
+		Assert.Equal(value, experience.Value);
+	}
+
+	[Fact]
+	public void RebindingJumpThroughControlsChangesTheKeyThatJumps()
+	{
+		TestWorld.Reset();
+		Boot.Start();
+		EngineHost.Frame();
+		var controls = Game.Instance.Controls;
+		var jump = controls.PlayerActions.Jump;
+		BindingSource bound = null;
+
+		controls.RebindAction(controls.PlayerActions, jump, InputDeviceClass.Keyboard, b => bound = b);
+		EngineHost.Frame();
+		Press(Key.H);
+		Assert.Equal(new KeyBindingSource(Key.H), bound);
+		InputManager.SetKey(Key.Space, true);
+		EngineHost.Frame();
+		Assert.False(jump.IsPressed);
+		InputManager.SetKey(Key.H, true);
+		EngineHost.Frame();
+		Assert.True(jump.IsPressed);
+
+		// The next start loads the saved binding.
+		var restarted = new GameObject("Controls").AddComponent<Controls>();
+		Assert.Contains(new KeyBindingSource(Key.H), restarted.PlayerActions.Jump.Bindings);
+	}
+
+	[Fact]
+	public void RebindingRefusesTheMenuBackKey()
+	{
+		TestWorld.Reset();
+		Boot.Start();
+		EngineHost.Frame();
+		var controls = Game.Instance.Controls;
+		var called = false;
+		BindingSource bound = new KeyBindingSource(Key.A);
+
+		controls.RebindAction(controls.PlayerActions, controls.PlayerActions.Jump, InputDeviceClass.Keyboard, b => { called = true; bound = b; });
+		EngineHost.Frame();
+		Press(Key.Escape);
+		Assert.True(called);
+		Assert.Null(bound);
+		InputManager.SetKey(Key.Space, true);
+		EngineHost.Frame();
+		Assert.True(controls.PlayerActions.Jump.IsPressed);
+	}
+
+	/// <summary>
+	/// Health as Damage reaches it through a HitArea: area multipliers apply, a hit opens an
+	/// invulnerable window, the hit that empties it raises Death once, and OutOfBounds damage gets
+	/// through both invulnerability and death without a second Death.
+	/// </summary>
+	[Fact]
+	public void HealthIsInvulnerableAfterAHitAndDiesOnce()
+	{
+		TestWorld.Reset();
+		var enemy = new GameObject("Enemy");
+		var health = enemy.AddComponent<Health>();
+		health.InvulnerableTimer.Length = 0.5f;
+		var area = enemy.AddComponent<HitArea>();
+		area.Health = health;
+		area.Multiplier = 2;
+		var damage = new GameObject("Shot").AddComponent<Damage>();
+		damage.Amount = 3;
+		int deaths = 0, hurts = 0;
+		health.Death += () => deaths++;
+		area.Hurt += () => hurts++;
+		EngineHost.Frames(40);
+
+		Assert.True(damage.DoDamage(area));
+		Assert.False(damage.DoDamage(area));
+		Assert.Equal(4, health.Value);
+		EngineHost.Frames(31);
+		Assert.True(damage.DoDamage(area));
+		Assert.Equal(0, health.Value);
+		Assert.Equal(1, deaths);
+		damage.DamageType = DamageType.OutOfBounds;
+		Assert.True(damage.DoDamage(area));
+		Assert.Equal(1, deaths);
+		Assert.Equal(3, hurts);
+	}
+}
