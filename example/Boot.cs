@@ -20,7 +20,7 @@ public static class Boot
 	/// Builds the first scene and wakes it (Game first, then the logos), and sets the builder of
 	/// the later scenes. The data comes from Data/ beside the program.
 	/// </summary>
-	public static Game Start()
+	public static void Start()
 	{
 		// Built inactive, so that every field is set before Awake reads it.
 		var root = new GameObject("Game", typeof(RectTransform));
@@ -134,7 +134,6 @@ public static class Boot
 		EngineHost.SceneBuilder = name => BuildScene(name, repository);
 		root.SetActive(true);
 		logos.SetActive(true);
-		return game;
 	}
 
 	static void BuildScene(string name, HierarchyRepository repository)

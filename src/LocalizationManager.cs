@@ -19,7 +19,6 @@ public class LocalizationManager : SerializedMonoBehaviour
 
     public event LanguageChangeHandler LanguageChanged;
 
-    private string language;
     private Dictionary<string, string> strings;
 
     /// <summary>
@@ -31,7 +30,7 @@ public class LocalizationManager : SerializedMonoBehaviour
         {
             if (strings == null)
             {
-                strings = Parse(Languages[language ?? Languages.Keys.First()]);
+                strings = Parse(Languages.Values.First());
             }
             return strings;
         }
@@ -99,7 +98,7 @@ public class LocalizationManager : SerializedMonoBehaviour
     {
         var prefix = "tip_" + category + "_";
         var tips = Strings.Where(d => d.Key.StartsWith(prefix)).Select(d => d.Value).ToList();
-        return tips.Count > 0 ? tips[Random.Range(0, tips.Count)] : "";
+        return tips.Count > 0 ? RandomUtil.Item(tips) : "";
     }
 
     /// <summary>
@@ -108,7 +107,6 @@ public class LocalizationManager : SerializedMonoBehaviour
     public void SetLanguage(string language)
     {
         strings = Parse(Languages[language]);
-        this.language = language;
         LanguageChanged?.Invoke();
     }
 

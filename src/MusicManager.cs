@@ -73,13 +73,12 @@ public class MusicManager : MonoBehaviour
     IEnumerator Fade(AudioSource from, AudioSource to)
     {
         float fromVolume = from.volume;
-        for (float time = 0f; time < FadeDuration; time += Time.unscaledDeltaTime)
+        yield return CoroutineUtils.FrameIterator(FadeDuration, (time, t) =>
         {
-            float t = time / FadeDuration;
             from.volume = fromVolume * (1f - t);
             to.volume = t;
-            yield return null;
-        }
+            return true;
+        });
         from.volume = 0f;
         from.Stop();
         to.volume = 1f;

@@ -1,7 +1,5 @@
-using System;
+using System.Collections.Generic;
 using UnityEngine;
-using KartridgeSDK.Core;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Reports a storage result for the store with an integer error code.
@@ -14,8 +12,8 @@ public delegate void StorageHandler(Store store, int errorCode);
 /// </summary>
 public class StoreManager
 {
-	static readonly System.Collections.Generic.Dictionary<string, Store> stores = new System.Collections.Generic.Dictionary<string, Store>();
-	static readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<StorageHandler>> pending = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<StorageHandler>>();
+	static readonly Dictionary<string, Store> stores = new Dictionary<string, Store>();
+	static readonly Dictionary<string, List<StorageHandler>> pending = new Dictionary<string, List<StorageHandler>>();
 
 	/// <summary>
 	/// Calls back with the loaded store; the first call reads it from storage, and calls made while
@@ -33,7 +31,7 @@ public class StoreManager
 			waiting.Add(callback);
 			return;
 		}
-		pending[name] = new System.Collections.Generic.List<StorageHandler> { callback };
+		pending[name] = new List<StorageHandler> { callback };
 
 		Store store = name == "Options" ? ScriptableObject.CreateInstance<Options>() : ScriptableObject.CreateInstance<Save>();
 		Game.Instance.Platform.Storage.Load(store, store.GetKey(), (s, e) =>

@@ -14,8 +14,6 @@ public class Weapon : Equippable
 	public Interval Interval = new Interval();
 	public UnityEvent Used = new UnityEvent();
 
-	ObjectPool pool;
-
 	/// <summary>
 	/// Replaces the held weapon; ready to fire at once.
 	/// </summary>
@@ -28,15 +26,11 @@ public class Weapon : Equippable
 
 	public void Use(Player player)
 	{
-		if (pool == null)
-		{
-			pool = ObjectPoolManager.GetPool(Projectile);
-		}
 		Interval.Reset();
 		Used.Invoke();
 		var source = player.ProjectileSource;
 		var rotation = Quaternion.Euler(0, 0, Random.Range(-Spread, Spread) * player.Accuracy) * Quaternion.LookRotation(source.forward);
-		var projectile = pool.Instantiate(source.position, rotation);
+		var projectile = ObjectPoolManager.GetPool(Projectile).Instantiate(source.position, rotation);
 		projectile.GetComponent<Rigidbody2D>().AddForce(projectile.transform.forward * Force);
 		var damage = projectile.GetComponent<Damage>();
 		if (damage != null)
