@@ -10,8 +10,6 @@ namespace UnityEngine
         Vector2 min = new Vector2(0.5f, 0.5f), max = new Vector2(0.5f, 0.5f), pivotPoint = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        public Vector2 anchorMin { get => min; set => KeepPosition(() => min = value); }
-        public Vector2 anchorMax { get => max; set => KeepPosition(() => max = value); }
         public Vector2 pivot { get => pivotPoint; set => KeepPosition(() => pivotPoint = value); }
 
         Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f);

@@ -16,7 +16,6 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() => listeners.Clear();
 
         internal void Add(Delegate listener) => listeners.AddLast(listener);
-        internal void Remove(Delegate listener) => listeners.Remove(listener);
 
         /// <summary>A copy of the listeners, so that listeners added or removed during Invoke take effect next time.</summary>
         internal Delegate[] Snapshot()

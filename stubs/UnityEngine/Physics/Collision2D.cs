@@ -14,7 +14,5 @@ namespace UnityEngine
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
         public Transform transform => gameObject != null ? gameObject.transform : null;
         public ContactPoint2D[] contacts => m_Contacts;
-        public int contactCount => m_Contacts.Length;
-        public ContactPoint2D GetContact(int index) => m_Contacts[index];
     }
 }

@@ -15,27 +15,14 @@ namespace UnityEngine
 
         public static Vector2 gravity = new Vector2(0f, -9.81f);
 
-        /// <summary>Per layer, the layers it does not touch (the project's collision matrix, set by the host).</summary>
-        static readonly int[] ignoredLayers = new int[32];
-
         static Physics2D()
         {
             EngineHost.Resetting += () =>
             {
                 gravity = new Vector2(0f, -9.81f);
                 contacts.Clear();
-                System.Array.Clear(ignoredLayers, 0, 32);
             };
         }
-
-        /// <summary>Makes colliders on layer1 and layer2 pass through each other (no contacts or messages), or not.</summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
-            else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoredLayers[layer1] & (1 << layer2)) != 0;
 
         sealed class Contact
         {
@@ -119,7 +106,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D ra = bodyOf[a], rb = bodyOf[b];
-                    if ((ra == null && rb == null) || ra == rb || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if ((ra == null && rb == null) || ra == rb) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool dynA = ra != null && ra.bodyType == RigidbodyType2D.Dynamic, dynB = rb != null && rb.bodyType == RigidbodyType2D.Dynamic;
                     if (!trigger && !dynA && !dynB) continue;

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         readonly List<Vector2[]> paths = new List<Vector2[]> { new Vector2[0] };
 
-        public int pathCount => paths.Count;
 
         /// <summary>Replaces path index (growing the path list if needed) with a copy of points.</summary>
         public void SetPath(int index, Vector2[] points)

@@ -13,6 +13,5 @@ namespace UnityEngine
         public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
 
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 }

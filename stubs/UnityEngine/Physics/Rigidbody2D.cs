@@ -28,12 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isKinematic
-        {
-            get => bodyType == RigidbodyType2D.Kinematic;
-            set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-        }
-
         public Vector2 position
         {
             get => transform.position;
@@ -75,7 +69,6 @@ namespace UnityEngine
 
         public void WakeUp() { sleeping = false; }
 
-        public bool IsSleeping() => sleeping;
 
         /// <summary>One fixed step of motion (inertia is taken as the mass).</summary>
         internal void Step(float dt)

@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         readonly List<AnimationClip> clips = new List<AnimationClip>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly HashSet<string> triggers = new HashSet<string>();
         AnimationClip current;
         float time;
@@ -33,14 +31,9 @@ namespace UnityEngine
             else triggers.Add(name);
         }
 
-        public void ResetTrigger(string name) => triggers.Remove(name);
 
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool b) ? b : triggers.Contains(name);
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0f;
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out int i) ? i : 0;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
@@ -61,8 +54,6 @@ namespace UnityEngine
             time = 0f;
             started++;
             bools.Clear();
-            floats.Clear();
-            ints.Clear();
             triggers.Clear();
         }
 

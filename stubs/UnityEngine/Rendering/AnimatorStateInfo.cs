@@ -11,6 +11,5 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
 
-        public bool IsName(string name) => this.name != null && (name == this.name || name == "Base Layer." + this.name);
     }
 }

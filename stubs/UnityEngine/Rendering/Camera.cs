@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         public float orthographicSize { get; set; } = 5f;
         public RenderTexture targetTexture { get; set; }
-        public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 
         /// <summary>The first enabled camera of an active object tagged "MainCamera", or null.</summary>
         public static Camera main

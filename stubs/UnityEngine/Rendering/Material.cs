@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
         public Texture mainTexture
         {
@@ -36,8 +35,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => properties[name] = value;
         public Color GetColor(string name) => properties.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
-        public void SetFloat(string name, float value) => properties[name] = value;
-        public float GetFloat(string name) => properties.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void SetTextureOffset(string name, Vector2 value) => properties[name + "_ST.offset"] = value;
     }
 }

@@ -26,6 +26,5 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine.UI
 
         public virtual float value { get => current; set => Set(value, true); }
 
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
         protected virtual void Set(float input, bool sendCallback)
         {

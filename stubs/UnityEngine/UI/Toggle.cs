@@ -26,7 +26,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetIsOnWithoutNotify(bool value) => on = value;
 
         void Flip()
         {
