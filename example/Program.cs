@@ -20,6 +20,8 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		// Everything the game logs, errors included, goes to standard output, as in one player log.
+		Console.SetError(Console.Out);
 		var lines = new ConcurrentQueue<string>();
 		var reader = new Thread(() =>
 		{
