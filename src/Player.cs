@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Chronos;
 using UnityEngine;
 using UnityEngine.Events;
@@ -74,15 +76,33 @@ public class Player : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A death clears Instance at once; the object goes at the end of the frame.
+	/// A death clears Instance at once; the object goes at the end of the frame. The starting items
+	/// are equipped a frame later, once every part has started, as a pickup would equip them.
 	/// </summary>
-	void Start()
+	IEnumerator Start()
 	{
 		Health.Death += () =>
 		{
 			Instance = null;
 			Destroy(gameObject);
 		};
+		yield return null;
+		StoreManager.Load("Save", (s, e) => EquipStartingItems((Save)s));
+	}
+
+	/// <summary>
+	/// The kit of the selected arcade character where the scene holds it, else the save's
+	/// loadout; ids that name no item are left out.
+	/// </summary>
+	void EquipStartingItems(Save save)
+	{
+		var character = FindObjectsOfType<Character>().FirstOrDefault(c => c.name == save.SelectedCharacter);
+		var items = character != null ? character.Equipment : FindObjectOfType<EquippableManager>() == null ? new List<Equippable>()
+			: new[] { save.EquippedWeapon, save.EquippedUltimate }.Concat(save.EquippedUpgrades).Select(EquippableManager.GetByName).Where(e => e != null).ToList();
+		foreach (var item in items)
+		{
+			item.Equip(this);
+		}
 	}
 
 	void OnDestroy()

@@ -29,8 +29,8 @@ public class Save : Store
 	public string SelectedCharacter = "";
 	public int Difficulty;
 	/// <summary>
-	/// Equippable ids; "" is an empty slot. A new slot holds the starting weapon, since the slot card
-	/// shows the equipped weapon of every slot that has progress.
+	/// Equippable ids; "" is an empty slot. A new slot holds the starting weapon, owned and within
+	/// the starting load.
 	/// </summary>
 	public string EquippedWeapon = "Blaster";
 	public string EquippedUltimate = "";
@@ -38,7 +38,7 @@ public class Save : Store
 	/// <summary>
 	/// Ids of bought shop items.
 	/// </summary>
-	public List<string> Bought = new List<string>();
+	public List<string> Bought = new List<string> { "Blaster" };
 	/// <summary>
 	/// Keys of unlocked MetaUnlockables.
 	/// </summary>
