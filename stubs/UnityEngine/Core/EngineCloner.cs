@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, not the engine itself: Instantiate's copy. A GameObject is cloned with its
 // children and components; every field of each component is copied, references into the original hierarchy
-// pointing to their clones. Arrays, List<T>, serialized dictionaries (public, [SerializeField] or [OdinSerialize])
+// pointing to their clones. A ScriptableObject's copy gets its serialized fields copied the same way; the others
+// keep the copy's own initial value. Arrays, List<T>, serialized dictionaries (public, [SerializeField] or [OdinSerialize])
 // and [Serializable] classes are copied anew; C# events, coroutines and other System collections take the clone's
 // own initial value (Unity does not copy them); other objects are shared.
 using System;
@@ -21,7 +22,8 @@ namespace UnityEngine
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so)
             {
-                var copy = (ScriptableObject)so.CloneMemberwise();
+                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
+                CopyFields(so, copy, so.GetType(), new Dictionary<Object, Object>(), 0, true);
                 copy.name = so.name + "(Clone)";
                 copy.Register();
                 return copy;
@@ -74,12 +76,12 @@ namespace UnityEngine
         }
 
         /// <summary>Copies the fields declared from type down to the engine's own base classes.</summary>
-        static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map, int depth)
+        static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map, int depth, bool serializedOnly = false)
         {
             for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component)
-                && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+                && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if (!f.IsLiteral) f.SetValue(to, Copy(f.GetValue(from), f.GetValue(to), map, depth, Serialized(f)));
+                    if (!f.IsLiteral && (!serializedOnly || Serialized(f))) f.SetValue(to, Copy(f.GetValue(from), f.GetValue(to), map, depth, Serialized(f)));
             if (from is Behaviour b) ((Behaviour)to).enabledFlag = b.enabledFlag;
         }
 

@@ -18,14 +18,6 @@ namespace UnityEngine
 
         public int GetInstanceID() => instanceId;
 
-        /// <summary>A field-by-field copy with its own identity (Instantiate of a ScriptableObject).</summary>
-        internal Object CloneMemberwise()
-        {
-            var copy = (Object)MemberwiseClone();
-            copy.instanceId = ++nextInstanceId;
-            return copy;
-        }
-
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public override bool Equals(object other) => base.Equals(other);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, not the engine itself: what Unity's serializer gives a new component or
-// ScriptableObject. A serialized field (public or [SerializeField]) holding a string, an array, a List<T> or a
-// [Serializable] class is never null in Unity: an empty string, collection or new instance stands there.
+// ScriptableObject. A serialized field (public or [SerializeField]) holding a string, an array, a List<T>, an
+// AnimationCurve or a [Serializable] class is never null in Unity: an empty string, collection, curve or new
+// instance stands there.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -26,6 +27,7 @@ namespace UnityEngine
         static object Create(Type type, int depth)
         {
             if (type == typeof(string)) return "";
+            if (type == typeof(AnimationCurve)) return new AnimationCurve();
             if (type.IsArray && type.GetArrayRank() == 1) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             if (depth >= MaxDepth || !type.IsClass || type.IsAbstract || type.ContainsGenericParameters
