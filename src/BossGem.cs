@@ -36,8 +36,8 @@ public class BossGem : MonoBehaviour
             return;
         }
 
-        // Nothing here stops a second contact from paying again.
-        if (other.GetComponentInParent<Player>() != null)
+        // A gem pays once, whichever collider of the player touches it first.
+        if (!PickedUp && other.GetComponentInParent<Player>() != null)
         {
             PickedUp = true;
             Animator.SetTrigger("Pickup");

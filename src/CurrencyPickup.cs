@@ -14,6 +14,7 @@ public class CurrencyPickup : BasePickup
 		}
 
 		player.Currency.Add(Amount, GenerateUltimatePower);
+		player.Pickup(this);
 		base.Pickup(player);
 	}
 }

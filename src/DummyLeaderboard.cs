@@ -42,7 +42,7 @@ public class DummyLeaderboard : Leaderboard
 				entries[i].Rank = start + i + 1;
 			}
 
-			callback(entries, true);
+			callback(entries, false);
 		});
 	}
 

@@ -15,6 +15,7 @@ public class HActionBindingUI : MonoBehaviour {
 	public LocalizedTextUI LocalizedTextUI;
 
 	public TextMeshProUGUI BindingText;
+	public HierarchyItem Item;
 	private EventSystem eventSystem;
 	private Color baseColor;
 	private PlayerAction action;
@@ -87,6 +88,11 @@ public class HActionBindingUI : MonoBehaviour {
 			// Saving is delayed briefly, not done within the click.
 			Invoke("SaveControls", 0.1f);
 		});
+	}
+
+	// The row is usable only while its menu item is not Disabled.
+	void Update() {
+		Button.interactable = ClearButton.interactable = !Item.Disabled;
 	}
 
 	private void SaveControls() {

@@ -24,6 +24,7 @@ public class HierarchyActionBinding : HierarchyItem {
       Vector3.zero, Quaternion.identity, parent
     );
     button.Initialize(this.action, inputDeviceClass, prefix);
+    button.Item = this;
     return button.gameObject.GetComponent<RectTransform>();
   }
 }

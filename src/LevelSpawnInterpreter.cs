@@ -112,6 +112,7 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 		
 		enemies.Add(enemy);
 		
+		enemy.Health.HealthChanged -= EnemyHealthChanged;
 		enemy.Health.HealthChanged += EnemyHealthChanged;
 		// Removal on death is guarded because EnemyHealthChanged may already have removed the same
 		// enemy.

@@ -38,11 +38,12 @@ public class ShopItem : MonoBehaviour
     public string Id => name;
 
     /// <summary>
-    /// Adds what the item gives to the save. The shop spends the price and adds the id to the bought
-    /// list itself (src/ShopScreenUI.cs:78-81).
+    /// Adds what the item gives to the save and marks it owned. The shop spends the price and adds
+    /// the id to the bought list itself.
     /// </summary>
     public void Purchase(Save save)
     {
         save.EquipmentLoad += EquipmentLoad;
+        Owned = true;
     }
 }

@@ -128,9 +128,9 @@ public class SlotUI : MonoBehaviour
             return d.Type == LevelObjectType.Level || d.Type == LevelObjectType.Boss || d.Type == LevelObjectType.Tutorial || d.Type == LevelObjectType.Gateway;
         });
 
-        // A save with exactly one counted cleared level is shown as empty, and the progress fields
-        // are left untouched.
-        if (clearedCount == 1)
+        // A save with no counted cleared level is shown as empty, and the progress fields are left
+        // untouched.
+        if (clearedCount == 0)
         {
             isEmpty = true;
         }
