@@ -1,3 +1,4 @@
+using Chronos;
 using InControl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -93,6 +94,10 @@ public class PlayerTests
 		pickup.GenerateUltimatePower = true;
 		pickup.DestroyObj = gem.AddComponent<DestroyObject>();
 		pickup.Respawn();
+		// The combo listens to the player's pickups, as the player prefab wires it.
+		var combo = player.gameObject.AddComponent<Combo>();
+		combo.GemSpawner = new GameObject("Gem Spawner").AddComponent<GemSpawner>();
+		player.UEPickup.AddListener(combo.OnPickup);
 
 		EngineHost.Frames(15);
 		Assert.Equal(0, player.Currency.Amount);
@@ -100,6 +105,29 @@ public class PlayerTests
 		Assert.Equal(5, player.Currency.Amount);
 		Assert.Equal(5 * player.Currency.PowerPerGem, player.UltimatePower.Value, 4);
 		Assert.False(gem, "the collected gem is destroyed");
+		Assert.True(combo.Value > 0, "the gem counts toward the combo");
+	}
+
+	/// <summary>
+	/// A released boss gem touched by the player's body and stomp trigger at once.
+	/// </summary>
+	[Fact]
+	public void ABossGemPaysItsRewardOnce()
+	{
+		World();
+		var player = PlayerBuilder.Build(Vector3.zero);
+		var gem = new GameObject("Boss Gem");
+		gem.transform.position = new Vector3(0, 0.3f, 0);
+		gem.AddComponent<CircleCollider2D>().isTrigger = true;
+		var bossGem = gem.AddComponent<BossGem>();
+		bossGem.Animator = gem.AddComponent<Animator>();
+		bossGem.Timeline = gem.AddComponent<Timeline>();
+		bossGem.Destination = gem.transform.position;
+		bossGem.Release();
+
+		EngineHost.Frames(10);
+		Assert.True(bossGem.PickedUp);
+		Assert.Equal(bossGem.RewardGems, player.Currency.Amount);
 	}
 
 	/// <summary>

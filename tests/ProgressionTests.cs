@@ -129,6 +129,38 @@ public class ProgressionTests
 		Assert.Equal((bought == id ? 1 : 0) + (sold ? 1 : 0), shop.Save.Bought.Count(b => b == id));
 	}
 
+	[Fact]
+	public void AnItemBoughtOnceIsNotSoldAgainInTheSameVisit()
+	{
+		var shop = Shop(1000, null);
+		Buy(shop, "Slot 1");
+		Buy(shop, "Slot 1");
+		Assert.Equal(1000 - 50, shop.Save.Gems);
+		Assert.Single(shop.Save.Bought, "Slot 1");
+	}
+
+	/// <summary>
+	/// The slot screen as the game reaches it after the logos: a slot with nothing cleared shows
+	/// the empty card, one whose tutorial is cleared shows its progress.
+	/// </summary>
+	[Fact]
+	public void OnlyASlotWithProgressShowsAsUsed()
+	{
+		var save = TestWorld.Boot();
+		Game.SaveSlot = 1;
+		save.GetOrCreateSaveData("Tutorial").Cleared = true;
+		save.Save();
+		Game.SaveSlot = 0;
+		TestWorld.WaitForScene("Select Slot");
+		EngineHost.Frames(120);
+
+		var slots = UnityEngine.Object.FindObjectOfType<SlotSelectorUI>().Slots;
+		Assert.Equal(1, slots[0].EmptyGroup.alpha, 2);
+		Assert.Equal(0, slots[0].UsedGroup.alpha, 2);
+		Assert.Equal(1, slots[1].UsedGroup.alpha, 2);
+		Assert.StartsWith("1/", slots[1].ClearedText.text);
+	}
+
 	static MetaUnlockable Unlockable(string key, int threshold)
 	{
 		var unlockable = new GameObject(key).AddComponent<MetaUnlockable>();
