@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LeaderboardTests
+{
+	[Fact]
+	public void ViewerShowsTheBoardsRowsWithThePlayersOwnMarked()
+	{
+		var save = TestWorld.Boot();
+		save.ArcadeHighscore = 4321;
+		TestWorld.Scene("Leaderboards", Viewer);
+		TestWorld.Load("Leaderboards");
+		EngineHost.Frames(5);
+
+		var rows = Object.FindObjectsOfType<LeaderboardEntryUI>();
+		Assert.Equal(10, rows.Length);
+		Assert.Equal(Enumerable.Range(1, 10).Select(r => r.ToString()), rows.Select(r => r.Rank.text));
+		var own = Assert.Single(rows, r => r.Background.enabled);
+		Assert.Equal(Game.Instance.Platform.GetDisplayName(), own.Name.text);
+		Assert.Equal("4321", own.Score.text);
+	}
+
+	/// <summary>
+	/// The leaderboards scene: ten ready-made rows, a background for each board.
+	/// </summary>
+	static void Viewer()
+	{
+		var viewer = new GameObject("Leaderboards", typeof(RectTransform)).AddComponent<LeaderboardViewerUI>();
+		var v = viewer.transform;
+		viewer.LeaderboardNameText = Text(v, "Board");
+		viewer.StatusText = Text(v, "Status");
+		viewer.GlobalFriendsButton = Text(v, "Global Friends");
+		viewer.CenterButton = Text(v, "Center");
+		viewer.Backgrounds = viewer.leaderboardNames.Select(n => Child(v, n).AddComponent<SpriteRenderer>()).ToArray();
+		viewer.EntriesRoot = Child(v, "Entries").transform;
+		for (int i = 0; i < 10; i++)
+		{
+			var row = Child(viewer.EntriesRoot, "Entry " + i).AddComponent<LeaderboardEntryUI>();
+			row.Background = row.gameObject.AddComponent<Image>();
+			row.Rank = Child(row.transform, "Rank").AddComponent<Text>();
+			row.Name = Child(row.transform, "Name").AddComponent<TextMeshProUGUI>();
+			row.Score = Child(row.transform, "Score").AddComponent<Text>();
+		}
+	}
+
+	static LocalizedTextUI Text(Transform parent, string name)
+	{
+		var text = Child(parent, name);
+		text.AddComponent<TextMeshProUGUI>();
+		return text.AddComponent<LocalizedTextUI>();
+	}
+
+	static GameObject Child(Transform parent, string name)
+	{
+		var child = new GameObject(name, typeof(RectTransform));
+		child.transform.SetParent(parent, false);
+		return child;
+	}
+
+	[Fact]
+	public void ExpoBoardRanksItsScoresAndKeepsThemFromAnotherBoard()
+	{
+		TestWorld.Boot();
+		UsePlatform(Game.Instance.ExpoPlatform, ScriptableObject.CreateInstance<ExpoLeaderboard>());
+		var boneyard = Board("Boneyard Endless");
+		var factory = Board("Factory Endless");
+		boneyard.SubmitScore(300, r => { });
+		boneyard.SubmitScore(500, r => { });
+
+		var rows = Entries(boneyard);
+		Assert.Equal(new[] { 500, 300 }, rows.Select(r => r.Score));
+		Assert.Equal(new[] { 1, 2 }, rows.Select(r => r.Rank));
+		Assert.Empty(Entries(factory));
+	}
+
+	[Fact]
+	public void KartridgeBoardShowsThePlayersBestAndKeepsItFromAnotherBoard()
+	{
+		TestWorld.Boot();
+		UsePlatform(Game.Instance.KartridgePlatform, ScriptableObject.CreateInstance<KartridgeLeaderboard>());
+		var boneyard = Board("Boneyard Endless");
+		var factory = Board("Factory Endless");
+		boneyard.SubmitScore(500, r => { });
+		boneyard.SubmitScore(300, r => { });
+		// An empty board fails to load (no list to read), so this one holds a score of its own.
+		factory.SubmitScore(100, r => { });
+
+		var row = Assert.Single(Entries(boneyard));
+		Assert.Equal((1, 500, true), (row.Rank, row.Score, row.You));
+		Assert.Equal(100, Assert.Single(Entries(factory)).Score);
+	}
+
+	/// <summary>
+	/// Puts the game on another platform, as Game does with the one it is built for.
+	/// </summary>
+	static void UsePlatform(Platform platform, Leaderboard leaderboard)
+	{
+		platform.Leaderboard = leaderboard;
+		Game.Instance.Platform = Object.Instantiate(platform);
+		Game.Instance.Platform.Initialize();
+		EngineHost.Frame();
+	}
+
+	/// <summary>
+	/// A board as the game's screens make one: a copy of the platform's, initialized by name.
+	/// </summary>
+	static Leaderboard Board(string name)
+	{
+		var board = Object.Instantiate(Game.Instance.Platform.Leaderboard);
+		bool initialized = false;
+		board.Initialize(name, success => initialized = success);
+		Assert.True(initialized);
+		return board;
+	}
+
+	static List<LeaderboardEntry> Entries(Leaderboard board)
+	{
+		List<LeaderboardEntry> entries = null;
+		board.LoadEntriesGlobal((e, error) => entries = error ? null : e, false);
+		EngineHost.Frames(5);
+		return entries;
+	}
+}
