@@ -3,6 +3,6 @@ namespace InControl
 {
     public enum BindingSourceType
     {
-        None, DeviceBindingSource, KeyBindingSource, MouseBindingSource
+        DeviceBindingSource, KeyBindingSource, MouseBindingSource
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for InControl (InControl.InControlInputModule), not the package itself: the EventSystem's input module
-// that moves the UI selection with MoveAction (again after 0.5 s held, then every 0.1 s) and sends submit and cancel
-// to the selected object when SubmitAction or CancelAction is pressed; an action not set falls back to the defaults
-// of InputModuleActions.
+// that moves the UI selection by the move action of InputModuleActions (again after 0.5 s held, then every 0.1 s) and
+// sends submit and cancel to the selected object when its submit or cancel action is pressed.
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -11,10 +10,6 @@ namespace InControl
     {
         const float RepeatFirst = 0.5f, RepeatEvery = 0.1f;
 
-        public PlayerTwoAxisAction MoveAction { get; set; }
-        public PlayerAction SubmitAction { get; set; }
-        public PlayerAction CancelAction { get; set; }
-
         InputModuleActions defaults;
 
         MoveDirection heldDirection = MoveDirection.None;
@@ -23,27 +18,25 @@ namespace InControl
         public override void Process()
         {
             defaults ??= new InputModuleActions();
-            PlayerTwoAxisAction moveAction = MoveAction ?? defaults.Move;
-            PlayerAction submitAction = SubmitAction ?? defaults.Submit, cancelAction = CancelAction ?? defaults.Cancel;
             GameObject selected = eventSystem.currentSelectedGameObject;
-            MoveDirection direction = Direction(moveAction);
+            MoveDirection direction = Direction(defaults.Move);
             bool move = direction != heldDirection || (direction != MoveDirection.None && Time.realtimeSinceStartup >= nextMoveTime);
             if (direction != heldDirection) nextMoveTime = Time.realtimeSinceStartup + RepeatFirst;
             else if (move) nextMoveTime += RepeatEvery;
             heldDirection = direction;
             if (selected == null) return;
 
-            if (submitAction.WasPressed)
+            if (defaults.Submit.WasPressed)
             {
                 ExecuteEvents.Execute(selected, GetBaseEventData(), ExecuteEvents.submitHandler);
             }
-            else if (cancelAction.WasPressed)
+            else if (defaults.Cancel.WasPressed)
             {
                 ExecuteEvents.Execute(selected, GetBaseEventData(), ExecuteEvents.cancelHandler);
             }
             else if (move && direction != MoveDirection.None)
             {
-                var data = new AxisEventData(eventSystem) { moveDir = direction, moveVector = new Vector2(moveAction.X, moveAction.Y) };
+                var data = new AxisEventData(eventSystem) { moveDir = direction };
                 ExecuteEvents.Execute(selected, data, ExecuteEvents.moveHandler);
             }
         }

@@ -1,5 +1,5 @@
-// Stand-in for InControl's default UI input (what InControlInputModule reads when no actions are set on it), not the
-// package itself: move by arrows, D-pad or left stick, submit by Return or Action1, cancel by Escape or Action2.
+// Stand-in for InControl's default UI input (what InControlInputModule reads), not the package itself: move by
+// arrows, D-pad or left stick, submit by Return or Action1, cancel by Escape or Action2.
 namespace InControl
 {
     internal class InputModuleActions : PlayerActionSet
