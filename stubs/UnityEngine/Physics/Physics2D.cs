@@ -28,7 +28,7 @@ namespace UnityEngine
         {
             public Collider2D a, b;
             public bool trigger;
-            public Vector2 normal, point, relativeVelocity; // normal points from b toward a
+            public Vector2 normal, point; // normal points from b toward a
             public float depth;
         }
 
@@ -72,13 +72,7 @@ namespace UnityEngine
             foreach (Collider2D c in LiveColliders())
             {
                 if (!InMask(c, layerMask) || !c.WorldShape().Cast(origin, dir, radius, distance, out float d, out Vector2 n)) continue;
-                Vector2 centroid = origin + dir * d;
-                hits.Add(new RaycastHit2D
-                {
-                    collider = c, distance = d, normal = n, centroid = centroid,
-                    point = d == 0f ? origin : centroid - n * radius,
-                    fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : d / distance,
-                });
+                hits.Add(new RaycastHit2D { collider = c, distance = d, point = d == 0f ? origin : origin + dir * d - n * radius });
             }
             return hits.OrderBy(h => h.distance).ToList();
         }
@@ -112,11 +106,7 @@ namespace UnityEngine
                     if (!trigger && !dynA && !dynB) continue;
                     Shape2D sa = ShapeOf(a), sb = ShapeOf(b);
                     if (!sa.Overlaps(sb)) continue;
-                    var contact = new Contact
-                    {
-                        a = a, b = b, trigger = trigger,
-                        relativeVelocity = (rb != null ? rb.velocity : Vector2.zero) - (ra != null ? ra.velocity : Vector2.zero),
-                    };
+                    var contact = new Contact { a = a, b = b, trigger = trigger };
                     if (!trigger)
                     {
                         sa.Penetration(sb, out contact.normal, out contact.depth);
@@ -161,23 +151,14 @@ namespace UnityEngine
                 SendTo(c.b, "OnTrigger" + phase, c.a);
                 return;
             }
-            SendTo(c.a, "OnCollision" + phase, MakeCollision(c.a, c.b, c.normal, c.point, c.depth, c.relativeVelocity, phase));
-            SendTo(c.b, "OnCollision" + phase, MakeCollision(c.b, c.a, -c.normal, c.point, c.depth, -c.relativeVelocity, phase));
+            SendTo(c.a, "OnCollision" + phase, MakeCollision(c.b, c.point, phase));
+            SendTo(c.b, "OnCollision" + phase, MakeCollision(c.a, c.point, phase));
         }
 
-        static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 normal, Vector2 point, float depth, Vector2 relative, string phase)
+        static Collision2D MakeCollision(Collider2D other, Vector2 point, string phase)
         {
-            var collision = new Collision2D
-            {
-                collider = other, otherCollider = self,
-                rigidbody = Object.Alive(other) ? other.attachedRigidbody : null, otherRigidbody = self.attachedRigidbody,
-                relativeVelocity = relative,
-            };
-            if (phase != "Exit2D")
-                collision.m_Contacts = new[]
-                {
-                    new ContactPoint2D { point = point, normal = normal, separation = -depth, collider = other, otherCollider = self },
-                };
+            var collision = new Collision2D { collider = other };
+            if (phase != "Exit2D") collision.contacts = new[] { new ContactPoint2D { point = point } };
             return collision;
         }
 

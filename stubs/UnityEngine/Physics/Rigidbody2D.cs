@@ -34,13 +34,6 @@ namespace UnityEngine
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
-        /// <summary>The angle about z, in degrees.</summary>
-        public float rotation
-        {
-            get => transform.rotation.eulerAngles.z;
-            set => transform.rotation = Quaternion.Euler(0f, 0f, value);
-        }
-
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
