@@ -6,19 +6,11 @@ namespace UnityEngine
     {
         Keyframe[] m_Keys;
 
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public Keyframe[] keys
+        public AnimationCurve(params Keyframe[] keys)
         {
-            get => (Keyframe[])m_Keys.Clone();
-            set
-            {
-                m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                System.Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-            }
+            m_Keys = (Keyframe[])keys.Clone();
+            System.Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
         }
-
-
 
         public float Evaluate(float time)
         {
