@@ -36,9 +36,5 @@ namespace UnityEngine
 
         /// <summary>The response body once done; "" while loading or after an error.</summary>
         public string text => request.IsCompletedSuccessfully ? request.Result : "";
-
-        /// <summary>The failure's message once done, else null.</summary>
-        public string error => request.IsFaulted ? request.Exception.GetBaseException().Message
-            : request.IsCanceled ? "Request cancelled" : null;
     }
 }

@@ -4,7 +4,6 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         internal readonly string name;
-        internal bool loaded = true;
 
         internal SceneData(string name) { this.name = name; }
     }

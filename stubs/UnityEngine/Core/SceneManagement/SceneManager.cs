@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        static readonly List<SceneData> scenes = new List<SceneData>();
         static readonly List<(string name, AsyncOperation op)> pending = new List<(string, AsyncOperation)>();
         static SceneData active;
 
@@ -50,10 +49,7 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject go in EngineLoop.GameObjects.ToArray())
                 if (Object.Alive(go) && go.transform.parent == null && go.sceneData != DontDestroyScene) EngineLoop.DestroyNow(go);
-            foreach (SceneData s in scenes) s.loaded = false;
-            scenes.Clear();
             active = new SceneData(name);
-            scenes.Add(active);
             EngineLoop.BeginSceneBuild();
             try { EngineHost.SceneBuilder?.Invoke(name); }
             finally { EngineLoop.EndSceneBuild(); }
@@ -62,11 +58,9 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
-            scenes.Clear();
             pending.Clear();
             sceneLoaded = null;
             active = new SceneData("");
-            scenes.Add(active);
         }
     }
 }

@@ -1,6 +1,0 @@
-// Stand-in for the Unity engine (UnityEngine.Events.UnityAction<T0,T1,T2,T3>), not the engine itself: a four-
-// argument listener.
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-}
