@@ -4,6 +4,5 @@ namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer { get; internal set; }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Animator), not the engine itself. It remembers its parameters and
-// triggers and plays the clips that whoever builds the scene gives it with AddClip: SetTrigger(name) or Play(name)
-// starts the clip of that name (a trigger with no such clip stays set, and GetBool reads it, as Unity's GetBool
+// triggers and plays the clips that whoever builds the scene gives it with AddClip: SetTrigger(name) or Play(hash)
+// starts the clip of that name or hash (a trigger with no such clip stays set, and GetBool reads it, as Unity's GetBool
 // reads a trigger parameter); each frame the clip advances by Time.deltaTime * speed and every animation event it
 // passes is sent to the GameObject by SendMessage(functionName, parameter). A clip that does not loop stops at its end.
 using System.Collections.Generic;
@@ -35,12 +35,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool b) ? b : triggers.Contains(name);
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-            var clip = clips.Find(c => c.name == stateName || "Base Layer." + c.name == stateName);
-            if (clip != null) Start(clip, normalizedTime);
-        }
-
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
         {
             var clip = clips.Find(c => StringToHash(c.name) == stateNameHash || StringToHash("Base Layer." + c.name) == stateNameHash);
@@ -60,14 +54,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (current == null) return new AnimatorStateInfo();
-            return new AnimatorStateInfo
-            {
-                name = current.name,
-                fullPathHash = StringToHash("Base Layer." + current.name),
-                shortNameHash = StringToHash(current.name),
-                length = current.length,
-                normalizedTime = current.length > 0f ? time / current.length : 1f,
-            };
+            return new AnimatorStateInfo { fullPathHash = StringToHash("Base Layer." + current.name) };
         }
 
         /// <summary>The CRC-32 of the name's UTF-8 bytes.</summary>

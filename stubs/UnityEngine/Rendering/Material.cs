@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public void SetColor(string name, Color value) => properties[name] = value;
-        public Color GetColor(string name) => properties.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetTextureOffset(string name, Vector2 value) => properties[name + "_ST.offset"] = value;
     }
 }

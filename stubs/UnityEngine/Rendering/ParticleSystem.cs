@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.ParticleSystem), not the engine itself: keeps whether it plays and its
-// module settings; no particles exist, so none collide.
+// Stand-in for the Unity engine (UnityEngine.ParticleSystem), not the engine itself: keeps its module settings;
+// no particles exist, so none collide.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         bool emissionEnabled = true;
 
-        public bool isPlaying { get; private set; } = true;
         public float time { get; set; }
 
         public EmissionModule emission => new EmissionModule(this);
@@ -16,8 +15,8 @@ namespace UnityEngine
         /// <summary>Unity's older switch for emission.enabled.</summary>
         public bool enableEmission { get => emissionEnabled; set => emissionEnabled = value; }
 
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void Clear() { }
 
         /// <summary>Fills collisionEvents with this system's particle hits on other (there are none); returns the count.</summary>

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.RenderTexture), not the engine itself: a render target's size and
-// format; created on construction, until Release.
+// Stand-in for the Unity engine (UnityEngine.RenderTexture), not the engine itself: a render target's size;
+// created on construction, until Release.
 namespace UnityEngine
 {
     public sealed class RenderTexture : Texture
@@ -10,12 +10,8 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-            this.format = format;
         }
 
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
         public bool useMipMap { get; set; }
 
         public bool IsCreated() => created;

@@ -3,9 +3,6 @@ namespace UnityEngine
 {
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
         Default = 7,
     }
 }

@@ -1,49 +1,25 @@
 // Stand-in for the Unity engine (UnityEngine.UI.Slider), not the engine itself: a horizontal value slider; the value
-// is clamped to minValue..maxValue (and rounded with wholeNumbers), a change raises onValueChanged, and left/right
-// moves step it when there is no explicit neighbour that way.
-using System;
-using UnityEngine.Events;
+// is clamped to 0..1, and left/right moves step it by 0.1 when there is no explicit neighbour that way.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
-        float current, min, max = 1f;
-        bool whole;
+        float current;
 
         public RectTransform fillRect { get; set; }
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue { get => min; set { min = value; Set(current, true); } }
-        public float maxValue { get => max; set { max = value; Set(current, true); } }
-        public bool wholeNumbers { get => whole; set { whole = value; Set(current, true); } }
-
-        public virtual float value { get => current; set => Set(value, true); }
-
-
-        protected virtual void Set(float input, bool sendCallback)
-        {
-            float v = Mathf.Clamp(input, min, max);
-            if (whole) v = Mathf.Round(v);
-            if (current == v) return;
-            current = v;
-            if (sendCallback) onValueChanged.Invoke(v);
-        }
-
-        float StepSize => whole ? 1f : (max - min) * 0.1f;
+        public virtual float value { get => current; set => current = Mathf.Clamp01(value); }
 
         public override void OnMove(AxisEventData eventData)
         {
             if (!IsActive() || !IsInteractable())
                 base.OnMove(eventData);
             else if (eventData.moveDir == MoveDirection.Left && FindSelectableOnLeft() == null)
-                Set(current - StepSize, true);
+                value -= 0.1f;
             else if (eventData.moveDir == MoveDirection.Right && FindSelectableOnRight() == null)
-                Set(current + StepSize, true);
+                value += 0.1f;
             else
                 base.OnMove(eventData);
         }
