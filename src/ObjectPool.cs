@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The instances of one prefab. Instantiate hands out the last despawned instance, or a new clone
 /// of the prefab when none is free; either way it is placed, activated and respawned before it is
-/// returned. Instances destroyed with their parent or scene are dropped.
+/// returned.
 /// </summary>
 public class ObjectPool
 {
@@ -30,14 +30,8 @@ public class ObjectPool
 	/// </summary>
 	public PoolObject Instantiate(Vector3 position, Quaternion rotation, Transform parent = null)
 	{
-		PoolObject instance = null;
-		while (instance == null && free.Count > 0)
-		{
-			instance = free[free.Count - 1];
-			free.RemoveAt(free.Count - 1);
-		}
-
-		if (instance == null)
+		PoolObject instance;
+		if (free.Count == 0)
 		{
 			instance = Object.Instantiate(prefab, position, rotation, parent);
 			instance.Pool = this;
@@ -47,6 +41,8 @@ public class ObjectPool
 		}
 		else
 		{
+			instance = free[free.Count - 1];
+			free.RemoveAt(free.Count - 1);
 			instance.transform.SetParent(parent, false);
 			instance.transform.position = position;
 			instance.transform.rotation = rotation;
@@ -59,10 +55,7 @@ public class ObjectPool
 
 	internal void Return(PoolObject instance)
 	{
-		if (!free.Contains(instance))
-		{
-			free.Add(instance);
-		}
+		free.Add(instance);
 	}
 
 	/// <summary>
@@ -70,8 +63,6 @@ public class ObjectPool
 	/// </summary>
 	internal void DespawnAll()
 	{
-		instances.RemoveAll(d => d == null);
-		free.RemoveAll(d => d == null);
 		foreach (var instance in instances.ToArray())
 		{
 			if (instance.gameObject.activeSelf && !free.Contains(instance))

@@ -1,31 +1,20 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// One ObjectPool per prefab, made on first use. Pools of prefabs that have been destroyed (with
-/// their scene) are dropped when a new pool is made.
+/// One ObjectPool per prefab, made on first use.
 /// </summary>
 public static class ObjectPoolManager
 {
 	static readonly Dictionary<PoolObject, ObjectPool> pools = new Dictionary<PoolObject, ObjectPool>();
 
 	/// <summary>
-	/// The pool of prefab, created if it does not exist yet. A null prefab throws.
+	/// The pool of prefab, created if it does not exist yet.
 	/// </summary>
 	public static ObjectPool GetPool(PoolObject prefab)
 	{
-		if (prefab == null)
-		{
-			throw new ArgumentNullException(nameof(prefab));
-		}
-
 		if (!pools.TryGetValue(prefab, out var pool))
 		{
-			foreach (var destroyed in pools.Keys.Where(d => d == null).ToList())
-			{
-				pools.Remove(destroyed);
-			}
 			pool = new ObjectPool(prefab);
 			pools.Add(prefab, pool);
 		}
