@@ -14,16 +14,10 @@ public class ColorReduction : StoreConsumer<Options>
     /// </summary>
     private const string AutoScheme = "Auto";
 
-    private float fade;
-
     /// <summary>
-    /// 0 shows the picture, 1 is fully faded; clamped to 0..1.
+    /// 0 shows the picture, 1 is fully faded.
     /// </summary>
-    public float Fade
-    {
-        get => fade;
-        set => fade = Mathf.Clamp01(value);
-    }
+    public float Fade;
 
     /// <summary>
     /// The current palette; entry 2 is the text colour.

@@ -116,7 +116,7 @@ public class LocalizationManager : SerializedMonoBehaviour
     /// </summary>
     public void SelectLanguage(Options options)
     {
-        if (options.Language != null && options.Language != "Auto" && Languages.ContainsKey(options.Language))
+        if (options.Language != "Auto" && Languages.ContainsKey(options.Language))
         {
             return;
         }

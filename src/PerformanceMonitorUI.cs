@@ -18,7 +18,7 @@ public class PerformanceMonitorUI : MonoBehaviour
 
     void Update()
     {
-        float fps = Time.unscaledDeltaTime > 0 ? 1f / Time.unscaledDeltaTime : 0f;
+        float fps = 1f / Time.unscaledDeltaTime;
         history.Enqueue(fps);
         if (history.Count > HistoryLength)
         {

@@ -58,10 +58,7 @@ public class SelectorUI : Selectable
 
     private void UpdateText()
     {
-        if (Text != null)
-        {
-            Text.text = key + ": " + options[index].Key;
-        }
+        Text.text = key + ": " + options[index].Key;
     }
 
     /// <summary>

@@ -9,10 +9,6 @@ public static class SoundManager
 {
     public static void PlayAtPosition(Vector3 position, AudioClip clip, float volume = 1f)
     {
-        if (clip == null)
-        {
-            return;
-        }
         var player = new GameObject("Sound: " + clip.name);
         player.transform.position = position;
         Object.DontDestroyOnLoad(player);
@@ -31,11 +27,6 @@ public static class SoundManager
     internal static AudioMixerGroup MixerGroup(string name)
     {
         var manager = Object.FindObjectOfType<AudioMixerManager>();
-        if (manager == null || manager.Mixer == null)
-        {
-            return null;
-        }
-        var groups = manager.Mixer.FindMatchingGroups(name);
-        return groups.Length > 0 ? groups[0] : null;
+        return manager == null ? null : manager.Mixer.FindMatchingGroups(name)[0];
     }
 }

@@ -32,7 +32,7 @@ public class StompAction : MonoBehaviour
 	/// </summary>
 	void Stomp(Collider2D other)
 	{
-		if (!enabled || player == null || player.Rigidbody2D.velocity.y >= 0)
+		if (!enabled || player.Rigidbody2D.velocity.y >= 0)
 		{
 			return;
 		}

@@ -37,6 +37,7 @@ public class InterfaceTests
 		ui.TypeSelector = Control<SelectorUI>(panel, "Type");
 		ui.CountSelector = Control<SelectorUI>(panel, "Count");
 		ui.MethodSelector = Control<SelectorUI>(panel, "Method");
+		ui.TypeSelector.Text = ui.CountSelector.Text = ui.MethodSelector.Text = Control<Text>(panel, "Label");
 		ui.SpawnButton = Control<Button>(panel, "Spawn");
 		ui.CurrencyPoint = new GameObject("Currency Point").AddComponent<SpawnPoint>();
 		panel.SetActive(true);
