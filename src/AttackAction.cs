@@ -5,9 +5,6 @@ using UnityEngine;
 /// </summary>
 public class AttackAction : MonoBehaviour
 {
-	/// <summary>
-	/// The weapon held, set by Weapon.Equip; null when none is held.
-	/// </summary>
 	public Weapon Weapon;
 
 	Player player;

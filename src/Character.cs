@@ -13,8 +13,5 @@ public class Character : MonoBehaviour
 	public string Id;
 	public Sprite Icon;
 	public Sprite Portrait;
-	/// <summary>
-	/// The starting kit.
-	/// </summary>
 	public List<Equippable> Equipment = new List<Equippable>();
 }

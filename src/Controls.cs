@@ -12,16 +12,10 @@ public class Controls : MonoBehaviour
 	public PlayerActions PlayerActions { get; private set; }
 	public MenuActions MenuActions { get; private set; }
 
-	/// <summary>
-	/// Raised when another input device becomes the active one.
-	/// </summary>
 	public event InputDeviceChangeHandler DeviceChanged;
 
 	float aimX = 1;
 
-	/// <summary>
-	/// x: the side last pushed (-1 or 1); y: up/down and look up/down together, within -1..1.
-	/// </summary>
 	public Vector3 AimDirection
 	{
 		get

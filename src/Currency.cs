@@ -7,14 +7,8 @@ using UnityEngine.Events;
 public class Currency : MonoBehaviour
 {
 	public int Amount;
-	/// <summary>
-	/// Ultimate power that one gem gives.
-	/// </summary>
 	public float PowerPerGem = 0.01f;
 
-	/// <summary>
-	/// Raised by Add with the amount and the flag, once Amount includes it.
-	/// </summary>
 	public UnityEvent<int, bool> UEAddedCurrency = new UnityEvent<int, bool>();
 
 	public void Add(int amount, bool generateUltimatePower)

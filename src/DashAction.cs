@@ -58,9 +58,6 @@ public class DashAction : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Ends a dash in progress, restoring gravity and raising DashEnded; does nothing otherwise.
-	/// </summary>
 	public void Cancel()
 	{
 		if (!Dashing)

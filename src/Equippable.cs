@@ -7,23 +7,11 @@ using UnityEngine;
 public class Equippable : MonoBehaviour
 {
 	public Sprite Icon;
-	/// <summary>
-	/// Load it takes of the save's EquipmentLoad.
-	/// </summary>
 	public int EquipCost = 1;
 	public EquippableType EquippableType;
-	/// <summary>
-	/// Hidden items are not offered at level-up and get no HUD icon.
-	/// </summary>
 	public bool Hidden;
-	/// <summary>
-	/// Chosen on the equip screen.
-	/// </summary>
 	public bool IsEquipped;
 
-	/// <summary>
-	/// Save id and localization key: the object's name, which the equip list writes to the save.
-	/// </summary>
 	public string Id => name;
 
 	/// <summary>

@@ -11,33 +11,23 @@ using UnityEngine;
 /// </summary>
 public class EquippableManager : MonoBehaviour
 {
-	/// <summary>
-	/// Every equippable under this object, in child order.
-	/// </summary>
 	public List<Equippable> Equippables => GetComponentsInChildren<Equippable>(true).ToList();
 
-	/// <summary>
-	/// The items of the given type in the scene's manager; with unlockedOnly, items whose
-	/// MetaUnlockable is still locked are left out.
-	/// </summary>
 	public static List<Equippable> GetAvailable(EquippableType type, bool unlockedOnly = false)
 	{
 		return FindObjectOfType<EquippableManager>().Equippables.Where(e => e.EquippableType == type
 			&& (!unlockedOnly || e.GetComponent<MetaUnlockable>() == null || e.GetComponent<MetaUnlockable>().Unlocked)).ToList();
 	}
 
-	/// <summary>
-	/// The item with the given id, or null.
-	/// </summary>
 	public static Equippable GetByName(string name)
 	{
 		return FindObjectOfType<EquippableManager>().Equippables.Find(e => e.Id == name);
 	}
 
 	/// <summary>
-	/// Creates one child item per entry of a JSON array (src/Data/Equippables.json): "Id" names the
-	/// object, "Class" the Equippable component to add, the other keys set that component's fields,
-	/// and an optional "Shop" object adds a ShopItem and sets its fields.
+	/// Creates one child item per entry of a JSON array: "Id" names the object, "Class" the
+	/// Equippable component to add, the other keys set that component's fields, and an optional
+	/// "Shop" object adds a ShopItem and sets its fields.
 	/// </summary>
 	public void Load(string json)
 	{

@@ -12,9 +12,6 @@ public class Experience : MonoBehaviour
 	public int UpgradePoints;
 	public AudioClip LevelUpClip;
 
-	/// <summary>
-	/// Adds amount and levels up as many times as it pays for. Silent skips the level-up sound.
-	/// </summary>
 	public void DoAddExperience(int amount, bool silent = false)
 	{
 		if (Level >= Thresholds.Length - 1)

@@ -8,8 +8,5 @@ public class HighscoreData
 {
 	public int Score;
 	public int Checksum;
-	/// <summary>
-	/// The current Score has been uploaded.
-	/// </summary>
 	public bool Submitted;
 }

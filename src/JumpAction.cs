@@ -11,19 +11,10 @@ public class JumpAction : MonoBehaviour
 	public float JumpVelocity = 14;
 	public float DiveVelocity = 20;
 	public float JumpTorque = 360;
-	/// <summary>
-	/// Solid colliders on these layers, just under the body's collider, count as ground.
-	/// </summary>
 	public LayerMask GroundMask = ~0;
 	public float GroundRadius = 0.1f;
 
-	/// <summary>
-	/// Fires on each jump.
-	/// </summary>
 	public UnityEvent UEJump = new UnityEvent();
-	/// <summary>
-	/// Fires on landing, with the velocity of the impact.
-	/// </summary>
 	public UnityEvent<Vector2> UELand = new UnityEvent<Vector2>();
 
 	public bool Grounded { get; private set; }

@@ -15,19 +15,10 @@ public class LevelObject
     /// </summary>
     public string Scene;
 
-    /// <summary>
-    /// Chapter name: key of the map background and colour scheme, and of "chapter_" + lower case.
-    /// </summary>
     public string Chapter;
 
-    /// <summary>
-    /// Shown on the map as it is, without localization.
-    /// </summary>
     public string Name;
 
-    /// <summary>
-    /// Nothing means no objective.
-    /// </summary>
     public LevelObjective Objective1 = LevelObjective.Nothing;
     public LevelObjective Objective2 = LevelObjective.Nothing;
     public LevelObjective Objective3 = LevelObjective.Nothing;
@@ -41,13 +32,7 @@ public class LevelObject
     public bool ConnectionLeft;
     public bool ConnectionRight;
 
-    /// <summary>
-    /// This cell's indices in Levels.Grid.
-    /// </summary>
     public Vector2Int Position;
 
-    /// <summary>
-    /// Whether the equip screen comes before the level.
-    /// </summary>
     public bool EquipScreen;
 }

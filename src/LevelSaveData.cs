@@ -11,9 +11,6 @@ public class LevelSaveData
 	/// Map button interactable even without a cleared neighbour.
 	/// </summary>
 	public bool Available;
-	/// <summary>
-	/// The "newly available" effect has been played.
-	/// </summary>
 	public bool Presented;
 	public bool Objective1Cleared;
 	public bool Objective2Cleared;

@@ -10,9 +10,6 @@ public class Levels : SerializedScriptableObject
 {
     public LevelObject[,] Grid;
 
-    /// <summary>
-    /// The cell that loads the given scene, or null when no cell does.
-    /// </summary>
     public LevelObject Find(string scene)
     {
         foreach (var levelObject in Grid)
@@ -26,9 +23,9 @@ public class Levels : SerializedScriptableObject
     }
 
     /// <summary>
-    /// Builds the campaign from JSON (src/Data/Levels.json): an array of rows from the top, each an
-    /// array of cells from the left, null for an empty cell. Rows must be of equal length. Each cell
-    /// gets its Position from where it stands.
+    /// Builds the campaign from JSON: an array of rows from the top, each an array of cells from the
+    /// left, null for an empty cell. Rows must be of equal length. Each cell gets its Position from
+    /// where it stands.
     /// </summary>
     public static Levels Load(string json)
     {

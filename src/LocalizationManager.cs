@@ -11,19 +11,12 @@ using UnityEngine;
 /// </summary>
 public class LocalizationManager : SerializedMonoBehaviour
 {
-    /// <summary>
-    /// The string table of each language, keyed by language name ("English"); the names are
-    /// Application.systemLanguage names. Filled by whoever builds the boot objects.
-    /// </summary>
     public Dictionary<string, TextAsset> Languages = new Dictionary<string, TextAsset>();
 
     public event LanguageChangeHandler LanguageChanged;
 
     private Dictionary<string, string> strings;
 
-    /// <summary>
-    /// The table of the current language; until SetLanguage is called, the first language.
-    /// </summary>
     private Dictionary<string, string> Strings
     {
         get
@@ -91,9 +84,6 @@ public class LocalizationManager : SerializedMonoBehaviour
         return string.Join(", ", names);
     }
 
-    /// <summary>
-    /// A random tip of the category ("arcade", "campaign"), or "" when it has none.
-    /// </summary>
     public string RandomTip(string category)
     {
         var prefix = "tip_" + category + "_";
@@ -101,19 +91,12 @@ public class LocalizationManager : SerializedMonoBehaviour
         return tips.Count > 0 ? RandomUtil.Item(tips) : "";
     }
 
-    /// <summary>
-    /// Switches to the language (a key of Languages) and raises LanguageChanged.
-    /// </summary>
     public void SetLanguage(string language)
     {
         strings = Parse(Languages[language]);
         LanguageChanged?.Invoke();
     }
 
-    /// <summary>
-    /// When options.Language is "Auto" (or no language here), picks the system language if there
-    /// is a table for it, else English, else the first, and writes it back to options.Language.
-    /// </summary>
     public void SelectLanguage(Options options)
     {
         if (options.Language != "Auto" && Languages.ContainsKey(options.Language))
@@ -126,9 +109,6 @@ public class LocalizationManager : SerializedMonoBehaviour
             : Languages.Keys.First();
     }
 
-    /// <summary>
-    /// Subscribes handler to LanguageChanged and calls it once now.
-    /// </summary>
     public void RegisterChangeFunction(LanguageChangeHandler handler)
     {
         LanguageChanged += handler;

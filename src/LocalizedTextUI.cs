@@ -35,9 +35,6 @@ public class LocalizedTextUI : MonoBehaviour
         OnLanguageChanged();
     }
 
-    /// <summary>
-    /// Looks Key up again and rewrites the text.
-    /// </summary>
     public void OnLanguageChanged()
     {
         if (text == null)

@@ -6,22 +6,13 @@ using UnityEngine;
 /// </summary>
 public class MetaUnlockable : MonoBehaviour
 {
-    /// <summary>
-    /// Id kept in the save's Unlocks.
-    /// </summary>
     public string Key;
 
-    /// <summary>
-    /// AccumulatedGems needed to unlock it.
-    /// </summary>
     public int Threshold;
 
     public string DisplayName;
     public MetaUnlockableType DisplayType;
     public Sprite Icon;
 
-    /// <summary>
-    /// Runtime state, set from the save.
-    /// </summary>
     public bool Unlocked;
 }

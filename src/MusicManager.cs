@@ -21,8 +21,7 @@ public class MusicManager : MonoBehaviour
     /// Fades from the current track to clip; a null clip fades to silence. restart: true starts
     /// clip from its beginning even when it is already the current track (levels and boss themes
     /// pass true); false, and the one-argument form, keep an already-playing clip going (menu,
-    /// map, shop and successive arcade levels). This is the reading that fits every call; it
-    /// does not mean "loop", since all music loops and is cut by the next cross-fade.
+    /// map, shop and successive arcade levels).
     /// </summary>
     public static void CrossFade(AudioClip clip, bool restart = false)
     {

@@ -17,17 +17,11 @@ public class ObjectPool
 		this.prefab = prefab;
 	}
 
-	/// <summary>
-	/// Uses the prefab's own rotation and no parent.
-	/// </summary>
 	public PoolObject Instantiate(Vector3 position)
 	{
 		return Instantiate(position, prefab.transform.rotation);
 	}
 
-	/// <summary>
-	/// The parent is the transform the object should move with; null leaves it at the scene root.
-	/// </summary>
 	public PoolObject Instantiate(Vector3 position, Quaternion rotation, Transform parent = null)
 	{
 		PoolObject instance;
@@ -58,9 +52,6 @@ public class ObjectPool
 		free.Add(instance);
 	}
 
-	/// <summary>
-	/// Despawns every instance that is out of the pool and still active.
-	/// </summary>
 	internal void DespawnAll()
 	{
 		foreach (var instance in instances.ToArray())

@@ -8,9 +8,6 @@ public class OptionsGroupUI : MonoBehaviour
 {
     public CanvasGroup CanvasGroup;
 
-    /// <summary>
-    /// Hides the page shown before, if any, and shows this one.
-    /// </summary>
     public virtual void DoShow(OptionsGroupUI previous)
     {
         if (previous != null && previous != this)
@@ -20,9 +17,6 @@ public class OptionsGroupUI : MonoBehaviour
         SetVisible(true);
     }
 
-    /// <summary>
-    /// Hides this page.
-    /// </summary>
     public virtual void DoHide()
     {
         SetVisible(false);

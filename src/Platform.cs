@@ -7,19 +7,10 @@ using UnityEngine;
 /// </summary>
 public class Platform : ScriptableObject
 {
-	/// <summary>
-	/// The leaderboard asset callers instantiate; it must be the one made for this platform.
-	/// </summary>
 	public Leaderboard Leaderboard;
 
-	/// <summary>
-	/// Set by a subclass once its service has signed in.
-	/// </summary>
 	public bool Initialized { get; protected set; }
 
-	/// <summary>
-	/// Where the stores are written.
-	/// </summary>
 	public Storage Storage { get; } = new Storage();
 
 	public virtual void Initialize()

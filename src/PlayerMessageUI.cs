@@ -14,9 +14,6 @@ public class PlayerMessageUI : PoolObject
     private float time;
     private Vector3 start;
 
-    /// <summary>
-    /// Shows the text from where the pool placed this instance, restarting the rise and fade.
-    /// </summary>
     public void Initialize(string text)
     {
         Text.text = text;

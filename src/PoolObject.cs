@@ -14,9 +14,6 @@ public class PoolObject : MonoBehaviour
 	/// </summary>
 	public event Action<PoolObject, bool> DespawnDetails;
 
-	/// <summary>
-	/// The pool that made this instance; not copied to clones.
-	/// </summary>
 	[NonSerialized]
 	internal ObjectPool Pool;
 
@@ -24,16 +21,10 @@ public class PoolObject : MonoBehaviour
 	{
 	}
 
-	/// <summary>
-	/// Called once for each instance a pool creates, before its first Respawn.
-	/// </summary>
 	public virtual void OnCreation()
 	{
 	}
 
-	/// <summary>
-	/// Resets the object for a new use; the pool calls it after placing and activating the object.
-	/// </summary>
 	public virtual void Respawn()
 	{
 		foreach (var recyclable in GetComponentsInChildren<IRecyclable>(true))

@@ -10,9 +10,6 @@ public class RogueliteWaveUI : MonoBehaviour
 	public Slider Progress;
 	public Text WaveText;
 	public GameObject FlawlessIcon;
-	/// <summary>
-	/// Set by the level script that drives this display; may be null.
-	/// </summary>
 	public GemSpawner GemSpawner;
 
 	/// <summary>

@@ -8,9 +8,6 @@ public class SegmentedBarSegmentUI : MonoBehaviour
 {
     public Image Bar;
 
-    /// <summary>
-    /// Optional fill of a partly full segment.
-    /// </summary>
     public Slider Slider;
 
     public RectTransform rectTransform

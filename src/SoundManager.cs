@@ -22,7 +22,7 @@ public static class SoundManager
 
     /// <summary>
     /// The first group of the AudioMixerManager's mixer whose path matches name; null (straight
-    /// to the listener) when there is no such mixer.
+    /// to the listener) when there is no AudioMixerManager.
     /// </summary>
     internal static AudioMixerGroup MixerGroup(string name)
     {

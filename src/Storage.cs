@@ -29,9 +29,6 @@ public class Storage
 		callback(store, 0);
 	}
 
-	/// <summary>
-	/// Deletes the entry and puts the store's values back to their defaults.
-	/// </summary>
 	public void Clear(Store store, string key, StorageHandler callback)
 	{
 		var path = PathOf(key);

@@ -10,14 +10,8 @@ using UnityEngine;
 /// </summary>
 public abstract class Store : ScriptableObject
 {
-	/// <summary>
-	/// Raised at the start of Save, before the store is written.
-	/// </summary>
 	public event StorageHandler BeforeSaving;
 
-	/// <summary>
-	/// Raised once the store has been written, before the Save callback.
-	/// </summary>
 	public event StorageHandler Saved;
 
 	// The field initializers of the subclass have run when this constructor body runs, so these
@@ -29,17 +23,11 @@ public abstract class Store : ScriptableObject
 		defaults = ToJson();
 	}
 
-	/// <summary>
-	/// The name the store is loaded by in StoreManager ("Save", "Options").
-	/// </summary>
 	public string GetName()
 	{
 		return GetType().Name;
 	}
 
-	/// <summary>
-	/// The Storage key the store is written under, taken at call time.
-	/// </summary>
 	internal virtual string GetKey()
 	{
 		return GetName();
@@ -55,9 +43,6 @@ public abstract class Store : ScriptableObject
 		});
 	}
 
-	/// <summary>
-	/// Erases the stored entry and puts the values back to their defaults.
-	/// </summary>
 	public void Clear(StorageHandler callback)
 	{
 		Game.Instance.Platform.Storage.Clear(this, GetKey(), callback);

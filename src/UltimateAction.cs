@@ -6,16 +6,10 @@ using UnityEngine;
 /// </summary>
 public class UltimateAction : MonoBehaviour
 {
-	/// <summary>
-	/// Set by Ultimate.Equip; null when none is equipped.
-	/// </summary>
 	public Ultimate Ultimate;
 
 	Player player;
 
-	/// <summary>
-	/// The whole uses of the ultimate that the stored power pays for.
-	/// </summary>
 	public int ChargesCurrent => Ultimate == null ? 0 : Mathf.FloorToInt(player.UltimatePower.Value / Ultimate.Cost);
 
 	void Start()

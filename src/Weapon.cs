@@ -14,9 +14,6 @@ public class Weapon : Equippable
 	public Interval Interval = new Interval();
 	public UnityEvent Used = new UnityEvent();
 
-	/// <summary>
-	/// Replaces the held weapon; ready to fire at once.
-	/// </summary>
 	public override void Equip(Player player)
 	{
 		player.AttackAction.Weapon = this;

@@ -20,9 +20,6 @@ public class XRandom
         state = (z ^ (z >> 31)) | 1;
     }
 
-    /// <summary>
-    /// Seeded from UnityEngine.Random, so it differs between uses but follows its seed.
-    /// </summary>
     public XRandom() : this(UnityEngine.Random.Range(int.MinValue, int.MaxValue))
     {
     }
@@ -35,17 +32,11 @@ public class XRandom
         return state * 0x2545F4914F6CDD1DUL;
     }
 
-    /// <summary>
-    /// A non-negative int, 0 to int.MaxValue.
-    /// </summary>
     public int Int()
     {
         return (int)(Next() >> 33);
     }
 
-    /// <summary>
-    /// Uniform in [0, 1).
-    /// </summary>
     public float Float()
     {
         return (Next() >> 40) * (1f / (1 << 24));
@@ -77,9 +68,6 @@ public class XRandom
         return candidates[Range(0, candidates.Count)];
     }
 
-    /// <summary>
-    /// Up to count distinct elements that pass the filter (all when it is null), in random order.
-    /// </summary>
     public List<T> ItemTake<T>(IList<T> items, int count, Func<T, bool> filter = null)
     {
         var candidates = filter == null ? items.ToList() : items.Where(filter).ToList();
