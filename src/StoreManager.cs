@@ -1,5 +1,8 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
+using KartridgeSDK.Core;
+using Random = UnityEngine.Random;
+using System.Collections.Generic;
 
 /// <summary>
 /// Reports a storage result for the store with an integer error code.
