@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The instances of one prefab. Instantiate hands out the last despawned instance, or a new clone
 /// of the prefab when none is free; either way it is placed, activated and respawned before it is
-/// returned. Instances destroyed with their parent or scene are dropped.
+/// returned.
 /// </summary>
 public class ObjectPool
 {
@@ -17,27 +17,15 @@ public class ObjectPool
 		this.prefab = prefab;
 	}
 
-	/// <summary>
-	/// Uses the prefab's own rotation and no parent.
-	/// </summary>
 	public PoolObject Instantiate(Vector3 position)
 	{
 		return Instantiate(position, prefab.transform.rotation);
 	}
 
-	/// <summary>
-	/// The parent is the transform the object should move with; null leaves it at the scene root.
-	/// </summary>
 	public PoolObject Instantiate(Vector3 position, Quaternion rotation, Transform parent = null)
 	{
-		PoolObject instance = null;
-		while (instance == null && free.Count > 0)
-		{
-			instance = free[free.Count - 1];
-			free.RemoveAt(free.Count - 1);
-		}
-
-		if (instance == null)
+		PoolObject instance;
+		if (free.Count == 0)
 		{
 			instance = Object.Instantiate(prefab, position, rotation, parent);
 			instance.Pool = this;
@@ -47,6 +35,8 @@ public class ObjectPool
 		}
 		else
 		{
+			instance = free[free.Count - 1];
+			free.RemoveAt(free.Count - 1);
 			instance.transform.SetParent(parent, false);
 			instance.transform.position = position;
 			instance.transform.rotation = rotation;
@@ -59,19 +49,11 @@ public class ObjectPool
 
 	internal void Return(PoolObject instance)
 	{
-		if (!free.Contains(instance))
-		{
-			free.Add(instance);
-		}
+		free.Add(instance);
 	}
 
-	/// <summary>
-	/// Despawns every instance that is out of the pool and still active.
-	/// </summary>
 	internal void DespawnAll()
 	{
-		instances.RemoveAll(d => d == null);
-		free.RemoveAll(d => d == null);
 		foreach (var instance in instances.ToArray())
 		{
 			if (instance.gameObject.activeSelf && !free.Contains(instance))

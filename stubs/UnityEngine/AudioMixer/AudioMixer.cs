@@ -23,7 +23,7 @@ namespace UnityEngine.Audio
         public AudioMixerGroup[] FindMatchingGroups(string subPath)
         {
             if (!groups.TryGetValue(subPath, out var group))
-                groups[subPath] = group = new AudioMixerGroup { name = subPath, audioMixer = this };
+                groups[subPath] = group = new AudioMixerGroup { name = subPath };
             return new[] { group };
         }
     }
