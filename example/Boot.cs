@@ -243,7 +243,7 @@ public static class Boot
 	/// <summary>
 	/// The widget prefabs that the options hierarchy builds itself from.
 	/// </summary>
-	static HierarchyRepository Repository(Transform prefabs)
+	public static HierarchyRepository Repository(Transform prefabs)
 	{
 		var r = ScriptableObject.CreateInstance<HierarchyRepository>();
 		r.Button = Row<HButtonUI>(prefabs, "HButton");

@@ -4,14 +4,15 @@ using UnityEngine;
 /// <summary>
 /// Builds the player as its level prefab holds it: a 1 x 1 body standing on its feet at position,
 /// every part on the root and wired to the Player, the graphic, the muzzle and the stomp trigger
-/// as children.
+/// as children. Under an inactive parent it is a prefab: it comes alive only in its copies.
 /// </summary>
 public static class PlayerBuilder
 {
-	public static Player Build(Vector3 position)
+	public static Player Build(Vector3 position, Transform parent = null)
 	{
 		var root = new GameObject("Player");
 		root.SetActive(false);
+		root.transform.SetParent(parent, false);
 		root.transform.position = position;
 		var player = root.AddComponent<Player>();
 		player.Rigidbody2D = root.AddComponent<Rigidbody2D>();

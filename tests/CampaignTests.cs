@@ -1,0 +1,77 @@
+using UnityEngine;
+using Xunit;
+
+public class CampaignTests
+{
+	const string TwoWaves = "WAVE START\nSkull 1\nWAVE END\nWAVE START\nSkull 2\nWAVE END";
+
+	static CampaignLevelResultUI Result => Object.FindObjectOfType<CampaignLevelResultUI>();
+
+	static bool Shown(CampaignLevelResult result)
+	{
+		return Result != null && Result.Animator.GetBool(result.ToString());
+	}
+
+	/// <summary>
+	/// Saves the save's content and starts "Inferno 1" with two waves, as Play on its equip screen
+	/// does.
+	/// </summary>
+	static void StartLevel(Save save)
+	{
+		save.Save();
+		TestWorld.Scene("Inferno 1", () => LevelScene.Campaign(TwoWaves));
+		TestWorld.Load("Inferno 1");
+	}
+
+	[Fact]
+	public void LevelPlayedToTheEndIsSavedAsClearedAndShowsTheResult()
+	{
+		var save = TestWorld.Boot();
+		save.Gems = 100;
+		save.GetOrCreateSaveData("Inferno 1").Tries = 2;
+		StartLevel(save);
+
+		LevelScene.Fight(() => Shown(CampaignLevelResult.Success));
+
+		var stored = LevelScene.Stored();
+		var data = stored.LevelSaveData["Inferno 1"];
+		Assert.True(data.Cleared);
+		Assert.Equal(3, data.Tries);
+		Assert.True(data.Objective1Cleared && data.Objective2Cleared && data.Objective3Cleared);
+		// Three enemies of three gems each.
+		Assert.Equal(109, stored.Gems);
+		Assert.Equal(new[] { "2/2", "9", "109", "3" }, new[] { Result.WaveText.text, Result.GemsText.text, Result.TotalGemsText.text, Result.TriesText.text });
+	}
+
+	[Fact]
+	public void DeathInALevelSavesAFailure()
+	{
+		StartLevel(TestWorld.Boot());
+		LevelScene.Fight(() => Object.FindObjectOfType<Enemy>() != null);
+
+		LevelScene.Kill(Player.Instance.GetComponent<HitArea>());
+		LevelScene.Run(() => Shown(CampaignLevelResult.Failure));
+
+		Assert.True(Shown(CampaignLevelResult.Failure));
+		var data = LevelScene.Stored().LevelSaveData["Inferno 1"];
+		Assert.False(data.Cleared);
+		Assert.Equal(1, data.Tries);
+		Assert.Equal("0/2", Result.WaveText.text);
+	}
+
+	[Fact]
+	public void LevelGivesThePlayerTheSavedLoadout()
+	{
+		var save = TestWorld.Boot();
+		save.Bought.AddRange(new[] { "Spread Gun", "Health Upgrade" });
+		save.EquipmentLoad = 4;
+		save.EquippedWeapon = "Spread Gun";
+		save.EquippedUpgrades.Add("Health Upgrade");
+		StartLevel(save);
+
+		LevelScene.Fight(() => Player.Instance != null && Player.Instance.AttackAction.Weapon != null);
+
+		Assert.Equal("Spread Gun", Player.Instance.AttackAction.Weapon.Id);
+		Assert.Equal(13, Player.Instance.Health.Max);
+	}
+}
