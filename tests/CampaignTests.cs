@@ -1,3 +1,4 @@
+using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -73,5 +74,23 @@ public class CampaignTests
 
 		Assert.Equal("Spread Gun", Player.Instance.AttackAction.Weapon.Id);
 		Assert.Equal(13, Player.Instance.Health.Max);
+	}
+
+	[Fact]
+	public void PauseKeyPausesTheLevelAndResumeGoesOn()
+	{
+		StartLevel(TestWorld.Boot());
+		LevelScene.Run(() => Player.Instance != null);
+		var options = Object.FindObjectOfType<OptionsUI>();
+
+		TestWorld.Press(Key.P);
+		Assert.True(Game.Instance.Paused);
+		Assert.True(options.IsShowing);
+		var selected = Game.Instance.EventSystem.currentSelectedGameObject.GetComponent<LocalizedTextUI>();
+		Assert.Equal("campaign_level_menu_back", selected.Key);
+
+		TestWorld.Press(Key.Return);
+		Assert.False(Game.Instance.Paused);
+		Assert.False(options.IsShowing);
 	}
 }
