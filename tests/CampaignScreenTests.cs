@@ -74,4 +74,83 @@ public class CampaignScreenTests
 		TestWorld.WaitForScene("Tutorial");
 		Assert.Equal("Tutorial", LevelScene.Stored().CurrentLevel);
 	}
+
+	/// <summary>
+	/// The "Equip" scene: the equipment screen with its item, title, row and notch prefabs, and
+	/// the items in their manager.
+	/// </summary>
+	static void BuildEquip()
+	{
+		var canvas = new GameObject("Canvas", typeof(RectTransform));
+		canvas.AddComponent<Canvas>();
+		LevelScene.Equippables(canvas.transform);
+		var screen = LevelScene.Add<EquipmentScreen>(canvas.transform, "Equipment");
+		var e = screen.transform;
+		screen.Container = LevelScene.Add<ScrollingDiagonalContainerUI>(e, "Items");
+		screen.LoadBar = LevelScene.Add<ScrollingDiagonalContainerUI>(e, "Load");
+		screen.LoadText = LevelScene.Add<Text>(e, "Load Text");
+		screen.TooltipTitle = LevelScene.Add<TextMeshProUGUI>(e, "Title");
+		screen.TooltipDescription = LevelScene.Add<TextMeshProUGUI>(e, "Description");
+		screen.TooltipCost = LevelScene.Add<Text>(e, "Cost");
+		screen.TooltipAnimator = screen.TooltipTitle.gameObject.AddComponent<Animator>();
+		screen.PlayButton = LevelScene.Add<Button>(e, "Play");
+		screen.PlayButton.onClick.AddListener(screen.SaveAndProceed);
+
+		var prefabs = LevelScene.Prefabs();
+		screen.Title = LevelScene.Add<TextMeshProUGUI>(prefabs, "Title");
+		screen.Row = (RectTransform)LevelScene.Child(prefabs, "Row").transform;
+		screen.LoadNotch = LevelScene.Add<Image>(prefabs, "Notch");
+		var item = screen.ItemButton = LevelScene.Add<EquipItem>(prefabs, "Item");
+		item.Button = item.gameObject.AddComponent<Button>();
+		item.Image = item.gameObject.AddComponent<Image>();
+		item.Text = LevelScene.Add<Text>(item.transform, "Cost");
+		item.Border = LevelScene.Add<Image>(item.transform, "Border");
+	}
+
+	/// <summary>
+	/// Selects the item's button and presses Ok, as the player picks an item.
+	/// </summary>
+	static void Choose(string item)
+	{
+		Game.Instance.EventSystem.SetSelectedGameObject(Object.FindObjectsOfType<EquipItem>().Single(i => i.name == item).gameObject);
+		TestWorld.Press(Key.Return);
+	}
+
+	[Fact]
+	public void EquipScreenChangesTheSavedLoadoutWithinTheLoad()
+	{
+		var save = TestWorld.Boot();
+		save.Bought.AddRange(new[] { "Spread Gun", "Health Upgrade" });
+		save.EquipmentLoad = 2;
+		save.Save();
+		TestWorld.Scene("Equip", BuildEquip);
+		TestWorld.Load("Equip");
+
+		Choose("Spread Gun");
+		Assert.Equal("Spread Gun", save.EquippedWeapon);
+		Choose("Health Upgrade");
+		Assert.Empty(save.EquippedUpgrades);
+		var notice = Game.Instance.LocalizationManager.GetString("equip_overburdened");
+		Assert.Contains(Object.FindObjectsOfType<NotificationUI>(), n => n.Text.text == notice);
+	}
+
+	/// <summary>
+	/// A new slot at the equip screen of the level chosen on the map: Play goes into the level
+	/// with the starting weapon.
+	/// </summary>
+	[Fact]
+	public void FreshSlotPlaysFromItsFirstEquipScreen()
+	{
+		var save = TestWorld.Boot();
+		save.CurrentLevel = "Inferno 1";
+		save.Save();
+		TestWorld.Scene("Equip", BuildEquip);
+		TestWorld.Scene("Inferno 1", () => LevelScene.Campaign(""));
+		TestWorld.Load("Equip");
+
+		TestWorld.Press(Key.Return);
+		TestWorld.WaitForScene("Inferno 1");
+		LevelScene.Run(() => Player.Instance != null && Player.Instance.AttackAction.Weapon != null);
+		Assert.Equal("Blaster", Player.Instance.AttackAction.Weapon.Id);
+	}
 }

@@ -140,11 +140,12 @@ public static class LevelScene
 	}
 
 	/// <summary>
-	/// The items of src/Data/Equippables.json under their manager, as the player items prefab.
+	/// The items of src/Data/Equippables.json under their manager: as the player items prefab, or
+	/// as a screen holds them.
 	/// </summary>
-	public static EquippableManager Equippables(Transform prefabs)
+	public static EquippableManager Equippables(Transform parent)
 	{
-		var manager = Child(prefabs, "Player Items").AddComponent<EquippableManager>();
+		var manager = Child(parent, "Player Items").AddComponent<EquippableManager>();
 		manager.Load(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Equippables.json")));
 		return manager;
 	}
