@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using InControl;
 using UnityEngine;
 using Xunit;
@@ -92,5 +93,25 @@ public class CampaignTests
 		TestWorld.Press(Key.Return);
 		Assert.False(Game.Instance.Paused);
 		Assert.False(options.IsShowing);
+	}
+
+	/// <summary>
+	/// Wave 1 spawns at "Right", wave 2 at "Left"; the line counted "many" spawns nothing.
+	/// </summary>
+	[Fact]
+	public void ScriptSpawnsItsWavesAtTheNamedPointsAndSetsValues()
+	{
+		TestWorld.Boot();
+		CampaignLevel level = null;
+		TestWorld.Scene("Inferno 1", () => level = LevelScene.Campaign(
+			"SET SubSpawnDelay 50\nWAVE START\nSkull 1 random SP:Right\nWAVE END\n" +
+			"WAVE START\nSkull many random SP:Left\nSkull 1 random SP:Left\nWAVE END"));
+		TestWorld.Load("Inferno 1");
+		var killed = new List<float>();
+
+		LevelScene.Fight(() => level.Interpreter.CurrentWave == 2, killed: e => killed.Add(e.transform.position.x));
+
+		Assert.Equal(new[] { 0.3f, 0f }, killed);
+		Assert.Equal(0.05f, level.Interpreter.SubSpawnDelay);
 	}
 }

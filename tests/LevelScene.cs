@@ -17,8 +17,8 @@ public static class LevelScene
 	public static readonly Vector3 Floor = new Vector3(0, -10, 0);
 
 	/// <summary>
-	/// A campaign level whose script is spawned at two points beside the player, who collects the
-	/// gems of the enemies killed there. "Skull" is the enemy of the script.
+	/// A campaign level whose script spawns at two points, "Left" and "Right", at the player's feet,
+	/// so the player collects the gems of the enemies killed there. "Skull" is the script's enemy.
 	/// </summary>
 	public static CampaignLevel Campaign(string script)
 	{
@@ -37,7 +37,7 @@ public static class LevelScene
 		level.HUDPrefab = Hud(prefabs);
 		level.OptionsPrefab = Options(prefabs);
 		level.PlayerPrefab = Player(prefabs);
-		level.Interpreter = Interpreter(root.transform, prefabs, script, Floor + new Vector3(0, 0.5f, 0), Floor + new Vector3(0.3f, 0.5f, 0));
+		level.Interpreter = Interpreter(root.transform, prefabs, script, ("Left", Floor + new Vector3(0, 0.5f, 0)), ("Right", Floor + new Vector3(0.3f, 0.5f, 0)));
 		return level;
 	}
 
@@ -64,10 +64,10 @@ public static class LevelScene
 	}
 
 	/// <summary>
-	/// The spawn script with its enemy repository ("Skull"), a spawn point at each position, and
-	/// the gem spawner whose gems fall where the enemy died.
+	/// The spawn script with its enemy repository ("Skull"), the named spawn points, and the gem
+	/// spawner whose gems stay where the enemy died.
 	/// </summary>
-	public static LevelSpawnInterpreter Interpreter(Transform parent, Transform prefabs, string script, params Vector3[] points)
+	public static LevelSpawnInterpreter Interpreter(Transform parent, Transform prefabs, string script, params (string name, Vector3 position)[] points)
 	{
 		var go = Child(parent, "Spawn Interpreter");
 		var interpreter = go.AddComponent<LevelSpawnInterpreter>();
@@ -76,9 +76,9 @@ public static class LevelScene
 		interpreter.SpawnEffect = Child(prefabs, "Spawn Effect").AddComponent<PoolObject>();
 		interpreter.EnemyRepository = ScriptableObject.CreateInstance<EnemyRepository>();
 		interpreter.EnemyRepository.Enemies = new System.Collections.Generic.Dictionary<string, Enemy> { ["Skull"] = Enemy(prefabs, "Skull") };
-		for (int i = 0; i < points.Length; i++)
+		foreach (var point in points)
 		{
-			Child(go.transform, "Point " + i).AddComponent<SpawnPoint>().transform.position = points[i];
+			Child(go.transform, point.name).AddComponent<SpawnPoint>().transform.position = point.position;
 		}
 		interpreter.GemSpawner = go.AddComponent<GemSpawner>();
 		interpreter.GemSpawner.Timeline = interpreter.Timeline;
@@ -214,14 +214,16 @@ public static class LevelScene
 	}
 
 	/// <summary>
-	/// Runs frames, killing each enemy once it has faded in, until done or the seconds have passed.
+	/// Runs frames, killing each enemy once it has faded in (and passing it to killed first), until
+	/// done or the seconds have passed.
 	/// </summary>
-	public static void Fight(Func<bool> done, float seconds = 60)
+	public static void Fight(Func<bool> done, float seconds = 60, Action<Enemy> killed = null)
 	{
 		Run(done, seconds, () =>
 		{
 			foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Enemy>().Where(e => e.Health.IsAlive && !e.Stun.IsStunned))
 			{
+				killed?.Invoke(enemy);
 				Kill(enemy.HitArea);
 			}
 		});
