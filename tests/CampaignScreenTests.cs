@@ -12,7 +12,7 @@ public class CampaignScreenTests
 	/// The "Map" scene: the map screen with one level button prefab for every type, a colour
 	/// scheme and a background per chapter, and the objective row prefab.
 	/// </summary>
-	static void BuildMap()
+	internal static void BuildMap()
 	{
 		var canvas = new GameObject("Canvas", typeof(RectTransform));
 		canvas.AddComponent<Canvas>();

@@ -130,13 +130,29 @@ public static class LevelScene
 	}
 
 	/// <summary>
-	/// The player prefab as the levels spawn it (PlayerBuilder), with the effects animator.
+	/// The player prefab as the levels spawn it (PlayerBuilder), with the effects animator and the
+	/// flashing sprite.
 	/// </summary>
 	public static Player Player(Transform prefabs)
 	{
 		var player = PlayerBuilder.Build(Vector3.zero, prefabs);
 		player.AnimatorEffects = player.gameObject.AddComponent<Animator>();
+		player.FlashSprite = player.gameObject.AddComponent<FlashSprite>();
+		player.FlashSprite.SpriteRenderer = player.gameObject.AddComponent<SpriteRenderer>();
 		return player;
+	}
+
+	/// <summary>
+	/// A trigger area of the given size standing on the floor at x.
+	/// </summary>
+	public static TriggerArea Trigger(Transform parent, string name, float x, Vector2 size)
+	{
+		var area = Add<TriggerArea>(parent, name);
+		area.transform.position = Floor + new Vector3(x, size.y / 2, 0);
+		var box = area.gameObject.AddComponent<BoxCollider2D>();
+		box.size = size;
+		box.isTrigger = true;
+		return area;
 	}
 
 	/// <summary>
@@ -227,6 +243,17 @@ public static class LevelScene
 				Kill(enemy.HitArea);
 			}
 		});
+	}
+
+	/// <summary>
+	/// Holds the key down until done or the seconds have passed, then lets it go.
+	/// </summary>
+	public static void Hold(InControl.Key key, Func<bool> done, float seconds = 20)
+	{
+		InControl.InputManager.SetKey(key, true);
+		Run(done, seconds);
+		InControl.InputManager.SetKey(key, false);
+		EngineHost.Frame();
 	}
 
 	/// <summary>
