@@ -107,13 +107,23 @@ public static class LevelScene
 	/// </summary>
 	public static Enemy Enemy(Transform prefabs, string name, float health = 1)
 	{
-		var go = Child(prefabs, name);
-		var enemy = go.AddComponent<Enemy>();
+		return Enemy<Enemy>(prefabs, prefabs, name, health);
+	}
+
+	/// <summary>
+	/// An enemy of type T under parent (a boss stands in the scene), its hit area a trigger box,
+	/// its death effect and corpse prefabs under prefabs.
+	/// </summary>
+	public static T Enemy<T>(Transform parent, Transform prefabs, string name, float health) where T : Enemy
+	{
+		var go = Child(parent, name);
+		var enemy = go.AddComponent<T>();
 		enemy.Timeline = go.AddComponent<Timeline>();
 		enemy.Health = go.AddComponent<Health>();
 		enemy.Health.Max = enemy.Health.Initial = health;
 		enemy.HitArea = go.AddComponent<HitArea>();
 		enemy.HitArea.Health = enemy.Health;
+		go.AddComponent<BoxCollider2D>().isTrigger = true;
 		enemy.Stun = go.AddComponent<Stun>();
 		enemy.Stun.Timeline = enemy.Timeline;
 		enemy.FlashSprite = go.AddComponent<FlashSprite>();
@@ -127,6 +137,30 @@ public static class LevelScene
 		corpse.AddComponent<Rigidbody2D>().gravityScale = 0;
 		enemy.Corpse = corpse.AddComponent<PoolObject>();
 		return enemy;
+	}
+
+	/// <summary>
+	/// A projectile prefab: a weightless body whose trigger deals damage to the hit area it enters.
+	/// </summary>
+	public static ProjectilePoolObject Shot(Transform prefabs, string name, float damage = 1)
+	{
+		var go = Child(prefabs, name);
+		var shot = go.AddComponent<ProjectilePoolObject>();
+		shot.Rigidbody2D = go.AddComponent<Rigidbody2D>();
+		shot.Rigidbody2D.gravityScale = 0;
+		shot.Timeline = go.AddComponent<Timeline>();
+		shot.Damage = go.AddComponent<Damage>();
+		shot.Damage.Amount = damage;
+		shot.DamageArea = go.AddComponent<DamageArea>();
+		shot.DamageArea.Damage = shot.Damage;
+		var area = go.AddComponent<CircleCollider2D>();
+		area.isTrigger = true;
+		area.radius = 0.25f;
+		shot.ParticleSystem = Add<ParticleSystem>(go.transform, "Particles");
+		shot.SpriteRenderer = go.AddComponent<SpriteRenderer>();
+		shot.SpriteRendererGlow = Add<SpriteRenderer>(go.transform, "Glow");
+		shot.HitEffect = Child(prefabs, name + " Hit").AddComponent<PoolObject>();
+		return shot;
 	}
 
 	/// <summary>

@@ -69,4 +69,57 @@ public class SpecialLevelTests
 		TestWorld.WaitForScene("Map");
 		Assert.True(LevelScene.Stored().GetOrCreateSaveData("Inferno 1").Available);
 	}
+
+	/// <summary>
+	/// The "Boneyard Boss" scene: the level whose script calls the boss, the boss with its spine,
+	/// eyes, health bar and attacks, and its gem, which falls to the player.
+	/// </summary>
+	static void BuildBoneyardBoss()
+	{
+		var level = LevelScene.Campaign("BOSS SPAWN\nBOSS FINAL");
+		var prefabs = level.PlayerPrefab.transform.parent;
+		var boss = LevelScene.Enemy<BoneyardBoss>(level.transform, prefabs, "Boneyard Boss", 40);
+		var b = boss.transform;
+		boss.LevelSpawnInterpreter = level.Interpreter;
+		boss.Head = LevelScene.Add<SpriteRenderer>(b, "Head");
+		boss.Spine = new[] { boss.Head.transform, LevelScene.Child(b, "Bone").transform };
+		boss.Colliders = new Collider2D[] { boss.GetComponent<BoxCollider2D>() };
+		boss.HitAreas = new[] { boss.HitArea };
+		boss.LeftEye = LevelScene.Add<Animation>(boss.Head.transform, "Left Eye").transform;
+		boss.RightEye = LevelScene.Add<Animation>(boss.Head.transform, "Right Eye").transform;
+		LevelScene.Add<ParticleSystem>(boss.LeftEye, "Glow");
+		LevelScene.Add<ParticleSystem>(boss.RightEye, "Glow");
+		boss.HealthCanvasGroup = LevelScene.Add<CanvasGroup>(b, "Health Bar");
+		boss.HealthSlider = LevelScene.Add<UnityEngine.UI.Slider>(boss.HealthCanvasGroup.transform, "Slider");
+		boss.HealthText = LevelScene.Add<UnityEngine.UI.Text>(boss.HealthCanvasGroup.transform, "Text");
+		boss.Projectile = LevelScene.Shot(prefabs, "Eye Shot");
+		boss.Laser = LevelScene.Shot(prefabs, "Laser");
+		boss.Explosion = LevelScene.Child(prefabs, "Explosion").AddComponent<PoolObject>();
+
+		var gem = boss.BossGem = level.Interpreter.BossGem = LevelScene.Add<BossGem>(b, "Boss Gem");
+		gem.Animator = gem.gameObject.AddComponent<Animator>();
+		gem.Timeline = gem.gameObject.AddComponent<Chronos.Timeline>();
+		gem.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+		gem.Destination = LevelScene.Floor + Vector3.up * 0.5f;
+	}
+
+	[Fact]
+	public void BossDeathReleasesItsGemWhichPaysOnceAndClearsTheLevel()
+	{
+		TestWorld.Boot().Save();
+		TestWorld.Scene("Boneyard Boss", BuildBoneyardBoss);
+		TestWorld.Load("Boneyard Boss");
+		var boss = Object.FindObjectOfType<BoneyardBoss>();
+		// Shot down in its final phase.
+		LevelScene.Run(() => boss.Colliders[0].enabled);
+		EngineHost.Frames(30);
+
+		LevelScene.Kill(boss.HitArea);
+		LevelScene.Run(() => Object.FindObjectOfType<CampaignLevelResultUI>().Animator.GetBool("Success"));
+
+		Assert.True(boss.BossGem.PickedUp);
+		var stored = LevelScene.Stored();
+		Assert.True(stored.LevelSaveData["Boneyard Boss"].Cleared);
+		Assert.Equal(1000, stored.Gems);
+	}
 }
