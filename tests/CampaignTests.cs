@@ -85,6 +85,7 @@ public class CampaignTests
 		var options = Object.FindObjectOfType<OptionsUI>();
 
 		TestWorld.Press(Key.P);
+		EngineHost.Frames(30);
 		Assert.True(Game.Instance.Paused);
 		Assert.True(options.IsShowing);
 		var selected = Game.Instance.EventSystem.currentSelectedGameObject.GetComponent<LocalizedTextUI>();

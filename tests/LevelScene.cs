@@ -206,6 +206,7 @@ public static class LevelScene
 	public static GameObject Hud(Transform prefabs)
 	{
 		var hud = Child(prefabs, "HUD");
+		hud.AddComponent<Canvas>();
 		var display = Child(hud.transform, "Level Display").AddComponent<LevelDisplayUI>();
 		display.Animator = display.gameObject.AddComponent<Animator>();
 		display.SmallText = Add<TextMeshProUGUI>(display.transform, "Chapter");
@@ -233,6 +234,27 @@ public static class LevelScene
 		waves.WaveText = Add<Text>(waves.transform, "Wave");
 		waves.FlawlessIcon = Child(waves.transform, "Flawless");
 		return hud;
+	}
+
+	/// <summary>
+	/// A leaderboard under parent (a HUD or a death screen), with its row prefab under prefabs.
+	/// </summary>
+	public static LeaderboardUI Leaderboard(Transform parent, Transform prefabs)
+	{
+		var board = Add<LeaderboardUI>(parent, "Leaderboard");
+		var l = board.transform;
+		board.Animator = board.gameObject.AddComponent<Animator>();
+		board.Entries = (RectTransform)Child(l, "Entries").transform;
+		board.EntriesCanvasGroup = board.Entries.gameObject.AddComponent<CanvasGroup>();
+		board.Loading = Add<TextMeshProUGUI>(l, "Loading");
+		board.Submitting = Add<TextMeshProUGUI>(l, "Submitting");
+		board.TitleText = Add<TextMeshProUGUI>(l, "Title");
+		var row = board.EntryPrefab = Add<LeaderboardEntryUI>(prefabs, "Entry");
+		row.Background = row.gameObject.AddComponent<Image>();
+		row.Rank = Add<Text>(row.transform, "Rank");
+		row.Name = Add<TextMeshProUGUI>(row.transform, "Name");
+		row.Score = Add<Text>(row.transform, "Score");
+		return board;
 	}
 
 	/// <summary>

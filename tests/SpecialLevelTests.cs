@@ -122,4 +122,73 @@ public class SpecialLevelTests
 		Assert.True(stored.LevelSaveData["Boneyard Boss"].Cleared);
 		Assert.Equal(1000, stored.Gems);
 	}
+
+	/// <summary>
+	/// A "&lt;Chapter&gt; Endless" scene: the endless level with one spawn group of one enemy at
+	/// the player's feet, whose deaths drop gems, and the HUD with its leaderboard.
+	/// </summary>
+	static void BuildEndless()
+	{
+		var root = new GameObject("Endless", typeof(RectTransform));
+		root.AddComponent<Canvas>();
+		var endless = root.AddComponent<EndlessLevel>();
+		endless.Timeline = root.AddComponent<Chronos.Timeline>();
+		endless.PlayerSpawnPosition = LevelScene.Floor;
+		var prefabs = LevelScene.Prefabs();
+		endless.PlayerItemsPrefab = LevelScene.Equippables(prefabs).gameObject;
+		endless.PlayerPrefab = LevelScene.Player(prefabs);
+		endless.OptionsPrefab = LevelScene.Options(prefabs);
+		var hud = LevelScene.Hud(prefabs);
+		LevelScene.Leaderboard(hud.transform, prefabs);
+		endless.HUDPrefab = hud;
+
+		var level = endless.LevelEndless = LevelScene.Root("Level").AddComponent<RogueliteLevelEndless>();
+		level.transform.SetParent(root.transform);
+		level.Timeline = level.gameObject.AddComponent<Chronos.Timeline>();
+		level.StartBudget = 0;
+		level.BaseBudget = 1;
+		LevelScene.Add<SpawnPoint>(level.transform, "Point").transform.position = LevelScene.Floor + Vector3.up * 0.5f;
+		level.SpawnEffect = level.gameObject.AddComponent<ObjectPoolClient>();
+		level.SpawnEffect.Prefab = LevelScene.Child(prefabs, "Spawn Effect").AddComponent<PoolObject>();
+		level.SpawnGroupManager = LevelScene.Add<SpawnGroupManager>(level.transform, "Spawn Groups");
+		var group = LevelScene.Add<SpawnGroup>(level.SpawnGroupManager.transform, "Skull");
+		var spawner = group.gameObject.AddComponent<SpawnSingle>();
+		spawner.Group = group;
+		spawner.Prefab = LevelScene.Enemy(prefabs, "Skull");
+
+		var gems = LevelScene.Add<GemSpawner>(root.transform, "Gem Spawner");
+		gems.Timeline = endless.Timeline;
+		gems.Config = ScriptableObject.CreateInstance<GemSpawnerConfig>();
+		gems.Config.RandomForce = gems.Config.RandomForceDrop = gems.Config.Torque = 0;
+		gems.Config.SmallGem = gems.Config.BigGem = gems.Config.Heart = gems.Config.Charge = LevelScene.Gem(prefabs);
+		level.UEEnemyDeath.AddListener(gems.DoSpawn);
+	}
+
+	[Fact]
+	public void EndlessWavesFollowUntilDeathThenSubmitShowsTheBoard()
+	{
+		var save = TestWorld.Boot();
+		save.GetOrCreateSaveData("Boneyard Endless").Tries = 4;
+		save.Save();
+		TestWorld.Scene("Boneyard Endless", BuildEndless);
+		TestWorld.Load("Boneyard Endless");
+		var level = Object.FindObjectOfType<RogueliteLevelEndless>();
+
+		LevelScene.Fight(() => level.Wave == 3);
+		LevelScene.Run(() => Object.FindObjectOfType<CurrencyPickup>() == null);
+		LevelScene.Kill(Player.Instance.GetComponent<HitArea>());
+		var result = Object.FindObjectOfType<CampaignLevelResultUI>();
+		LevelScene.Run(() => result.Animator.GetBool("Endless"));
+		// The two enemies of wave 2, three gems each.
+		Assert.Equal(new[] { "3", "6", "5" }, new[] { result.WaveText.text, result.GemsText.text, result.TriesText.text });
+		Assert.Equal(6, LevelScene.Stored().Gems);
+
+		TestWorld.Press(Key.Return);
+		Options options = null;
+		StoreManager.Load("Options", (o, e) => options = (Options)o);
+		Assert.True(options.OnlineLeaderboards);
+		var board = Object.FindObjectOfType<LeaderboardUI>();
+		Assert.True(board.Animator.GetBool("Show"));
+		Assert.Equal(10, board.Entries.childCount);
+	}
 }
