@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using Chronos;
+using TMPro;
 using InControl;
 using UnityEngine;
 using Xunit;
@@ -114,5 +117,98 @@ public class CampaignTests
 
 		Assert.Equal(new[] { 0.3f, 0f }, killed);
 		Assert.Equal(0.05f, level.Interpreter.SubSpawnDelay);
+	}
+
+	/// <summary>
+	/// The "Tutorial" scene: its script hands over to the tutorial, which places the orbs left,
+	/// right and above the player and spawns "SB" and "BB" enemies to its right; the player pulls
+	/// the gems in. The dash step ends with its animation (no beam stands in the way).
+	/// </summary>
+	static void BuildTutorial()
+	{
+		var points = Enumerable.Range(10, 5).Select(x => ("Point " + x, LevelScene.Floor + new Vector3(x, 0.5f, 0))).ToArray();
+		var level = LevelScene.Campaign<CampaignLevel>("TUTORIAL", points);
+		var prefabs = level.PlayerPrefab.transform.parent;
+		level.PlayerPrefab.AttractAction.Radius = 8;
+		level.Interpreter.EnemyRepository.Enemies["SB"] = LevelScene.Enemy(prefabs, "SB", 5);
+		level.Interpreter.EnemyRepository.Enemies["BB"] = LevelScene.Enemy(prefabs, "BB", 5);
+
+		var tutorial = LevelScene.Add<CampaignTutorialLevel>(level.transform, "Tutorial");
+		var t = tutorial.transform;
+		tutorial.Interpreter = level.Interpreter;
+		tutorial.Timeline = tutorial.gameObject.AddComponent<Timeline>();
+		tutorial.Animator = tutorial.gameObject.AddComponent<Animator>();
+		tutorial.Animator.AddClip(new AnimationClip { name = "Dash", length = 2, events = new[] { new AnimationEvent { time = 2, functionName = "DashSequenceCleared" } } });
+		tutorial.Text = LevelScene.Add<TextMeshProUGUI>(t, "Text");
+		tutorial.TextGroup = tutorial.Text.gameObject.AddComponent<CanvasGroup>();
+		tutorial.UltimateIndicator = LevelScene.Add<Animator>(t, "Ultimate Indicator");
+		tutorial.MoveOrbLocation = Place(t, "Move Orb", -3, 0.5f);
+		tutorial.MoveOrbLocation2 = Place(t, "Move Orb 2", 3, 0.5f);
+		tutorial.JumpOrbLocation = Place(t, "Jump Orb", 3, 2.5f);
+		tutorial.SpawnEffect = LevelScene.Child(prefabs, "Orb Spawn").transform;
+		tutorial.TutorialOrbPickupEffect = LevelScene.Child(prefabs, "Orb Pickup").transform;
+		var orb = LevelScene.Child(prefabs, "Orb");
+		orb.AddComponent<CircleCollider2D>().isTrigger = true;
+		tutorial.TutorialOrb = orb.AddComponent<BasePickup>();
+		tutorial.TutorialOrb.DestroyObj = orb.AddComponent<DestroyObject>();
+		tutorial.Beam = LevelScene.Add<ContinuousBeamController>(level.transform, "Beam");
+		tutorial.Beam.Animator = tutorial.Beam.gameObject.AddComponent<Animator>();
+		tutorial.Beam.Interpreter = level.Interpreter;
+	}
+
+	static Transform Place(Transform parent, string name, float x, float y)
+	{
+		var marker = LevelScene.Child(parent, name).transform;
+		marker.position = LevelScene.Floor + new Vector3(x, y, 0);
+		return marker;
+	}
+
+	static bool Says(string key)
+	{
+		return Object.FindObjectOfType<CampaignTutorialLevel>().Text.text.StartsWith(Game.Instance.LocalizationManager.GetString(key));
+	}
+
+	static bool OrbOut => Object.FindObjectsOfType<BasePickup>().Any(p => p.GetType() == typeof(BasePickup));
+
+	/// <summary>
+	/// Waits for the next orb, then holds the key until the player has it.
+	/// </summary>
+	static void CollectOrb(Key key)
+	{
+		LevelScene.Run(() => OrbOut);
+		LevelScene.Hold(key, () => !OrbOut);
+	}
+
+	[Fact]
+	public void TutorialStepsFollowThePlayersMovesAndItsEndClearsItAndGoesToTheMap()
+	{
+		var save = TestWorld.Boot();
+		// The last steps charge and fire an ultimate.
+		save.Bought.Add("Nova");
+		save.EquippedUltimate = "Nova";
+		save.Save();
+		TestWorld.Scene("Tutorial", BuildTutorial);
+		TestWorld.Load("Tutorial");
+
+		LevelScene.Run(() => Says("tutorial_move"));
+		// Standing still gets the player nowhere.
+		LevelScene.Run(() => false, 5);
+		Assert.True(Says("tutorial_move") && OrbOut);
+		CollectOrb(Key.LeftArrow);
+		CollectOrb(Key.RightArrow);
+		LevelScene.Run(() => Says("tutorial_jump"));
+		CollectOrb(Key.Space);
+		LevelScene.Run(() => Says("tutorial_dash"));
+		TestWorld.Press(Key.Shift);
+		LevelScene.Run(() => Says("tutorial_shoot"));
+		LevelScene.Hold(Key.Control, () => Says("tutorial_fire_ultimate"), 120);
+		TestWorld.Press(Key.F);
+		LevelScene.Hold(Key.Control, () => Says("tutorial_congrats"), 60);
+
+		var result = LevelScene.ResultPanel();
+		LevelScene.Run(() => Game.Instance.EventSystem.currentSelectedGameObject == result.ExitButton.gameObject);
+		TestWorld.Press(Key.Return);
+		TestWorld.WaitForScene("Map");
+		Assert.True(LevelScene.Stored().LevelSaveData["Tutorial"].Cleared);
 	}
 }

@@ -17,16 +17,21 @@ public static class LevelScene
 	public static readonly Vector3 Floor = new Vector3(0, -10, 0);
 
 	/// <summary>
-	/// A campaign level whose script spawns at two points, "Left" and "Right", at the player's feet,
-	/// so the player collects the gems of the enemies killed there. "Skull" is the script's enemy.
+	/// A campaign level whose script spawns at the given points, by default "Left" and "Right" at
+	/// the player's feet, so the player collects the gems of the enemies killed there. "Skull" is
+	/// the script's enemy.
 	/// </summary>
 	public static CampaignLevel Campaign(string script)
 	{
 		return Campaign<CampaignLevel>(script);
 	}
 
-	public static T Campaign<T>(string script) where T : CampaignLevel
+	public static T Campaign<T>(string script, params (string name, Vector3 position)[] points) where T : CampaignLevel
 	{
+		if (points.Length == 0)
+		{
+			points = new[] { ("Left", Floor + new Vector3(0, 0.5f, 0)), ("Right", Floor + new Vector3(0.3f, 0.5f, 0)) };
+		}
 		var root = Root("Level");
 		var level = root.AddComponent<T>();
 		level.Timeline = root.AddComponent<Timeline>();
@@ -37,7 +42,7 @@ public static class LevelScene
 		level.HUDPrefab = Hud(prefabs);
 		level.OptionsPrefab = Options(prefabs);
 		level.PlayerPrefab = Player(prefabs);
-		level.Interpreter = Interpreter(root.transform, prefabs, script, ("Left", Floor + new Vector3(0, 0.5f, 0)), ("Right", Floor + new Vector3(0.3f, 0.5f, 0)));
+		level.Interpreter = Interpreter(root.transform, prefabs, script, points);
 		return level;
 	}
 
@@ -84,7 +89,9 @@ public static class LevelScene
 		interpreter.GemSpawner.Timeline = interpreter.Timeline;
 		var config = interpreter.GemSpawner.Config = ScriptableObject.CreateInstance<GemSpawnerConfig>();
 		config.RandomForce = config.RandomForceDrop = config.Torque = 0;
-		config.SmallGem = config.BigGem = config.Heart = config.Charge = Gem(prefabs);
+		config.SmallGem = config.BigGem = Gem(prefabs);
+		config.Heart = Pickup<HealthPickup>(prefabs, "Heart");
+		config.Charge = Pickup<ChargePickup>(prefabs, "Charge");
 		return interpreter;
 	}
 
@@ -93,13 +100,20 @@ public static class LevelScene
 	/// </summary>
 	public static PoolObject Gem(Transform prefabs)
 	{
-		var gem = Child(prefabs, "Gem");
-		gem.AddComponent<Rigidbody2D>().gravityScale = 0;
-		gem.AddComponent<Timeline>();
-		gem.AddComponent<CircleCollider2D>().isTrigger = true;
-		var pickup = gem.AddComponent<CurrencyPickup>();
-		pickup.DestroyObj = gem.AddComponent<DestroyObject>();
-		return gem.AddComponent<PoolObject>();
+		return Pickup<CurrencyPickup>(prefabs, "Gem");
+	}
+
+	/// <summary>
+	/// A pickup of type T on a weightless body, gone once collected.
+	/// </summary>
+	public static PoolObject Pickup<T>(Transform prefabs, string name) where T : BasePickup
+	{
+		var go = Child(prefabs, name);
+		go.AddComponent<Rigidbody2D>().gravityScale = 0;
+		go.AddComponent<Timeline>();
+		go.AddComponent<CircleCollider2D>().isTrigger = true;
+		go.AddComponent<T>().DestroyObj = go.AddComponent<DestroyObject>();
+		return go.AddComponent<PoolObject>();
 	}
 
 	/// <summary>
@@ -165,11 +179,12 @@ public static class LevelScene
 
 	/// <summary>
 	/// The player prefab as the levels spawn it (PlayerBuilder), with the effects animator and the
-	/// flashing sprite.
+	/// flashing sprite, its muzzle in front of its body.
 	/// </summary>
 	public static Player Player(Transform prefabs)
 	{
 		var player = PlayerBuilder.Build(Vector3.zero, prefabs);
+		player.ProjectileSource.localPosition = new Vector3(0.8f, 0.5f, 0);
 		player.AnimatorEffects = player.gameObject.AddComponent<Animator>();
 		player.FlashSprite = player.gameObject.AddComponent<FlashSprite>();
 		player.FlashSprite.SpriteRenderer = player.gameObject.AddComponent<SpriteRenderer>();
@@ -191,12 +206,22 @@ public static class LevelScene
 
 	/// <summary>
 	/// The items of src/Data/Equippables.json under their manager: as the player items prefab, or
-	/// as a screen holds them.
+	/// as a screen holds them. The weapons and the Nova fire a shot kept inactive beside them.
 	/// </summary>
 	public static EquippableManager Equippables(Transform parent)
 	{
 		var manager = Child(parent, "Player Items").AddComponent<EquippableManager>();
 		manager.Load(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Equippables.json")));
+		var shots = Child(manager.transform, "Shots");
+		shots.SetActive(false);
+		var shot = Shot(shots.transform, "Player Shot", 5);
+		foreach (var weapon in manager.GetComponentsInChildren<Weapon>(true))
+		{
+			weapon.Projectile = shot;
+		}
+		var nova = manager.GetComponentInChildren<NovaUltimate>(true);
+		nova.ProjectilePool = nova.gameObject.AddComponent<ObjectPoolClient>();
+		nova.ProjectilePool.Prefab = shot;
 		return manager;
 	}
 
@@ -270,6 +295,18 @@ public static class LevelScene
 		options.CanvasGroup = options.gameObject.AddComponent<CanvasGroup>();
 		options.RootElement = Child(options.transform, "Root").transform;
 		return canvas;
+	}
+
+	/// <summary>
+	/// The HUD copy's result panel with its buttons wired, as the prefab's inspector wires them;
+	/// call it once a level.
+	/// </summary>
+	public static CampaignLevelResultUI ResultPanel()
+	{
+		var result = UnityEngine.Object.FindObjectOfType<CampaignLevelResultUI>();
+		result.RetryButton.onClick.AddListener(result.DoRetry);
+		result.ExitButton.onClick.AddListener(result.DoGoToMap);
+		return result;
 	}
 
 	/// <summary>
