@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Chronos;
-using TMPro;
 using InControl;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -52,7 +52,8 @@ public class CampaignTests
 	public void DeathInALevelSavesAFailure()
 	{
 		StartLevel(TestWorld.Boot());
-		LevelScene.Fight(() => Object.FindObjectOfType<Enemy>() != null);
+		// The player falls out as the first enemy comes.
+		LevelScene.Run(() => Object.FindObjectOfType<Enemy>() != null);
 
 		LevelScene.Kill(Player.Instance.GetComponent<HitArea>());
 		LevelScene.Run(() => Shown(CampaignLevelResult.Failure));
@@ -74,7 +75,7 @@ public class CampaignTests
 		save.EquippedUpgrades.Add("Health Upgrade");
 		StartLevel(save);
 
-		LevelScene.Fight(() => Player.Instance != null && Player.Instance.AttackAction.Weapon != null);
+		LevelScene.Run(() => Player.Instance != null && Player.Instance.AttackAction.Weapon != null);
 
 		Assert.Equal("Spread Gun", Player.Instance.AttackAction.Weapon.Id);
 		Assert.Equal(13, Player.Instance.Health.Max);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Chronos;
@@ -69,8 +70,8 @@ public static class LevelScene
 	}
 
 	/// <summary>
-	/// The spawn script with its enemy repository ("Skull"), the named spawn points, and the gem
-	/// spawner whose gems stay where the enemy died.
+	/// The spawn script with its enemy repository ("Skull"), the named spawn points, and its gem
+	/// spawner.
 	/// </summary>
 	public static LevelSpawnInterpreter Interpreter(Transform parent, Transform prefabs, string script, params (string name, Vector3 position)[] points)
 	{
@@ -80,19 +81,28 @@ public static class LevelScene
 		interpreter.Timeline = go.AddComponent<Timeline>();
 		interpreter.SpawnEffect = Child(prefabs, "Spawn Effect").AddComponent<PoolObject>();
 		interpreter.EnemyRepository = ScriptableObject.CreateInstance<EnemyRepository>();
-		interpreter.EnemyRepository.Enemies = new System.Collections.Generic.Dictionary<string, Enemy> { ["Skull"] = Enemy(prefabs, "Skull") };
+		interpreter.EnemyRepository.Enemies = new Dictionary<string, Enemy> { ["Skull"] = Enemy(prefabs, "Skull") };
 		foreach (var point in points)
 		{
 			Child(go.transform, point.name).AddComponent<SpawnPoint>().transform.position = point.position;
 		}
-		interpreter.GemSpawner = go.AddComponent<GemSpawner>();
-		interpreter.GemSpawner.Timeline = interpreter.Timeline;
-		var config = interpreter.GemSpawner.Config = ScriptableObject.CreateInstance<GemSpawnerConfig>();
+		interpreter.GemSpawner = GemSpawner(go, prefabs, interpreter.Timeline);
+		return interpreter;
+	}
+
+	/// <summary>
+	/// A gem spawner on go whose gems, hearts and charges stay where the enemy died.
+	/// </summary>
+	public static GemSpawner GemSpawner(GameObject go, Transform prefabs, Timeline timeline)
+	{
+		var spawner = go.AddComponent<GemSpawner>();
+		spawner.Timeline = timeline;
+		var config = spawner.Config = ScriptableObject.CreateInstance<GemSpawnerConfig>();
 		config.RandomForce = config.RandomForceDrop = config.Torque = 0;
 		config.SmallGem = config.BigGem = Gem(prefabs);
 		config.Heart = Pickup<HealthPickup>(prefabs, "Heart");
 		config.Charge = Pickup<ChargePickup>(prefabs, "Charge");
-		return interpreter;
+		return spawner;
 	}
 
 	/// <summary>

@@ -156,11 +156,7 @@ public class SpecialLevelTests
 		spawner.Group = group;
 		spawner.Prefab = LevelScene.Enemy(prefabs, "Skull");
 
-		var gems = LevelScene.Add<GemSpawner>(root.transform, "Gem Spawner");
-		gems.Timeline = endless.Timeline;
-		gems.Config = ScriptableObject.CreateInstance<GemSpawnerConfig>();
-		gems.Config.RandomForce = gems.Config.RandomForceDrop = gems.Config.Torque = 0;
-		gems.Config.SmallGem = gems.Config.BigGem = gems.Config.Heart = gems.Config.Charge = LevelScene.Gem(prefabs);
+		var gems = LevelScene.GemSpawner(LevelScene.Child(root.transform, "Gem Spawner"), prefabs, endless.Timeline);
 		level.UEEnemyDeath.AddListener(gems.DoSpawn);
 	}
 
