@@ -152,6 +152,7 @@ public class CampaignTests
 		orb.AddComponent<CircleCollider2D>().isTrigger = true;
 		tutorial.TutorialOrb = orb.AddComponent<BasePickup>();
 		tutorial.TutorialOrb.DestroyObj = orb.AddComponent<DestroyObject>();
+		tutorial.TutorialOrb.PickupClip = LevelScene.Clip("Orb");
 		tutorial.Beam = LevelScene.Add<ContinuousBeamController>(level.transform, "Beam");
 		tutorial.Beam.Animator = tutorial.Beam.gameObject.AddComponent<Animator>();
 		tutorial.Beam.Interpreter = level.Interpreter;

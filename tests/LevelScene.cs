@@ -122,8 +122,18 @@ public static class LevelScene
 		go.AddComponent<Rigidbody2D>().gravityScale = 0;
 		go.AddComponent<Timeline>();
 		go.AddComponent<CircleCollider2D>().isTrigger = true;
-		go.AddComponent<T>().DestroyObj = go.AddComponent<DestroyObject>();
+		var pickup = go.AddComponent<T>();
+		pickup.DestroyObj = go.AddComponent<DestroyObject>();
+		pickup.PickupClip = Clip(name);
 		return go.AddComponent<PoolObject>();
+	}
+
+	/// <summary>
+	/// A silent clip of a tenth of a second.
+	/// </summary>
+	public static AudioClip Clip(string name)
+	{
+		return AudioClip.Create(name, 4410, 1, 44100, false);
 	}
 
 	/// <summary>

@@ -93,10 +93,11 @@ public class PlayerTests
 		pickup.Amount = 5;
 		pickup.GenerateUltimatePower = true;
 		pickup.DestroyObj = gem.AddComponent<DestroyObject>();
+		pickup.PickupClip = LevelScene.Clip("Gem");
 		pickup.Respawn();
 		// The combo listens to the player's pickups, as the player prefab wires it.
 		var combo = player.gameObject.AddComponent<Combo>();
-		combo.GemSpawner = new GameObject("Gem Spawner").AddComponent<GemSpawner>();
+		combo.GemSpawner = LevelScene.Interpreter(null, LevelScene.Prefabs(), "").GemSpawner;
 		player.UEPickup.AddListener(combo.OnPickup);
 
 		EngineHost.Frames(15);

@@ -61,6 +61,7 @@ public class ProgressionTests
 		var items = Equippables();
 
 		var shop = new GameObject("Shop", typeof(RectTransform)).AddComponent<ShopScreenUI>();
+		shop.gameObject.AddComponent<Canvas>();
 		shop.CurrencyText = shop.gameObject.AddComponent<Text>();
 		shop.gameObject.AddComponent<TextMeshProUGUI>();
 		shop.LocalizedChapterText = shop.gameObject.AddComponent<LocalizedTextUI>();

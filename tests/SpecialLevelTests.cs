@@ -30,7 +30,7 @@ public class SpecialLevelTests
 		room.GemTransfer.gameObject.SetActive(false);
 		room.GemTransferAnimator = room.GemTransfer.gameObject.AddComponent<Animator>();
 		room.PortalAnimator = LevelScene.Add<Animator>(r, "Portal");
-		room.ChargeGem = room.GemEnter = room.AltarSpawn = AudioClip.Create("Gem", 4410, 1, 44100, false);
+		room.ChargeGem = room.GemEnter = room.AltarSpawn = LevelScene.Clip("Gem");
 	}
 
 	/// <summary>
