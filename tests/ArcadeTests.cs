@@ -1,0 +1,129 @@
+using System.Linq;
+using InControl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ArcadeTests
+{
+	/// <summary>
+	/// Selects the button and presses Ok on it.
+	/// </summary>
+	static void Choose(Component button)
+	{
+		Game.Instance.EventSystem.SetSelectedGameObject(button.gameObject);
+		TestWorld.Press(Key.Return);
+	}
+
+	/// <summary>
+	/// The character screen as the menu's Arcade button opens it: Ok on the locked Wizard only
+	/// tells how far its unlock is; Ok on Nova saves her and starts the run, where the player holds
+	/// her kit.
+	/// </summary>
+	[Fact]
+	public void OkOnAnUnlockedCharacterStartsTheRunWithItsKit()
+	{
+		var save = TestWorld.Boot();
+		save.AccumulatedGems = 120;
+		ArcadeScenes.Register();
+		TestWorld.Load("Character Selection");
+
+		TestWorld.Press(Key.RightArrow);
+		TestWorld.Press(Key.Return);
+		EngineHost.Frames(60);
+		Assert.Equal("Character Selection", SceneManager.GetActiveScene().name);
+		Assert.Equal("", save.SelectedCharacter);
+		var notice = Game.Instance.NotificationsUI.GetComponentsInChildren<NotificationUI>().Single();
+		Assert.Contains("120/1000", notice.Text.text);
+
+		TestWorld.Press(Key.LeftArrow);
+		TestWorld.Press(Key.Return);
+		TestWorld.WaitForScene("Roguelite");
+		EngineHost.Frames(5);
+		Assert.Equal("Nova", LevelScene.Stored().SelectedCharacter);
+		var player = Player.Instance;
+		Assert.Equal("Spread Gun", player.AttackAction.Weapon.Id);
+		Assert.Contains(player.EquippedItems, e => e.Id == "Health Upgrade");
+		Assert.Equal(13, player.Health.Max);
+	}
+
+	/// <summary>
+	/// The run as the character screen starts it: clearing the wave level moves on to the
+	/// side-scrolling level; the player's death there ends the run and writes the gems collected.
+	/// </summary>
+	[Fact]
+	public void ClearingMovesToTheNextLevelAndDeathSavesTheRun()
+	{
+		var game = ArcadeScenes.StartRun();
+		var first = game.CurrentLevel;
+		var player = Player.Instance;
+		// Gems as the pickups add them.
+		player.Currency.Add(300, false);
+		ArcadeScenes.ClearWave(game);
+		ArcadeScenes.RunUntil(() => game.CurrentLevel == game.Levels[1] && game.Levels[1].gameObject.activeSelf, "the next level");
+		Assert.False(first.gameObject.activeSelf);
+
+		player.Currency.Add(200, false);
+		EngineHost.Frames(60);
+		LevelScene.Kill(player.GetComponent<HitArea>());
+		ArcadeScenes.RunUntil(() => game.DeathScreenUI.gameObject.activeSelf, "the death screen");
+		EngineHost.Frames(5);
+		var written = LevelScene.Stored();
+		Assert.Equal(500, written.ArcadeHighscore);
+		Assert.Equal(500, written.AccumulatedGems);
+	}
+
+	/// <summary>
+	/// Clearing the first level with 600 gems reaches the first level-up: it offers the upgrades
+	/// Nova does not hold; one reroll costs 500 gems, the next is refused for want of them; the
+	/// upgrade picked is equipped.
+	/// </summary>
+	[Fact]
+	public void LevelUpOffersUpgradesRerollsForGemsAndEquipsThePick()
+	{
+		var game = ArcadeScenes.StartRun();
+		var player = Player.Instance;
+		player.Currency.Add(600, false);
+		ArcadeScenes.ClearWave(game);
+		var levelUp = game.LevelUpUI;
+		UpgradeButtonUI[] Offers() => levelUp.Options.GetComponentsInChildren<UpgradeButtonUI>();
+		ArcadeScenes.RunUntil(() => levelUp.gameObject.activeSelf && Offers().Length > 0, "the level-up");
+		Assert.Equal(new[] { "Accuracy Upgrade", "Battery Upgrade" }, Offers().Select(o => o.Upgrade.Id).OrderBy(id => id));
+
+		Choose(levelUp.RerollButton);
+		Assert.Equal(100, player.Currency.Amount);
+		Assert.Equal(2, Offers().Length);
+		Choose(levelUp.RerollButton);
+		Assert.Equal(100, player.Currency.Amount);
+
+		EngineHost.Frames(30);
+		Choose(Offers().Single(o => o.Upgrade.Id == "Accuracy Upgrade"));
+		Assert.Contains(player.EquippedItems, e => e.Id == "Accuracy Upgrade");
+		Assert.Equal(0.5f, player.Accuracy);
+		ArcadeScenes.RunUntil(() => game.CurrentLevel == game.Levels[1], "the next level");
+	}
+
+	/// <summary>
+	/// With online leaderboards on, the death screen shows the run's gems, keeps them as Nova's
+	/// highscore, submits it and shows the board with the player's row.
+	/// </summary>
+	[Fact]
+	public void DeathScreenShowsTheScoreKeepsItAndShowsTheBoard()
+	{
+		var game = ArcadeScenes.StartRun();
+		StoreManager.Load("Options", (o, e) => ((Options)o).OnlineLeaderboards = true);
+		ArcadeScenes.RunUntil(() => game.CurrentLevel.LiveEnemyCount > 0, "the first wave");
+		Player.Instance.Currency.Add(250, false);
+		LevelScene.Kill(Player.Instance.GetComponent<HitArea>());
+		var death = game.DeathScreenUI;
+		ArcadeScenes.RunUntil(() => death.LeaderboardUI.Entries.childCount > 0, "the board");
+
+		Assert.Equal("250", death.ScoreText.text);
+		var highscore = LevelScene.Stored().GetOrCreateHighscoreData("Arcade Nova");
+		Assert.Equal(250, highscore.Score);
+		Assert.True(highscore.Submitted);
+		Assert.True(death.LeaderboardUI.gameObject.activeSelf);
+		var you = death.LeaderboardUI.Entries.GetComponentsInChildren<LeaderboardEntryUI>().Single(r => r.Background.enabled);
+		Assert.Equal("250", you.Score.text);
+	}
+}
