@@ -29,16 +29,16 @@ public class Save : Store
 	public string SelectedCharacter = "";
 	public int Difficulty;
 	/// <summary>
-	/// Equippable ids; "" is an empty slot. A new slot holds the starting weapon, owned and within
-	/// the starting load.
+	/// Equippable ids; "" is an empty slot. A new slot holds the starting weapon and ultimate (the
+	/// tutorial fires it), owned and within the starting load.
 	/// </summary>
 	public string EquippedWeapon = "Blaster";
-	public string EquippedUltimate = "";
+	public string EquippedUltimate = "Nova";
 	public List<string> EquippedUpgrades = new List<string>();
 	/// <summary>
 	/// Ids of bought shop items.
 	/// </summary>
-	public List<string> Bought = new List<string> { "Blaster" };
+	public List<string> Bought = new List<string> { "Blaster", "Nova" };
 	/// <summary>
 	/// Keys of unlocked MetaUnlockables.
 	/// </summary>

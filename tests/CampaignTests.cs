@@ -184,11 +184,8 @@ public class CampaignTests
 	[Fact]
 	public void TutorialStepsFollowThePlayersMovesAndItsEndClearsItAndGoesToTheMap()
 	{
-		var save = TestWorld.Boot();
-		// The last steps charge and fire an ultimate.
-		save.Bought.Add("Nova");
-		save.EquippedUltimate = "Nova";
-		save.Save();
+		// A fresh slot: the last steps charge and fire its starting ultimate.
+		TestWorld.Boot();
 		TestWorld.Scene("Tutorial", BuildTutorial);
 		TestWorld.Load("Tutorial");
 

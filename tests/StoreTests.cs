@@ -42,7 +42,7 @@ public class StoreTests
 		Assert.NotSame(save, loaded);
 		Assert.Equal(120, loaded.Gems);
 		Assert.Equal("Spread Gun", loaded.EquippedWeapon);
-		Assert.Equal(new List<string> { "Blaster", "Slot 1" }, loaded.Bought);
+		Assert.Equal(new List<string> { "Blaster", "Nova", "Slot 1" }, loaded.Bought);
 		Assert.True(loaded.GetOrCreateSaveData("Boneyard 1").Cleared);
 		Assert.Equal(900, loaded.GetOrCreateHighscoreData("Arcade").Score);
 		// A record asked for the first time starts blank and is kept.
@@ -88,10 +88,10 @@ public class StoreTests
 		save.Clear((s, e) => StoreManager.ResetStoreAfterClear(s.GetName()));
 		Assert.Equal(0, save.Gems);
 		Assert.Equal("Blaster", save.EquippedWeapon);
-		Assert.Equal(new List<string> { "Blaster" }, save.Bought);
+		Assert.Equal(new List<string> { "Blaster", "Nova" }, save.Bought);
 		var loaded = Restart();
 		Assert.Equal(0, loaded.Gems);
-		Assert.Equal(new List<string> { "Blaster" }, loaded.Bought);
+		Assert.Equal(new List<string> { "Blaster", "Nova" }, loaded.Bought);
 	}
 
 	[Fact]
