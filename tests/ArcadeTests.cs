@@ -40,7 +40,7 @@ public class ArcadeTests
 		TestWorld.Press(Key.Return);
 		TestWorld.WaitForScene("Roguelite");
 		EngineHost.Frames(5);
-		Assert.Equal("Nova", LevelScene.Stored().SelectedCharacter);
+		Assert.Equal("Nova", Stored.Save().SelectedCharacter);
 		var player = Player.Instance;
 		Assert.Equal("Spread Gun", player.AttackAction.Weapon.Id);
 		Assert.Contains(player.EquippedItems, e => e.Id == "Health Upgrade");
@@ -68,7 +68,7 @@ public class ArcadeTests
 		LevelScene.Kill(player.GetComponent<HitArea>());
 		ArcadeScenes.RunUntil(() => game.DeathScreenUI.gameObject.activeSelf, "the death screen");
 		EngineHost.Frames(5);
-		var written = LevelScene.Stored();
+		var written = Stored.Save();
 		Assert.Equal(500, written.ArcadeHighscore);
 		Assert.Equal(500, written.AccumulatedGems);
 	}
@@ -119,7 +119,7 @@ public class ArcadeTests
 		ArcadeScenes.RunUntil(() => death.LeaderboardUI.Entries.childCount > 0, "the board");
 
 		Assert.Equal("250", death.ScoreText.text);
-		var highscore = LevelScene.Stored().GetOrCreateHighscoreData("Arcade Nova");
+		var highscore = Stored.Save().GetOrCreateHighscoreData("Arcade Nova");
 		Assert.Equal(250, highscore.Score);
 		Assert.True(highscore.Submitted);
 		Assert.True(death.LeaderboardUI.gameObject.activeSelf);

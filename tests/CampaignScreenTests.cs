@@ -72,7 +72,7 @@ public class CampaignScreenTests
 
 		TestWorld.Press(Key.Return);
 		TestWorld.WaitForScene("Tutorial");
-		Assert.Equal("Tutorial", LevelScene.Stored().CurrentLevel);
+		Assert.Equal("Tutorial", Stored.Save().CurrentLevel);
 	}
 
 	/// <summary>

@@ -38,7 +38,7 @@ public class CampaignTests
 
 		LevelScene.Fight(() => Shown(CampaignLevelResult.Success));
 
-		var stored = LevelScene.Stored();
+		var stored = Stored.Save();
 		var data = stored.LevelSaveData["Inferno 1"];
 		Assert.True(data.Cleared);
 		Assert.Equal(3, data.Tries);
@@ -59,7 +59,7 @@ public class CampaignTests
 		LevelScene.Run(() => Shown(CampaignLevelResult.Failure));
 
 		Assert.True(Shown(CampaignLevelResult.Failure));
-		var data = LevelScene.Stored().LevelSaveData["Inferno 1"];
+		var data = Stored.Save().LevelSaveData["Inferno 1"];
 		Assert.False(data.Cleared);
 		Assert.Equal(1, data.Tries);
 		Assert.Equal("0/2", Result.WaveText.text);
@@ -208,6 +208,6 @@ public class CampaignTests
 		LevelScene.Run(() => Game.Instance.EventSystem.currentSelectedGameObject == result.ExitButton.gameObject);
 		TestWorld.Press(Key.Return);
 		TestWorld.WaitForScene("Map");
-		Assert.True(LevelScene.Stored().LevelSaveData["Tutorial"].Cleared);
+		Assert.True(Stored.Save().LevelSaveData["Tutorial"].Cleared);
 	}
 }

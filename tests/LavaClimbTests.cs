@@ -88,7 +88,7 @@ public class LavaClimbTests
 
 		ArcadeScenes.RunUntil(() => Player.Instance == null, "the lava's kill", 1200);
 		EngineHost.Frames(5);
-		Assert.Equal(score, LevelScene.Stored().BounceHighscore);
+		Assert.Equal(score, Stored.Save().BounceHighscore);
 		// The board's own record, kept for the next run's highscore text.
 		Assert.Equal(score, save.GetOrCreateHighscoreData("Lava Climb").Score);
 		Assert.True(mode.DeathScreenUI.gameObject.activeSelf);

@@ -381,16 +381,6 @@ public static class LevelScene
 		}
 	}
 
-	/// <summary>
-	/// The save as it was last written to the slot's storage.
-	/// </summary>
-	public static Save Stored()
-	{
-		var written = ScriptableObject.CreateInstance<Save>();
-		Game.Instance.Platform.Storage.Load(written, "Save" + Game.SaveSlot, (s, e) => { });
-		return written;
-	}
-
 	public static T Add<T>(Transform parent, string name) where T : Component
 	{
 		return Child(parent, name).AddComponent<T>();

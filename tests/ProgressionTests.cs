@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using InControl;
 using TMPro;
@@ -9,28 +7,11 @@ using Xunit;
 
 public class ProgressionTests
 {
-	/// <summary>
-	/// The equippables that ship with the game, as the scenes hold them.
-	/// </summary>
-	static EquippableManager Equippables()
-	{
-		var manager = new GameObject("Equippables").AddComponent<EquippableManager>();
-		manager.Load(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Equippables.json")));
-		return manager;
-	}
-
-	static Save LoadSave()
-	{
-		Save save = null;
-		StoreManager.Load("Save", (s, e) => save = (Save)s);
-		return save;
-	}
-
 	[Fact]
 	public void UpgradesChangeThePlayer()
 	{
 		TestWorld.Reset();
-		Equippables();
+		LevelScene.Equippables(null);
 		var player = new GameObject("Player").AddComponent<Player>();
 		player.Health = player.gameObject.AddComponent<Health>();
 		int equipped = 0;
@@ -55,10 +36,10 @@ public class ProgressionTests
 		Game.SaveSlot = 0;
 		Boot.Start();
 		EngineHost.Frame();
-		var save = LoadSave();
+		var save = TestWorld.LoadSave();
 		save.Gems = gems;
 		if (bought != null) save.Bought.Add(bought);
-		var items = Equippables();
+		var items = LevelScene.Equippables(null);
 
 		var shop = new GameObject("Shop", typeof(RectTransform)).AddComponent<ShopScreenUI>();
 		shop.gameObject.AddComponent<Canvas>();
@@ -105,9 +86,7 @@ public class ProgressionTests
 		var shop = Shop(300, null);
 		Buy(shop, "Load Slot");
 
-		// What was written: read again from the slot's storage.
-		var written = ScriptableObject.CreateInstance<Save>();
-		Game.Instance.Platform.Storage.Load(written, "Save0", (s, e) => { });
+		var written = Stored.Save();
 		Assert.Equal(200, written.Gems);
 		Assert.Equal(1, written.EquipmentLoad);
 		Assert.Contains("Load Slot", written.Bought);
@@ -176,7 +155,7 @@ public class ProgressionTests
 		TestWorld.Reset();
 		Game.SaveSlot = 0;
 		Boot.Start();
-		var save = LoadSave();
+		var save = TestWorld.LoadSave();
 		save.AccumulatedGems = 100;
 		save.Unlocks.Add("Saved");
 		var reached = Unlockable("Reached", 100);
@@ -213,6 +192,6 @@ public class ProgressionTests
 		Assert.Empty(manager.Unlock(99));
 		Assert.Equal(new[] { low }, manager.Unlock(100));
 		Assert.Equal(new[] { high }, manager.Unlock(300));
-		Assert.Equal(new[] { "Low", "High" }, LoadSave().Unlocks);
+		Assert.Equal(new[] { "Low", "High" }, TestWorld.LoadSave().Unlocks);
 	}
 }

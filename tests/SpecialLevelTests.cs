@@ -61,14 +61,14 @@ public class SpecialLevelTests
 		var room = Object.FindObjectOfType<GatewayRoom>();
 		LevelScene.Hold(Key.RightArrow, () => room.Trigger.Triggered);
 		LevelScene.Hold(Key.LeftArrow, () => SceneManager.GetActiveScene().name == "Map");
-		Assert.False(LevelScene.Stored().GetOrCreateSaveData("Inferno 1").Available);
+		Assert.False(Stored.Save().GetOrCreateSaveData("Inferno 1").Available);
 
 		save.GetOrCreateSaveData("Labs Boss").Cleared = true;
 		TestWorld.WaitForScene("Map");
 		EnterGateway();
 		LevelScene.Hold(Key.RightArrow, () => SceneManager.GetActiveScene().name == "Map");
 		TestWorld.WaitForScene("Map");
-		Assert.True(LevelScene.Stored().GetOrCreateSaveData("Inferno 1").Available);
+		Assert.True(Stored.Save().GetOrCreateSaveData("Inferno 1").Available);
 	}
 
 	/// <summary>
@@ -119,7 +119,7 @@ public class SpecialLevelTests
 		LevelScene.Run(() => Object.FindObjectOfType<CampaignLevelResultUI>().Animator.GetBool("Success"));
 
 		Assert.True(boss.BossGem.PickedUp);
-		var stored = LevelScene.Stored();
+		var stored = Stored.Save();
 		Assert.True(stored.LevelSaveData["Boneyard Boss"].Cleared);
 		Assert.Equal(1000, stored.Gems);
 	}
@@ -178,7 +178,7 @@ public class SpecialLevelTests
 		LevelScene.Run(() => result.Animator.GetBool("Endless"));
 		// The two enemies of wave 2, three gems each.
 		Assert.Equal(new[] { "3", "6", "5" }, new[] { result.WaveText.text, result.GemsText.text, result.TriesText.text });
-		Assert.Equal(6, LevelScene.Stored().Gems);
+		Assert.Equal(6, Stored.Save().Gems);
 
 		TestWorld.Press(Key.Return);
 		Options options = null;
