@@ -28,14 +28,10 @@ public class BootTests
 		Assert.IsType<Options>(options);
 		Assert.IsType<Save>(save);
 
-		InputManager.SetKey(Key.RightArrow, true);
-		EngineHost.Frames(3);
-		InputManager.SetKey(Key.RightArrow, false);
-		EngineHost.Frames(60);
-		InputManager.SetKey(Key.Return, true);
-		EngineHost.Frames(3);
-		InputManager.SetKey(Key.Return, false);
-		EngineHost.Frames(400);
+		TestWorld.Press(Key.RightArrow);
+		EngineHost.Frames(59);
+		TestWorld.Press(Key.Return);
+		EngineHost.Frames(399);
 
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 		Assert.Equal(1, Game.SaveSlot);

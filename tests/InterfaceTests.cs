@@ -64,10 +64,7 @@ public class InterfaceTests
 	static void Press(Selectable control, Key key)
 	{
 		Game.Instance.EventSystem.SetSelectedGameObject(control.gameObject);
-		InputManager.SetKey(key, true);
-		EngineHost.Frame();
-		InputManager.SetKey(key, false);
-		EngineHost.Frame();
+		TestWorld.Press(key, 1);
 	}
 
 	[Fact]

@@ -28,14 +28,6 @@ public class PlayerTests
 		return go;
 	}
 
-	static void Press(Key key)
-	{
-		InputManager.SetKey(key, true);
-		EngineHost.Frame();
-		InputManager.SetKey(key, false);
-		EngineHost.Frame();
-	}
-
 	[Fact]
 	public void JumpLeavesTheGroundAndLandsAgain()
 	{
@@ -48,7 +40,7 @@ public class PlayerTests
 		player.JumpAction.UEJump.AddListener(() => jumps++);
 		player.JumpAction.UELand.AddListener(v => { landings++; impact = v; });
 
-		Press(Key.Space);
+		TestWorld.Press(Key.Space, 1);
 		EngineHost.Frames(30);
 		Assert.Equal(1, jumps);
 		Assert.False(player.JumpAction.Grounded);
@@ -169,7 +161,7 @@ public class PlayerTests
 
 		controls.RebindAction(controls.PlayerActions, jump, InputDeviceClass.Keyboard, b => bound = b);
 		EngineHost.Frame();
-		Press(Key.H);
+		TestWorld.Press(Key.H, 1);
 		Assert.Equal(new KeyBindingSource(Key.H), bound);
 		InputManager.SetKey(Key.Space, true);
 		EngineHost.Frame();
@@ -195,7 +187,7 @@ public class PlayerTests
 
 		controls.RebindAction(controls.PlayerActions, controls.PlayerActions.Jump, InputDeviceClass.Keyboard, b => { called = true; bound = b; });
 		EngineHost.Frame();
-		Press(Key.Escape);
+		TestWorld.Press(Key.Escape, 1);
 		Assert.True(called);
 		Assert.Null(bound);
 		InputManager.SetKey(Key.Space, true);

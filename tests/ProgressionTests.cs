@@ -74,10 +74,7 @@ public class ProgressionTests
 		var row = shop.ItemList.GetComponentsInChildren<ShopItemIconUI>().Single(r => r.Item.Id == id);
 		Game.Instance.EventSystem.SetSelectedGameObject(row.gameObject);
 		EngineHost.Frame();
-		InputManager.SetKey(Key.Return, true);
-		EngineHost.Frame();
-		InputManager.SetKey(Key.Return, false);
-		EngineHost.Frame();
+		TestWorld.Press(Key.Return, 1);
 	}
 
 	[Fact]

@@ -11,9 +11,7 @@ public class StoreTests
 	{
 		Boot.Start();
 		EngineHost.Frame();
-		Save save = null;
-		StoreManager.Load("Save", (s, e) => save = (Save)s);
-		return save;
+		return TestWorld.LoadSave();
 	}
 
 	/// <summary>
@@ -103,12 +101,7 @@ public class StoreTests
 		StoreManager.Load("Options", (s, e) => options = (Options)s);
 		var events = new List<string>();
 		// What the platform's storage holds at each event.
-		bool Stored()
-		{
-			var stored = ScriptableObject.CreateInstance<Options>();
-			Game.Instance.Platform.Storage.Load(stored, "Options", (s, e) => { });
-			return stored.ScreenShake == 0.5f;
-		}
+		bool Stored() => global::Stored.Options().ScreenShake == 0.5f;
 		options.BeforeSaving += (s, e) => events.Add("before, stored " + Stored());
 		options.Saved += (s, e) => events.Add("saved, stored " + Stored());
 
