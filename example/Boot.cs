@@ -230,14 +230,23 @@ public static class Boot
 
 		// Outside the menu's own subtree, so a selection inside the options is not taken for a
 		// menu item.
-		var optionsCanvas = new GameObject("Options Canvas", typeof(RectTransform));
-		optionsCanvas.AddComponent<Canvas>();
-		menu.OptionsUI = Add<OptionsUI>(optionsCanvas.transform, "Options");
-		menu.OptionsUI.Repository = repository;
-		menu.OptionsUI.Animator = menu.OptionsUI.gameObject.AddComponent<Animator>();
-		menu.OptionsUI.CanvasGroup = menu.OptionsUI.gameObject.AddComponent<CanvasGroup>();
-		menu.OptionsUI.RootElement = Child(menu.OptionsUI.transform, "Root").transform;
+		menu.OptionsUI = Options(null, repository);
 		options.onClick.AddListener(menu.OptionsUI.ShowOptions);
+	}
+
+	/// <summary>
+	/// The options screen on a canvas of its own under parent, built from the repository's widgets.
+	/// </summary>
+	public static OptionsUI Options(Transform parent, HierarchyRepository repository)
+	{
+		var canvas = Child(parent, "Options Canvas");
+		canvas.AddComponent<Canvas>();
+		var options = Add<OptionsUI>(canvas.transform, "Options");
+		options.Repository = repository;
+		options.Animator = options.gameObject.AddComponent<Animator>();
+		options.CanvasGroup = options.gameObject.AddComponent<CanvasGroup>();
+		options.RootElement = Child(options.transform, "Root").transform;
+		return options;
 	}
 
 	/// <summary>
@@ -301,7 +310,7 @@ public static class Boot
 		return text.gameObject.AddComponent<T>();
 	}
 
-	static LocalizedTextUI Text(Transform parent, string name)
+	public static LocalizedTextUI Text(Transform parent, string name)
 	{
 		return Add<TextMeshProUGUI>(parent, name).gameObject.AddComponent<LocalizedTextUI>();
 	}
@@ -313,12 +322,12 @@ public static class Boot
 		return go.AddComponent<Button>();
 	}
 
-	static T Add<T>(Transform parent, string name) where T : Component
+	public static T Add<T>(Transform parent, string name) where T : Component
 	{
 		return Child(parent, name).AddComponent<T>();
 	}
 
-	static GameObject Child(Transform parent, string name, float x = 0, float y = 0)
+	public static GameObject Child(Transform parent, string name, float x = 0, float y = 0)
 	{
 		var go = new GameObject(name, typeof(RectTransform));
 		go.transform.SetParent(parent, false);
@@ -331,7 +340,7 @@ public static class Boot
 		return Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f), 16);
 	}
 
-	static AudioClip Clip(string name, float seconds = 0.25f)
+	public static AudioClip Clip(string name, float seconds = 0.25f)
 	{
 		return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
 	}

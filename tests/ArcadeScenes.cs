@@ -90,39 +90,39 @@ public static class ArcadeScenes
 		var screen = canvas.AddComponent<CharacterSelectionScreenUI>();
 		screen.Characters = characters;
 		screen.CanvasGroup = canvas.AddComponent<CanvasGroup>();
-		screen.Selected = LevelScene.Child(canvas.transform, "Selected");
-		screen.SlideRoot = (RectTransform)LevelScene.Child(canvas.transform, "Slides").transform;
-		screen.IconRoot = (RectTransform)LevelScene.Child(canvas.transform, "Icons").transform;
-		screen.ControlsText = LevelScene.Add<TextMeshProUGUI>(canvas.transform, "Controls");
+		screen.Selected = Boot.Child(canvas.transform, "Selected");
+		screen.SlideRoot = (RectTransform)Boot.Child(canvas.transform, "Slides").transform;
+		screen.IconRoot = (RectTransform)Boot.Child(canvas.transform, "Icons").transform;
+		screen.ControlsText = Boot.Add<TextMeshProUGUI>(canvas.transform, "Controls");
 
-		var slide = LevelScene.Add<CharacterSlideUI>(prefabs, "Slide");
+		var slide = Boot.Add<CharacterSlideUI>(prefabs, "Slide");
 		var s = slide.transform;
 		slide.Animator = slide.gameObject.AddComponent<Animator>();
-		slide.Portrait = LevelScene.Add<Image>(s, "Portrait");
-		slide.Name = LevelScene.Add<TextMeshProUGUI>(s, "Name");
-		slide.Description = LevelScene.Add<TextMeshProUGUI>(s, "Description");
-		slide.LockedTransform = LevelScene.Child(s, "Locked");
-		slide.LockThresholdText = LevelScene.Add<TextMeshProUGUI>(slide.LockedTransform.transform, "Threshold");
-		slide.EquipmentIcons = LevelScene.Child(s, "Equipment").transform;
-		slide.IconPrefab = LevelScene.Add<UpgradeButtonUI>(prefabs, "Equipment Icon");
+		slide.Portrait = Boot.Add<Image>(s, "Portrait");
+		slide.Name = Boot.Add<TextMeshProUGUI>(s, "Name");
+		slide.Description = Boot.Add<TextMeshProUGUI>(s, "Description");
+		slide.LockedTransform = Boot.Child(s, "Locked");
+		slide.LockThresholdText = Boot.Add<TextMeshProUGUI>(slide.LockedTransform.transform, "Threshold");
+		slide.EquipmentIcons = Boot.Child(s, "Equipment").transform;
+		slide.IconPrefab = Boot.Add<UpgradeButtonUI>(prefabs, "Equipment Icon");
 		slide.IconPrefab.Icon = slide.IconPrefab.gameObject.AddComponent<Image>();
 		screen.SlidePrefab = slide;
-		screen.IconPrefab = LevelScene.Add<CharacterIconUI>(prefabs, "Icon");
+		screen.IconPrefab = Boot.Add<CharacterIconUI>(prefabs, "Icon");
 		screen.IconPrefab.Animator = screen.IconPrefab.gameObject.AddComponent<Animator>();
 		screen.IconPrefab.Icon = screen.IconPrefab.gameObject.AddComponent<Image>();
 
-		var unlocks = LevelScene.Add<UnlockProgressionUI>(canvas.transform, "Unlocks");
+		var unlocks = Boot.Add<UnlockProgressionUI>(canvas.transform, "Unlocks");
 		screen.UnlockProgressionUI = unlocks;
 		unlocks.CanvasGroup = unlocks.gameObject.AddComponent<CanvasGroup>();
 		unlocks.Timeline = unlocks.gameObject.AddComponent<Timeline>();
-		unlocks.TitleText = LevelScene.Add<TextMeshProUGUI>(unlocks.transform, "Title");
-		unlocks.Scroll = (RectTransform)LevelScene.Child(unlocks.transform, "Scroll").transform;
-		var row = LevelScene.Add<UnlockItemUI>(prefabs, "Unlock");
+		unlocks.TitleText = Boot.Add<TextMeshProUGUI>(unlocks.transform, "Title");
+		unlocks.Scroll = (RectTransform)Boot.Child(unlocks.transform, "Scroll").transform;
+		var row = Boot.Add<UnlockItemUI>(prefabs, "Unlock");
 		row.Selectable = row.gameObject.AddComponent<Button>();
-		row.Icon = LevelScene.Add<Image>(row.transform, "Icon");
-		row.LockIcon = LevelScene.Add<Image>(row.transform, "Lock");
-		row.TitleText = LevelScene.Add<TextMeshProUGUI>(row.transform, "Title");
-		row.DescriptionText = LevelScene.Add<TextMeshProUGUI>(row.transform, "Description");
+		row.Icon = Boot.Add<Image>(row.transform, "Icon");
+		row.LockIcon = Boot.Add<Image>(row.transform, "Lock");
+		row.TitleText = Boot.Add<TextMeshProUGUI>(row.transform, "Title");
+		row.DescriptionText = Boot.Add<TextMeshProUGUI>(row.transform, "Description");
 		unlocks.UnlockItemUI = row;
 		canvas.SetActive(true);
 	}
@@ -141,25 +141,25 @@ public static class ArcadeScenes
 		game.Player = PlayerBuilder.Build(Vector3.zero);
 		game.Player.AnimatorEffects = game.Player.gameObject.AddComponent<Animator>();
 
-		var effect = LevelScene.Add<PoolObject>(prefabs, "Spawn Effect");
+		var effect = Boot.Add<PoolObject>(prefabs, "Spawn Effect");
 		var enemy = LevelScene.Enemy(prefabs, "Enemy");
 		game.Levels = new List<RogueliteLevel> { WaveLevel(root.transform, prefabs, effect, enemy), SideScrollingLevel(root.transform, prefabs, effect) };
 
 		game.OptionsUI = LevelScene.Options(prefabs).GetComponentInChildren<OptionsUI>(true);
 
-		var experience = LevelScene.Child(root.transform, "Experience");
+		var experience = Boot.Child(root.transform, "Experience");
 		game.ExperienceAnimator = experience.AddComponent<Animator>();
 		game.ExperienceCanvasGroup = experience.AddComponent<CanvasGroup>();
-		game.ExperienceSlider = LevelScene.Add<Slider>(experience.transform, "Slider");
-		game.ExperienceTitleText = LevelScene.Add<TextMeshProUGUI>(experience.transform, "Title");
-		game.ExperienceProgressText = LevelScene.Add<TextMeshProUGUI>(experience.transform, "Progress");
+		game.ExperienceSlider = Boot.Add<Slider>(experience.transform, "Slider");
+		game.ExperienceTitleText = Boot.Add<TextMeshProUGUI>(experience.transform, "Title");
+		game.ExperienceProgressText = Boot.Add<TextMeshProUGUI>(experience.transform, "Progress");
 
 		game.LevelUpUI = LevelUp(root.transform, prefabs);
 		game.DeathScreenUI = DeathScreen(root.transform, prefabs, "");
 
-		var background = LevelScene.Add<BackgroundTextUI>(root.transform, "Background Text");
-		background.CurrencyText = LevelScene.Add<Text>(background.transform, "Currency");
-		background.HighscoreText = LevelScene.Add<Text>(background.transform, "Highscore");
+		var background = Boot.Add<BackgroundTextUI>(root.transform, "Background Text");
+		background.CurrencyText = Boot.Add<Text>(background.transform, "Currency");
+		background.HighscoreText = Boot.Add<Text>(background.transform, "Highscore");
 		background.CurrencyOutline = background.CurrencyText.gameObject.AddComponent<Outline>();
 		root.SetActive(true);
 	}
@@ -170,7 +170,7 @@ public static class ArcadeScenes
 	/// </summary>
 	static RogueliteLevel WaveLevel(Transform root, Transform prefabs, PoolObject effect, PoolObject enemy)
 	{
-		var go = LevelScene.Child(root, "Waves");
+		var go = Boot.Child(root, "Waves");
 		var level = go.AddComponent<RogueliteLevelWaves>();
 		level.AreaText = "boneyard";
 		level.LevelText = "1";
@@ -193,8 +193,8 @@ public static class ArcadeScenes
 		generator.SpawnPoints = new List<Piece> { spawn };
 		level.LevelGenerator = generator;
 
-		level.SpawnGroupManager = LevelScene.Child(go.transform, "Spawn Groups").AddComponent<SpawnGroupManager>();
-		var group = LevelScene.Child(level.SpawnGroupManager.transform, "Group").AddComponent<SpawnGroup>();
+		level.SpawnGroupManager = Boot.Child(go.transform, "Spawn Groups").AddComponent<SpawnGroupManager>();
+		var group = Boot.Child(level.SpawnGroupManager.transform, "Group").AddComponent<SpawnGroup>();
 		var single = group.gameObject.AddComponent<SpawnSingle>();
 		single.Group = group;
 		single.Prefab = enemy;
@@ -207,21 +207,21 @@ public static class ArcadeScenes
 	/// </summary>
 	static RogueliteLevel SideScrollingLevel(Transform root, Transform prefabs, PoolObject effect)
 	{
-		var go = LevelScene.Child(root, "Side Scrolling");
+		var go = Boot.Child(root, "Side Scrolling");
 		var level = go.AddComponent<RogueliteLevelSideScrolling>();
 		level.AreaText = "factory";
 		level.LevelText = "2";
 		level.Timeline = go.AddComponent<Timeline>();
 		level.SpawnEffect = go.AddComponent<ObjectPoolClient>();
 		level.SpawnEffect.Prefab = effect;
-		level.SpawnGroupManager = LevelScene.Child(go.transform, "Spawn Groups").AddComponent<SpawnGroupManager>();
+		level.SpawnGroupManager = Boot.Child(go.transform, "Spawn Groups").AddComponent<SpawnGroupManager>();
 		Bounds(go, new Vector3(45, 8), new Vector3(45, 5), new Vector3(45, 7));
 
 		var generator = go.AddComponent<SideScrollingLevel>();
 		generator.StartPieces = new List<Piece> { Piece(prefabs, "Start", new Vector3(0, -0.5f), new Vector3(6, 1), true) };
 		generator.RewardPieces = new List<Piece> { Piece(prefabs, "Reward", new Vector3(0, -0.5f), new Vector3(6, 1), true) };
 		var end = Piece(prefabs, "End", new Vector3(0, -0.5f), new Vector3(6, 1), true);
-		var exit = LevelScene.Child(end.transform, "Exit");
+		var exit = Boot.Child(end.transform, "Exit");
 		var area = exit.AddComponent<BoxCollider2D>();
 		area.isTrigger = true;
 		area.size = new Vector2(1, 4);
@@ -251,7 +251,7 @@ public static class ArcadeScenes
 	/// </summary>
 	static Piece Piece(Transform prefabs, string name, Vector3 center, Vector3 size, bool solid)
 	{
-		var piece = LevelScene.Add<Piece>(prefabs, name);
+		var piece = Boot.Add<Piece>(prefabs, name);
 		piece.Bounds = new Bounds(center, size);
 		if (solid)
 		{
@@ -268,19 +268,19 @@ public static class ArcadeScenes
 	/// </summary>
 	static LevelUpUI LevelUp(Transform root, Transform prefabs)
 	{
-		var ui = LevelScene.Add<LevelUpUI>(root, "Level Up");
+		var ui = Boot.Add<LevelUpUI>(root, "Level Up");
 		ui.gameObject.SetActive(false);
 		ui.Animator = ui.gameObject.AddComponent<Animator>();
 		ui.DenyInterval = new Interval { Length = 0.5f };
-		ui.SelectClip = LevelScene.Clip("Select");
-		ui.NameText = LevelScene.Add<TextMeshProUGUI>(ui.transform, "Name");
-		ui.DescriptionText = LevelScene.Add<TextMeshProUGUI>(ui.transform, "Description");
-		ui.Options = LevelScene.Add<HorizontalLayoutGroup>(ui.transform, "Options");
-		ui.RerollButton = LevelScene.Add<Button>(ui.Options.transform, "Reroll");
+		ui.SelectClip = Boot.Clip("Select");
+		ui.NameText = Boot.Add<TextMeshProUGUI>(ui.transform, "Name");
+		ui.DescriptionText = Boot.Add<TextMeshProUGUI>(ui.transform, "Description");
+		ui.Options = Boot.Add<HorizontalLayoutGroup>(ui.transform, "Options");
+		ui.RerollButton = Boot.Add<Button>(ui.Options.transform, "Reroll");
 		ui.RerollButton.onClick.AddListener(ui.DoReroll);
 		ui.RerollImage = ui.RerollButton.gameObject.AddComponent<Image>();
-		ui.RerollText = LevelScene.Add<TextMeshProUGUI>(ui.RerollButton.transform, "Cost");
-		ui.ButtonPrefab = LevelScene.Add<UpgradeButtonUI>(prefabs, "Offer");
+		ui.RerollText = Boot.Add<TextMeshProUGUI>(ui.RerollButton.transform, "Cost");
+		ui.ButtonPrefab = Boot.Add<UpgradeButtonUI>(prefabs, "Offer");
 		ui.ButtonPrefab.Icon = ui.ButtonPrefab.gameObject.AddComponent<Image>();
 		ui.ButtonPrefab.gameObject.AddComponent<Button>();
 		ui.ButtonPrefab.gameObject.AddComponent<ClickSelectsUpgrade>();
@@ -304,36 +304,36 @@ public static class ArcadeScenes
 	/// </summary>
 	public static DeathScreenUI DeathScreen(Transform root, Transform prefabs, string leaderboardName)
 	{
-		var ui = LevelScene.Add<DeathScreenUI>(root, "Death Screen");
+		var ui = Boot.Add<DeathScreenUI>(root, "Death Screen");
 		var t = ui.transform;
 		ui.gameObject.SetActive(false);
 		ui.CanvasGroup = ui.gameObject.AddComponent<CanvasGroup>();
-		ui.LevelText = LevelScene.Add<TextMeshProUGUI>(t, "Level");
-		ui.ScoreText = LevelScene.Add<TextMeshProUGUI>(t, "Score");
-		ui.CharacterText = LevelScene.Add<TextMeshProUGUI>(t, "Character");
+		ui.LevelText = Boot.Add<TextMeshProUGUI>(t, "Level");
+		ui.ScoreText = Boot.Add<TextMeshProUGUI>(t, "Score");
+		ui.CharacterText = Boot.Add<TextMeshProUGUI>(t, "Character");
 		ui.CharacterText.gameObject.AddComponent<LocalizedTextUI>();
-		ui.ObjectiveTitle = LevelScene.Add<TextMeshProUGUI>(t, "Objective");
-		ui.ObjectiveProgress = LevelScene.Add<TextMeshProUGUI>(t, "Progress");
-		ui.ObjectiveSlider = LevelScene.Add<Slider>(t, "Slider");
-		ui.ObjectiveSlider.fillRect = (RectTransform)LevelScene.Child(LevelScene.Child(ui.ObjectiveSlider.transform, "Fill Area").transform, "Fill").transform;
-		ui.OldFill = (RectTransform)LevelScene.Child(ui.ObjectiveSlider.transform, "Old Fill").transform;
-		ui.UnlockMarker = (RectTransform)LevelScene.Child(ui.ObjectiveSlider.transform, "Marker").transform;
-		ui.RestartButton = LevelScene.Add<Button>(t, "Restart");
-		ui.ConfirmOnlineLeaderboardsButton = LevelScene.Add<Button>(t, "Online");
+		ui.ObjectiveTitle = Boot.Add<TextMeshProUGUI>(t, "Objective");
+		ui.ObjectiveProgress = Boot.Add<TextMeshProUGUI>(t, "Progress");
+		ui.ObjectiveSlider = Boot.Add<Slider>(t, "Slider");
+		ui.ObjectiveSlider.fillRect = (RectTransform)Boot.Child(Boot.Child(ui.ObjectiveSlider.transform, "Fill Area").transform, "Fill").transform;
+		ui.OldFill = (RectTransform)Boot.Child(ui.ObjectiveSlider.transform, "Old Fill").transform;
+		ui.UnlockMarker = (RectTransform)Boot.Child(ui.ObjectiveSlider.transform, "Marker").transform;
+		ui.RestartButton = Boot.Add<Button>(t, "Restart");
+		ui.ConfirmOnlineLeaderboardsButton = Boot.Add<Button>(t, "Online");
 
-		var board = LevelScene.Add<LeaderboardUI>(t, "Leaderboard");
+		var board = Boot.Add<LeaderboardUI>(t, "Leaderboard");
 		board.LeaderboardName = leaderboardName;
 		board.Animator = board.gameObject.AddComponent<Animator>();
 		board.EntriesCanvasGroup = board.gameObject.AddComponent<CanvasGroup>();
-		board.Entries = (RectTransform)LevelScene.Child(board.transform, "Entries").transform;
-		board.Loading = LevelScene.Add<TextMeshProUGUI>(board.transform, "Loading");
-		board.Submitting = LevelScene.Add<TextMeshProUGUI>(board.transform, "Submitting");
-		board.TitleText = LevelScene.Add<TextMeshProUGUI>(board.transform, "Title");
-		var entry = LevelScene.Add<LeaderboardEntryUI>(prefabs, "Entry");
+		board.Entries = (RectTransform)Boot.Child(board.transform, "Entries").transform;
+		board.Loading = Boot.Add<TextMeshProUGUI>(board.transform, "Loading");
+		board.Submitting = Boot.Add<TextMeshProUGUI>(board.transform, "Submitting");
+		board.TitleText = Boot.Add<TextMeshProUGUI>(board.transform, "Title");
+		var entry = Boot.Add<LeaderboardEntryUI>(prefabs, "Entry");
 		entry.Background = entry.gameObject.AddComponent<Image>();
-		entry.Rank = LevelScene.Add<Text>(entry.transform, "Rank");
-		entry.Name = LevelScene.Add<TextMeshProUGUI>(entry.transform, "Name");
-		entry.Score = LevelScene.Add<Text>(entry.transform, "Score");
+		entry.Rank = Boot.Add<Text>(entry.transform, "Rank");
+		entry.Name = Boot.Add<TextMeshProUGUI>(entry.transform, "Name");
+		entry.Score = Boot.Add<Text>(entry.transform, "Score");
 		board.EntryPrefab = entry;
 		ui.LeaderboardUI = board;
 		return ui;

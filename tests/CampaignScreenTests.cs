@@ -16,37 +16,37 @@ public class CampaignScreenTests
 	{
 		var canvas = new GameObject("Canvas", typeof(RectTransform));
 		canvas.AddComponent<Canvas>();
-		var map = LevelScene.Add<MapScreenUI>(canvas.transform, "Map");
+		var map = Boot.Add<MapScreenUI>(canvas.transform, "Map");
 		var m = map.transform;
 		map.Levels = Game.Instance.Levels;
 		map.CanvasGroup = map.gameObject.AddComponent<CanvasGroup>();
-		map.Scroll = LevelScene.Child(m, "Scroll").transform;
+		map.Scroll = Boot.Child(m, "Scroll").transform;
 		map.MapScroll = map.Scroll.gameObject.AddComponent<MapScroll>();
-		map.ChapterText = LevelScene.Add<TextMeshProUGUI>(m, "Chapter");
-		map.LevelText = LevelScene.Add<TextMeshProUGUI>(m, "Level");
-		map.CurrencyText = LevelScene.Add<Text>(m, "Gems");
-		map.Objectives = LevelScene.Add<CanvasGroup>(m, "Objectives");
+		map.ChapterText = Boot.Add<TextMeshProUGUI>(m, "Chapter");
+		map.LevelText = Boot.Add<TextMeshProUGUI>(m, "Level");
+		map.CurrencyText = Boot.Add<Text>(m, "Gems");
+		map.Objectives = Boot.Add<CanvasGroup>(m, "Objectives");
 		map.Backgrounds = new Dictionary<string, SpriteRenderer>();
 		foreach (var chapter in new[] { "Boneyard", "Inferno" })
 		{
-			LevelScene.Add<ColorScheme>(m, chapter).Name = chapter;
-			map.Backgrounds[chapter] = LevelScene.Add<SpriteRenderer>(m, chapter + " Background");
+			Boot.Add<ColorScheme>(m, chapter).Name = chapter;
+			map.Backgrounds[chapter] = Boot.Add<SpriteRenderer>(m, chapter + " Background");
 		}
 
 		var prefabs = LevelScene.Prefabs();
-		map.ObjectivePrefab = LevelScene.Add<CanvasGroup>(prefabs, "Objective");
+		map.ObjectivePrefab = Boot.Add<CanvasGroup>(prefabs, "Objective");
 		map.ObjectivePrefab.gameObject.AddComponent<TextMeshProUGUI>();
-		LevelScene.Add<Image>(map.ObjectivePrefab.transform, "Icon");
-		var button = LevelScene.Add<LevelButtonUI>(prefabs, "Level Button");
+		Boot.Add<Image>(map.ObjectivePrefab.transform, "Icon");
+		var button = Boot.Add<LevelButtonUI>(prefabs, "Level Button");
 		var b = button.transform;
 		button.Button = button.gameObject.AddComponent<Button>();
 		button.Image = button.gameObject.AddComponent<Image>();
 		button.gameObject.AddComponent<Animator>();
-		button.PresentEffect = LevelScene.Child(prefabs, "Present Effect").transform;
-		button.ConnectionImageUp = LevelScene.Add<Image>(b, "Up");
-		button.ConnectionImageDown = LevelScene.Add<Image>(b, "Down");
-		button.ConnectionImageLeft = LevelScene.Add<Image>(b, "Left");
-		button.ConnectionImageRight = LevelScene.Add<Image>(b, "Right");
+		button.PresentEffect = Boot.Child(prefabs, "Present Effect").transform;
+		button.ConnectionImageUp = Boot.Add<Image>(b, "Up");
+		button.ConnectionImageDown = Boot.Add<Image>(b, "Down");
+		button.ConnectionImageLeft = Boot.Add<Image>(b, "Left");
+		button.ConnectionImageRight = Boot.Add<Image>(b, "Right");
 		map.LevelButtonPrefab = map.ShopButtonPrefab = map.BossButtonPrefab = map.DummyButtonPrefab = button;
 		map.EndlessButtonPrefab = map.GatewayButtonPrefab = map.TutorialButtonPrefab = button;
 	}
@@ -84,27 +84,27 @@ public class CampaignScreenTests
 		var canvas = new GameObject("Canvas", typeof(RectTransform));
 		canvas.AddComponent<Canvas>();
 		LevelScene.Equippables(canvas.transform);
-		var screen = LevelScene.Add<EquipmentScreen>(canvas.transform, "Equipment");
+		var screen = Boot.Add<EquipmentScreen>(canvas.transform, "Equipment");
 		var e = screen.transform;
-		screen.Container = LevelScene.Add<ScrollingDiagonalContainerUI>(e, "Items");
-		screen.LoadBar = LevelScene.Add<ScrollingDiagonalContainerUI>(e, "Load");
-		screen.LoadText = LevelScene.Add<Text>(e, "Load Text");
-		screen.TooltipTitle = LevelScene.Add<TextMeshProUGUI>(e, "Title");
-		screen.TooltipDescription = LevelScene.Add<TextMeshProUGUI>(e, "Description");
-		screen.TooltipCost = LevelScene.Add<Text>(e, "Cost");
+		screen.Container = Boot.Add<ScrollingDiagonalContainerUI>(e, "Items");
+		screen.LoadBar = Boot.Add<ScrollingDiagonalContainerUI>(e, "Load");
+		screen.LoadText = Boot.Add<Text>(e, "Load Text");
+		screen.TooltipTitle = Boot.Add<TextMeshProUGUI>(e, "Title");
+		screen.TooltipDescription = Boot.Add<TextMeshProUGUI>(e, "Description");
+		screen.TooltipCost = Boot.Add<Text>(e, "Cost");
 		screen.TooltipAnimator = screen.TooltipTitle.gameObject.AddComponent<Animator>();
-		screen.PlayButton = LevelScene.Add<Button>(e, "Play");
+		screen.PlayButton = Boot.Add<Button>(e, "Play");
 		screen.PlayButton.onClick.AddListener(screen.SaveAndProceed);
 
 		var prefabs = LevelScene.Prefabs();
-		screen.Title = LevelScene.Add<TextMeshProUGUI>(prefabs, "Title");
-		screen.Row = (RectTransform)LevelScene.Child(prefabs, "Row").transform;
-		screen.LoadNotch = LevelScene.Add<Image>(prefabs, "Notch");
-		var item = screen.ItemButton = LevelScene.Add<EquipItem>(prefabs, "Item");
+		screen.Title = Boot.Add<TextMeshProUGUI>(prefabs, "Title");
+		screen.Row = (RectTransform)Boot.Child(prefabs, "Row").transform;
+		screen.LoadNotch = Boot.Add<Image>(prefabs, "Notch");
+		var item = screen.ItemButton = Boot.Add<EquipItem>(prefabs, "Item");
 		item.Button = item.gameObject.AddComponent<Button>();
 		item.Image = item.gameObject.AddComponent<Image>();
-		item.Text = LevelScene.Add<Text>(item.transform, "Cost");
-		item.Border = LevelScene.Add<Image>(item.transform, "Border");
+		item.Text = Boot.Add<Text>(item.transform, "Cost");
+		item.Border = Boot.Add<Image>(item.transform, "Border");
 	}
 
 	/// <summary>

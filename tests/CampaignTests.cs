@@ -134,33 +134,33 @@ public class CampaignTests
 		level.Interpreter.EnemyRepository.Enemies["SB"] = LevelScene.Enemy(prefabs, "SB", 5);
 		level.Interpreter.EnemyRepository.Enemies["BB"] = LevelScene.Enemy(prefabs, "BB", 5);
 
-		var tutorial = LevelScene.Add<CampaignTutorialLevel>(level.transform, "Tutorial");
+		var tutorial = Boot.Add<CampaignTutorialLevel>(level.transform, "Tutorial");
 		var t = tutorial.transform;
 		tutorial.Interpreter = level.Interpreter;
 		tutorial.Timeline = tutorial.gameObject.AddComponent<Timeline>();
 		tutorial.Animator = tutorial.gameObject.AddComponent<Animator>();
 		tutorial.Animator.AddClip(new AnimationClip { name = "Dash", length = 2, events = new[] { new AnimationEvent { time = 2, functionName = "DashSequenceCleared" } } });
-		tutorial.Text = LevelScene.Add<TextMeshProUGUI>(t, "Text");
+		tutorial.Text = Boot.Add<TextMeshProUGUI>(t, "Text");
 		tutorial.TextGroup = tutorial.Text.gameObject.AddComponent<CanvasGroup>();
-		tutorial.UltimateIndicator = LevelScene.Add<Animator>(t, "Ultimate Indicator");
+		tutorial.UltimateIndicator = Boot.Add<Animator>(t, "Ultimate Indicator");
 		tutorial.MoveOrbLocation = Place(t, "Move Orb", -3, 0.5f);
 		tutorial.MoveOrbLocation2 = Place(t, "Move Orb 2", 3, 0.5f);
 		tutorial.JumpOrbLocation = Place(t, "Jump Orb", 3, 2.5f);
-		tutorial.SpawnEffect = LevelScene.Child(prefabs, "Orb Spawn").transform;
-		tutorial.TutorialOrbPickupEffect = LevelScene.Child(prefabs, "Orb Pickup").transform;
-		var orb = LevelScene.Child(prefabs, "Orb");
+		tutorial.SpawnEffect = Boot.Child(prefabs, "Orb Spawn").transform;
+		tutorial.TutorialOrbPickupEffect = Boot.Child(prefabs, "Orb Pickup").transform;
+		var orb = Boot.Child(prefabs, "Orb");
 		orb.AddComponent<CircleCollider2D>().isTrigger = true;
 		tutorial.TutorialOrb = orb.AddComponent<BasePickup>();
 		tutorial.TutorialOrb.DestroyObj = orb.AddComponent<DestroyObject>();
-		tutorial.TutorialOrb.PickupClip = LevelScene.Clip("Orb");
-		tutorial.Beam = LevelScene.Add<ContinuousBeamController>(level.transform, "Beam");
+		tutorial.TutorialOrb.PickupClip = Boot.Clip("Orb");
+		tutorial.Beam = Boot.Add<ContinuousBeamController>(level.transform, "Beam");
 		tutorial.Beam.Animator = tutorial.Beam.gameObject.AddComponent<Animator>();
 		tutorial.Beam.Interpreter = level.Interpreter;
 	}
 
 	static Transform Place(Transform parent, string name, float x, float y)
 	{
-		var marker = LevelScene.Child(parent, name).transform;
+		var marker = Boot.Child(parent, name).transform;
 		marker.position = LevelScene.Floor + new Vector3(x, y, 0);
 		return marker;
 	}

@@ -19,12 +19,12 @@ public class LavaClimbTests
 		root.AddComponent<Canvas>();
 		var mode = root.AddComponent<BounceArenaGameMode>();
 		mode.Timeline = root.AddComponent<Timeline>();
-		mode.ScoreText = LevelScene.Add<Text>(root.transform, "Score");
-		mode.HighScoreText = LevelScene.Add<Text>(root.transform, "Highscore");
-		mode.WorldBounds = LevelScene.Child(root.transform, "World Bounds").transform;
-		mode.CameraTarget = LevelScene.Child(root.transform, "Camera Target").transform;
-		mode.PlatformSpawnEffect = LevelScene.Add<PoolObject>(prefabs, "Spawn Effect");
-		mode.ExplosionEffect = LevelScene.Add<PoolObject>(prefabs, "Explosion");
+		mode.ScoreText = Boot.Add<Text>(root.transform, "Score");
+		mode.HighScoreText = Boot.Add<Text>(root.transform, "Highscore");
+		mode.WorldBounds = Boot.Child(root.transform, "World Bounds").transform;
+		mode.CameraTarget = Boot.Child(root.transform, "Camera Target").transform;
+		mode.PlatformSpawnEffect = Boot.Add<PoolObject>(prefabs, "Spawn Effect");
+		mode.ExplosionEffect = Boot.Add<PoolObject>(prefabs, "Explosion");
 		mode.OptionsUI = LevelScene.Options(prefabs).GetComponentInChildren<OptionsUI>(true);
 		mode.DeathScreenUI = ArcadeScenes.DeathScreen(root.transform, prefabs, "");
 
@@ -44,7 +44,7 @@ public class LavaClimbTests
 
 		var scheme = new GameObject("Boneyard").AddComponent<ColorScheme>();
 		scheme.Colors = new[] { Color.black, Color.gray, Color.white, Color.white };
-		var platform = LevelScene.Add<PoolObject>(prefabs, "Platform");
+		var platform = Boot.Add<PoolObject>(prefabs, "Platform");
 		platform.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(3, 0.5f);
 		mode.Segments = new List<BounceSegment> { new BounceSegment { ColorScheme = scheme, PoolObjects = new[] { platform } } };
 		mode.RandomColorSchemes = new List<ColorScheme> { scheme };

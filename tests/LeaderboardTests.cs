@@ -31,34 +31,20 @@ public class LeaderboardTests
 	{
 		var viewer = new GameObject("Leaderboards", typeof(RectTransform)).AddComponent<LeaderboardViewerUI>();
 		var v = viewer.transform;
-		viewer.LeaderboardNameText = Text(v, "Board");
-		viewer.StatusText = Text(v, "Status");
-		viewer.GlobalFriendsButton = Text(v, "Global Friends");
-		viewer.CenterButton = Text(v, "Center");
-		viewer.Backgrounds = viewer.leaderboardNames.Select(n => Child(v, n).AddComponent<SpriteRenderer>()).ToArray();
-		viewer.EntriesRoot = Child(v, "Entries").transform;
+		viewer.LeaderboardNameText = Boot.Text(v, "Board");
+		viewer.StatusText = Boot.Text(v, "Status");
+		viewer.GlobalFriendsButton = Boot.Text(v, "Global Friends");
+		viewer.CenterButton = Boot.Text(v, "Center");
+		viewer.Backgrounds = viewer.leaderboardNames.Select(n => Boot.Child(v, n).AddComponent<SpriteRenderer>()).ToArray();
+		viewer.EntriesRoot = Boot.Child(v, "Entries").transform;
 		for (int i = 0; i < 10; i++)
 		{
-			var row = Child(viewer.EntriesRoot, "Entry " + i).AddComponent<LeaderboardEntryUI>();
+			var row = Boot.Child(viewer.EntriesRoot, "Entry " + i).AddComponent<LeaderboardEntryUI>();
 			row.Background = row.gameObject.AddComponent<Image>();
-			row.Rank = Child(row.transform, "Rank").AddComponent<Text>();
-			row.Name = Child(row.transform, "Name").AddComponent<TextMeshProUGUI>();
-			row.Score = Child(row.transform, "Score").AddComponent<Text>();
+			row.Rank = Boot.Child(row.transform, "Rank").AddComponent<Text>();
+			row.Name = Boot.Child(row.transform, "Name").AddComponent<TextMeshProUGUI>();
+			row.Score = Boot.Child(row.transform, "Score").AddComponent<Text>();
 		}
-	}
-
-	static LocalizedTextUI Text(Transform parent, string name)
-	{
-		var text = Child(parent, name);
-		text.AddComponent<TextMeshProUGUI>();
-		return text.AddComponent<LocalizedTextUI>();
-	}
-
-	static GameObject Child(Transform parent, string name)
-	{
-		var child = new GameObject(name, typeof(RectTransform));
-		child.transform.SetParent(parent, false);
-		return child;
 	}
 
 	[Fact]

@@ -38,7 +38,7 @@ public static class LevelScene
 		level.Timeline = root.AddComponent<Timeline>();
 		level.PlayerSpawnPosition = Floor;
 		var prefabs = Prefabs();
-		level.ObjectPoolsPrefab = Child(prefabs, "Object Pools");
+		level.ObjectPoolsPrefab = Boot.Child(prefabs, "Object Pools");
 		level.PlayerItemsPrefab = Equippables(prefabs).gameObject;
 		level.HUDPrefab = Hud(prefabs);
 		level.OptionsPrefab = Options(prefabs);
@@ -75,16 +75,16 @@ public static class LevelScene
 	/// </summary>
 	public static LevelSpawnInterpreter Interpreter(Transform parent, Transform prefabs, string script, params (string name, Vector3 position)[] points)
 	{
-		var go = Child(parent, "Spawn Interpreter");
+		var go = Boot.Child(parent, "Spawn Interpreter");
 		var interpreter = go.AddComponent<LevelSpawnInterpreter>();
 		interpreter.Instructions = new TextAsset(script);
 		interpreter.Timeline = go.AddComponent<Timeline>();
-		interpreter.SpawnEffect = Child(prefabs, "Spawn Effect").AddComponent<PoolObject>();
+		interpreter.SpawnEffect = Boot.Child(prefabs, "Spawn Effect").AddComponent<PoolObject>();
 		interpreter.EnemyRepository = ScriptableObject.CreateInstance<EnemyRepository>();
 		interpreter.EnemyRepository.Enemies = new Dictionary<string, Enemy> { ["Skull"] = Enemy(prefabs, "Skull") };
 		foreach (var point in points)
 		{
-			Child(go.transform, point.name).AddComponent<SpawnPoint>().transform.position = point.position;
+			Boot.Child(go.transform, point.name).AddComponent<SpawnPoint>().transform.position = point.position;
 		}
 		interpreter.GemSpawner = GemSpawner(go, prefabs, interpreter.Timeline);
 		return interpreter;
@@ -118,23 +118,16 @@ public static class LevelScene
 	/// </summary>
 	public static PoolObject Pickup<T>(Transform prefabs, string name) where T : BasePickup
 	{
-		var go = Child(prefabs, name);
+		var go = Boot.Child(prefabs, name);
 		go.AddComponent<Rigidbody2D>().gravityScale = 0;
 		go.AddComponent<Timeline>();
 		go.AddComponent<CircleCollider2D>().isTrigger = true;
 		var pickup = go.AddComponent<T>();
 		pickup.DestroyObj = go.AddComponent<DestroyObject>();
-		pickup.PickupClip = Clip(name);
+		pickup.PickupClip = Boot.Clip(name);
 		return go.AddComponent<PoolObject>();
 	}
 
-	/// <summary>
-	/// A silent clip of a tenth of a second.
-	/// </summary>
-	public static AudioClip Clip(string name)
-	{
-		return AudioClip.Create(name, 4410, 1, 44100, false);
-	}
 
 	/// <summary>
 	/// An enemy prefab with its parts wired as the enemy prefabs hold them; Kill ends it.
@@ -150,7 +143,7 @@ public static class LevelScene
 	/// </summary>
 	public static T Enemy<T>(Transform parent, Transform prefabs, string name, float health) where T : Enemy
 	{
-		var go = Child(parent, name);
+		var go = Boot.Child(parent, name);
 		var enemy = go.AddComponent<T>();
 		enemy.Timeline = go.AddComponent<Timeline>();
 		enemy.Health = go.AddComponent<Health>();
@@ -161,12 +154,12 @@ public static class LevelScene
 		enemy.Stun = go.AddComponent<Stun>();
 		enemy.Stun.Timeline = enemy.Timeline;
 		enemy.FlashSprite = go.AddComponent<FlashSprite>();
-		enemy.GraphicRoot = Child(go.transform, "Graphic").transform;
+		enemy.GraphicRoot = Boot.Child(go.transform, "Graphic").transform;
 		enemy.FlashSprite.SpriteRenderer = enemy.GraphicRoot.gameObject.AddComponent<SpriteRenderer>();
 		enemy.FadeInEnemy = go.AddComponent<FadeInEnemy>();
 		enemy.FadeInEnemy.Stun = enemy.Stun;
-		enemy.DeathEffect = Child(prefabs, name + " Death").AddComponent<PoolObject>();
-		var corpse = Child(prefabs, name + " Corpse");
+		enemy.DeathEffect = Boot.Child(prefabs, name + " Death").AddComponent<PoolObject>();
+		var corpse = Boot.Child(prefabs, name + " Corpse");
 		corpse.AddComponent<SpriteRenderer>();
 		corpse.AddComponent<Rigidbody2D>().gravityScale = 0;
 		enemy.Corpse = corpse.AddComponent<PoolObject>();
@@ -178,7 +171,7 @@ public static class LevelScene
 	/// </summary>
 	public static ProjectilePoolObject Shot(Transform prefabs, string name, float damage = 1)
 	{
-		var go = Child(prefabs, name);
+		var go = Boot.Child(prefabs, name);
 		var shot = go.AddComponent<ProjectilePoolObject>();
 		shot.Rigidbody2D = go.AddComponent<Rigidbody2D>();
 		shot.Rigidbody2D.gravityScale = 0;
@@ -190,10 +183,10 @@ public static class LevelScene
 		var area = go.AddComponent<CircleCollider2D>();
 		area.isTrigger = true;
 		area.radius = 0.25f;
-		shot.ParticleSystem = Add<ParticleSystem>(go.transform, "Particles");
+		shot.ParticleSystem = Boot.Add<ParticleSystem>(go.transform, "Particles");
 		shot.SpriteRenderer = go.AddComponent<SpriteRenderer>();
-		shot.SpriteRendererGlow = Add<SpriteRenderer>(go.transform, "Glow");
-		shot.HitEffect = Child(prefabs, name + " Hit").AddComponent<PoolObject>();
+		shot.SpriteRendererGlow = Boot.Add<SpriteRenderer>(go.transform, "Glow");
+		shot.HitEffect = Boot.Child(prefabs, name + " Hit").AddComponent<PoolObject>();
 		return shot;
 	}
 
@@ -216,7 +209,7 @@ public static class LevelScene
 	/// </summary>
 	public static TriggerArea Trigger(Transform parent, string name, float x, Vector2 size)
 	{
-		var area = Add<TriggerArea>(parent, name);
+		var area = Boot.Add<TriggerArea>(parent, name);
 		area.transform.position = Floor + new Vector3(x, size.y / 2, 0);
 		var box = area.gameObject.AddComponent<BoxCollider2D>();
 		box.size = size;
@@ -230,9 +223,9 @@ public static class LevelScene
 	/// </summary>
 	public static EquippableManager Equippables(Transform parent)
 	{
-		var manager = Child(parent, "Player Items").AddComponent<EquippableManager>();
+		var manager = Boot.Child(parent, "Player Items").AddComponent<EquippableManager>();
 		manager.Load(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Equippables.json")));
-		var shots = Child(manager.transform, "Shots");
+		var shots = Boot.Child(manager.transform, "Shots");
 		shots.SetActive(false);
 		var shot = Shot(shots.transform, "Player Shot", 5);
 		foreach (var weapon in manager.GetComponentsInChildren<Weapon>(true))
@@ -250,34 +243,34 @@ public static class LevelScene
 	/// </summary>
 	public static GameObject Hud(Transform prefabs)
 	{
-		var hud = Child(prefabs, "HUD");
+		var hud = Boot.Child(prefabs, "HUD");
 		hud.AddComponent<Canvas>();
-		var display = Child(hud.transform, "Level Display").AddComponent<LevelDisplayUI>();
+		var display = Boot.Child(hud.transform, "Level Display").AddComponent<LevelDisplayUI>();
 		display.Animator = display.gameObject.AddComponent<Animator>();
-		display.SmallText = Add<TextMeshProUGUI>(display.transform, "Chapter");
-		display.BigText = Add<TextMeshProUGUI>(display.transform, "Level");
+		display.SmallText = Boot.Add<TextMeshProUGUI>(display.transform, "Chapter");
+		display.BigText = Boot.Add<TextMeshProUGUI>(display.transform, "Level");
 
-		var result = Child(hud.transform, "Result").AddComponent<CampaignLevelResultUI>();
+		var result = Boot.Child(hud.transform, "Result").AddComponent<CampaignLevelResultUI>();
 		var r = result.transform;
 		result.Animator = result.gameObject.AddComponent<Animator>();
-		result.LevelText = Add<TextMeshProUGUI>(r, "Level");
-		result.GemsText = Add<Text>(r, "Gems");
-		result.WaveText = Add<Text>(r, "Wave");
-		result.TotalGemsText = Add<Text>(r, "Total Gems");
-		result.TimeText = Add<Text>(r, "Time");
-		result.TriesText = Add<Text>(r, "Tries");
-		result.RetryButton = Add<Button>(r, "Retry");
-		result.ExitButton = Add<Button>(r, "Exit");
-		result.SubmitButton = Add<Button>(r, "Submit");
+		result.LevelText = Boot.Add<TextMeshProUGUI>(r, "Level");
+		result.GemsText = Boot.Add<Text>(r, "Gems");
+		result.WaveText = Boot.Add<Text>(r, "Wave");
+		result.TotalGemsText = Boot.Add<Text>(r, "Total Gems");
+		result.TimeText = Boot.Add<Text>(r, "Time");
+		result.TriesText = Boot.Add<Text>(r, "Tries");
+		result.RetryButton = Boot.Add<Button>(r, "Retry");
+		result.ExitButton = Boot.Add<Button>(r, "Exit");
+		result.SubmitButton = Boot.Add<Button>(r, "Submit");
 
-		var score = Child(hud.transform, "Score").AddComponent<CampaignScoreUI>();
-		score.CurrencyText = Add<Text>(score.transform, "Gems");
-		score.TotalCurrencyText = Add<Text>(score.transform, "Total");
+		var score = Boot.Child(hud.transform, "Score").AddComponent<CampaignScoreUI>();
+		score.CurrencyText = Boot.Add<Text>(score.transform, "Gems");
+		score.TotalCurrencyText = Boot.Add<Text>(score.transform, "Total");
 
-		var waves = Child(hud.transform, "Waves").AddComponent<RogueliteWaveUI>();
-		waves.Progress = Add<Slider>(waves.transform, "Progress");
-		waves.WaveText = Add<Text>(waves.transform, "Wave");
-		waves.FlawlessIcon = Child(waves.transform, "Flawless");
+		var waves = Boot.Child(hud.transform, "Waves").AddComponent<RogueliteWaveUI>();
+		waves.Progress = Boot.Add<Slider>(waves.transform, "Progress");
+		waves.WaveText = Boot.Add<Text>(waves.transform, "Wave");
+		waves.FlawlessIcon = Boot.Child(waves.transform, "Flawless");
 		return hud;
 	}
 
@@ -286,19 +279,19 @@ public static class LevelScene
 	/// </summary>
 	public static LeaderboardUI Leaderboard(Transform parent, Transform prefabs)
 	{
-		var board = Add<LeaderboardUI>(parent, "Leaderboard");
+		var board = Boot.Add<LeaderboardUI>(parent, "Leaderboard");
 		var l = board.transform;
 		board.Animator = board.gameObject.AddComponent<Animator>();
-		board.Entries = (RectTransform)Child(l, "Entries").transform;
+		board.Entries = (RectTransform)Boot.Child(l, "Entries").transform;
 		board.EntriesCanvasGroup = board.Entries.gameObject.AddComponent<CanvasGroup>();
-		board.Loading = Add<TextMeshProUGUI>(l, "Loading");
-		board.Submitting = Add<TextMeshProUGUI>(l, "Submitting");
-		board.TitleText = Add<TextMeshProUGUI>(l, "Title");
-		var row = board.EntryPrefab = Add<LeaderboardEntryUI>(prefabs, "Entry");
+		board.Loading = Boot.Add<TextMeshProUGUI>(l, "Loading");
+		board.Submitting = Boot.Add<TextMeshProUGUI>(l, "Submitting");
+		board.TitleText = Boot.Add<TextMeshProUGUI>(l, "Title");
+		var row = board.EntryPrefab = Boot.Add<LeaderboardEntryUI>(prefabs, "Entry");
 		row.Background = row.gameObject.AddComponent<Image>();
-		row.Rank = Add<Text>(row.transform, "Rank");
-		row.Name = Add<TextMeshProUGUI>(row.transform, "Name");
-		row.Score = Add<Text>(row.transform, "Score");
+		row.Rank = Boot.Add<Text>(row.transform, "Rank");
+		row.Name = Boot.Add<TextMeshProUGUI>(row.transform, "Name");
+		row.Score = Boot.Add<Text>(row.transform, "Score");
 		return board;
 	}
 
@@ -307,14 +300,7 @@ public static class LevelScene
 	/// </summary>
 	public static GameObject Options(Transform prefabs)
 	{
-		var canvas = Child(prefabs, "Options Canvas");
-		canvas.AddComponent<Canvas>();
-		var options = Add<OptionsUI>(canvas.transform, "Options");
-		options.Repository = Boot.Repository(prefabs);
-		options.Animator = options.gameObject.AddComponent<Animator>();
-		options.CanvasGroup = options.gameObject.AddComponent<CanvasGroup>();
-		options.RootElement = Child(options.transform, "Root").transform;
-		return canvas;
+		return Boot.Options(prefabs, Boot.Repository(prefabs)).transform.parent.gameObject;
 	}
 
 	/// <summary>
@@ -379,17 +365,5 @@ public static class LevelScene
 			each?.Invoke();
 			EngineHost.Frame();
 		}
-	}
-
-	public static T Add<T>(Transform parent, string name) where T : Component
-	{
-		return Child(parent, name).AddComponent<T>();
-	}
-
-	public static GameObject Child(Transform parent, string name)
-	{
-		var go = new GameObject(name, typeof(RectTransform));
-		go.transform.SetParent(parent, false);
-		return go;
 	}
 }

@@ -98,7 +98,7 @@ public class MenuTests
 		{
 			var ui = new GameObject("Instructions", typeof(RectTransform)).AddComponent<InstructionsUI>();
 			ui.KeyboardBindings = ui.gameObject.AddComponent<Text>();
-			options = AddOptions();
+			options = Boot.Options(null, Object.FindObjectOfType<HierarchyRepository>());
 		});
 		TestWorld.Load("Instructions");
 		var text = Object.FindObjectOfType<InstructionsUI>().KeyboardBindings;
@@ -120,24 +120,6 @@ public class MenuTests
 		TestWorld.Press(Key.Return);
 
 		Assert.Contains("[Jump]</color> H\n", text.text);
-	}
-
-	/// <summary>
-	/// The options screen as a scene holds it, built like the menu's.
-	/// </summary>
-	static OptionsUI AddOptions()
-	{
-		var canvas = new GameObject("Options Canvas", typeof(RectTransform));
-		canvas.AddComponent<Canvas>();
-		var go = new GameObject("Options", typeof(RectTransform));
-		go.transform.SetParent(canvas.transform, false);
-		var options = go.AddComponent<OptionsUI>();
-		options.Repository = Object.FindObjectOfType<HierarchyRepository>();
-		options.Animator = go.AddComponent<Animator>();
-		options.CanvasGroup = go.AddComponent<CanvasGroup>();
-		options.RootElement = new GameObject("Root", typeof(RectTransform)).transform;
-		options.RootElement.SetParent(go.transform, false);
-		return options;
 	}
 
 	/// <summary>

@@ -85,7 +85,7 @@ public class PlayerTests
 		pickup.Amount = 5;
 		pickup.GenerateUltimatePower = true;
 		pickup.DestroyObj = gem.AddComponent<DestroyObject>();
-		pickup.PickupClip = LevelScene.Clip("Gem");
+		pickup.PickupClip = Boot.Clip("Gem");
 		pickup.Respawn();
 		// The combo listens to the player's pickups, as the player prefab wires it.
 		var combo = player.gameObject.AddComponent<Combo>();

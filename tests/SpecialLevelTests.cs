@@ -20,17 +20,17 @@ public class SpecialLevelTests
 		room.ExitTrigger = LevelScene.Trigger(r, "Exit", -3, new Vector2(1, 20));
 		room.Altars = ChapterBosses.Select(boss =>
 		{
-			var altar = LevelScene.Add<GatewayAltar>(r, boss);
+			var altar = Boot.Add<GatewayAltar>(r, boss);
 			altar.Scene = boss;
 			altar.Animator = altar.gameObject.AddComponent<Animator>();
-			altar.Gem = LevelScene.Add<SpriteRenderer>(altar.transform, "Gem");
+			altar.Gem = Boot.Add<SpriteRenderer>(altar.transform, "Gem");
 			return altar;
 		}).ToArray();
-		room.GemTransfer = LevelScene.Add<SpriteRenderer>(r, "Gem Transfer").transform;
+		room.GemTransfer = Boot.Add<SpriteRenderer>(r, "Gem Transfer").transform;
 		room.GemTransfer.gameObject.SetActive(false);
 		room.GemTransferAnimator = room.GemTransfer.gameObject.AddComponent<Animator>();
-		room.PortalAnimator = LevelScene.Add<Animator>(r, "Portal");
-		room.ChargeGem = room.GemEnter = room.AltarSpawn = LevelScene.Clip("Gem");
+		room.PortalAnimator = Boot.Add<Animator>(r, "Portal");
+		room.ChargeGem = room.GemEnter = room.AltarSpawn = Boot.Clip("Gem");
 	}
 
 	/// <summary>
@@ -82,22 +82,22 @@ public class SpecialLevelTests
 		var boss = LevelScene.Enemy<BoneyardBoss>(level.transform, prefabs, "Boneyard Boss", 40);
 		var b = boss.transform;
 		boss.LevelSpawnInterpreter = level.Interpreter;
-		boss.Head = LevelScene.Add<SpriteRenderer>(b, "Head");
-		boss.Spine = new[] { boss.Head.transform, LevelScene.Child(b, "Bone").transform };
+		boss.Head = Boot.Add<SpriteRenderer>(b, "Head");
+		boss.Spine = new[] { boss.Head.transform, Boot.Child(b, "Bone").transform };
 		boss.Colliders = new Collider2D[] { boss.GetComponent<BoxCollider2D>() };
 		boss.HitAreas = new[] { boss.HitArea };
-		boss.LeftEye = LevelScene.Add<Animation>(boss.Head.transform, "Left Eye").transform;
-		boss.RightEye = LevelScene.Add<Animation>(boss.Head.transform, "Right Eye").transform;
-		LevelScene.Add<ParticleSystem>(boss.LeftEye, "Glow");
-		LevelScene.Add<ParticleSystem>(boss.RightEye, "Glow");
-		boss.HealthCanvasGroup = LevelScene.Add<CanvasGroup>(b, "Health Bar");
-		boss.HealthSlider = LevelScene.Add<UnityEngine.UI.Slider>(boss.HealthCanvasGroup.transform, "Slider");
-		boss.HealthText = LevelScene.Add<UnityEngine.UI.Text>(boss.HealthCanvasGroup.transform, "Text");
+		boss.LeftEye = Boot.Add<Animation>(boss.Head.transform, "Left Eye").transform;
+		boss.RightEye = Boot.Add<Animation>(boss.Head.transform, "Right Eye").transform;
+		Boot.Add<ParticleSystem>(boss.LeftEye, "Glow");
+		Boot.Add<ParticleSystem>(boss.RightEye, "Glow");
+		boss.HealthCanvasGroup = Boot.Add<CanvasGroup>(b, "Health Bar");
+		boss.HealthSlider = Boot.Add<UnityEngine.UI.Slider>(boss.HealthCanvasGroup.transform, "Slider");
+		boss.HealthText = Boot.Add<UnityEngine.UI.Text>(boss.HealthCanvasGroup.transform, "Text");
 		boss.Projectile = LevelScene.Shot(prefabs, "Eye Shot");
 		boss.Laser = LevelScene.Shot(prefabs, "Laser");
-		boss.Explosion = LevelScene.Child(prefabs, "Explosion").AddComponent<PoolObject>();
+		boss.Explosion = Boot.Child(prefabs, "Explosion").AddComponent<PoolObject>();
 
-		var gem = boss.BossGem = level.Interpreter.BossGem = LevelScene.Add<BossGem>(b, "Boss Gem");
+		var gem = boss.BossGem = level.Interpreter.BossGem = Boot.Add<BossGem>(b, "Boss Gem");
 		gem.Animator = gem.gameObject.AddComponent<Animator>();
 		gem.Timeline = gem.gameObject.AddComponent<Chronos.Timeline>();
 		gem.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
@@ -148,16 +148,16 @@ public class SpecialLevelTests
 		level.Timeline = level.gameObject.AddComponent<Chronos.Timeline>();
 		level.StartBudget = 0;
 		level.BaseBudget = 1;
-		LevelScene.Add<SpawnPoint>(level.transform, "Point").transform.position = LevelScene.Floor + Vector3.up * 0.5f;
+		Boot.Add<SpawnPoint>(level.transform, "Point").transform.position = LevelScene.Floor + Vector3.up * 0.5f;
 		level.SpawnEffect = level.gameObject.AddComponent<ObjectPoolClient>();
-		level.SpawnEffect.Prefab = LevelScene.Child(prefabs, "Spawn Effect").AddComponent<PoolObject>();
-		level.SpawnGroupManager = LevelScene.Add<SpawnGroupManager>(level.transform, "Spawn Groups");
-		var group = LevelScene.Add<SpawnGroup>(level.SpawnGroupManager.transform, "Skull");
+		level.SpawnEffect.Prefab = Boot.Child(prefabs, "Spawn Effect").AddComponent<PoolObject>();
+		level.SpawnGroupManager = Boot.Add<SpawnGroupManager>(level.transform, "Spawn Groups");
+		var group = Boot.Add<SpawnGroup>(level.SpawnGroupManager.transform, "Skull");
 		var spawner = group.gameObject.AddComponent<SpawnSingle>();
 		spawner.Group = group;
 		spawner.Prefab = LevelScene.Enemy(prefabs, "Skull");
 
-		var gems = LevelScene.GemSpawner(LevelScene.Child(root.transform, "Gem Spawner"), prefabs, endless.Timeline);
+		var gems = LevelScene.GemSpawner(Boot.Child(root.transform, "Gem Spawner"), prefabs, endless.Timeline);
 		level.UEEnemyDeath.AddListener(gems.DoSpawn);
 	}
 

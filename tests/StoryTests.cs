@@ -41,7 +41,7 @@ public class StoryTests
 		TestWorld.Scene("Outro", () => new GameObject("Outro").AddComponent<OutroScene>());
 		TestWorld.Scene("Credits", () =>
 		{
-			new GameObject("Credits").AddComponent<CreditsUI>().Music = AudioClip.Create("Credits", 44100, 1, 44100, false);
+			new GameObject("Credits").AddComponent<CreditsUI>().Music = Boot.Clip("Credits", 1);
 		});
 		TestWorld.Load("Outro");
 		// Back skips the outro.
