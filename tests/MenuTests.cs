@@ -85,6 +85,11 @@ public class MenuTests
 
 		TestWorld.Press(Key.Return);
 		Assert.All(rows, r => Assert.False(r.Button.interactable));
+		// A disabled row still holds the selection, so the keys move on from it.
+		TestWorld.Press(Key.DownArrow);
+		Assert.NotNull(Selected());
+		TestWorld.Press(Key.UpArrow);
+		Assert.Equal("options_controls_controller_enable", Selected());
 		TestWorld.Press(Key.Return);
 		Assert.All(rows, r => Assert.True(r.Button.interactable));
 	}

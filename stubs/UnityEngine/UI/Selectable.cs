@@ -13,12 +13,13 @@ namespace UnityEngine.UI
         public Graphic targetGraphic { get; set; }
         public Image image => targetGraphic as Image;
 
-        /// <summary>A control made non-interactable while selected loses the selection.</summary>
+        /// <summary>A control that turns non-interactable while selected loses the selection; setting it again does not.</summary>
         public bool interactable
         {
             get => interactableFlag;
             set
             {
+                if (interactableFlag == value) return;
                 interactableFlag = value;
                 if (!value && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
                     EventSystem.current.SetSelectedGameObject(null);
