@@ -27,7 +27,7 @@ public class CampaignScreenTests
 		map.CurrencyText = Boot.Add<Text>(m, "Gems");
 		map.Objectives = Boot.Add<CanvasGroup>(m, "Objectives");
 		map.Backgrounds = new Dictionary<string, SpriteRenderer>();
-		foreach (var chapter in new[] { "Boneyard", "Inferno" })
+		foreach (var chapter in new[] { "Boneyard", "Factory", "Pusworks", "Labs", "Inferno" })
 		{
 			Boot.Add<ColorScheme>(m, chapter).Name = chapter;
 			map.Backgrounds[chapter] = Boot.Add<SpriteRenderer>(m, chapter + " Background");
@@ -73,6 +73,13 @@ public class CampaignScreenTests
 		TestWorld.Press(Key.Return);
 		TestWorld.WaitForScene("Tutorial");
 		Assert.Equal("Tutorial", Stored.Save().CurrentLevel);
+
+		// A cleared chapter boss opens the next chapter's boss.
+		save.GetOrCreateSaveData("Boneyard Boss").Cleared = true;
+		TestWorld.Load("Map");
+		var buttons = Object.FindObjectsOfType<LevelButtonUI>();
+		Assert.True(buttons.Single(b => b.name == "Factory Boss").Button.interactable);
+		Assert.False(buttons.Single(b => b.name == "Pusworks Boss").Button.interactable);
 	}
 
 	/// <summary>

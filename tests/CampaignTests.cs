@@ -18,14 +18,14 @@ public class CampaignTests
 	}
 
 	/// <summary>
-	/// Saves the save's content and starts "Inferno 1" with two waves, as Play on its equip screen
-	/// does.
+	/// Saves the save's content and starts the level ("Inferno 1" unless named) with two waves, as
+	/// Play on its equip screen does.
 	/// </summary>
-	static void StartLevel(Save save)
+	static void StartLevel(Save save, string scene = "Inferno 1")
 	{
 		save.Save();
-		TestWorld.Scene("Inferno 1", () => LevelScene.Campaign(TwoWaves));
-		TestWorld.Load("Inferno 1");
+		TestWorld.Scene(scene, () => LevelScene.Campaign(TwoWaves));
+		TestWorld.Load(scene);
 	}
 
 	[Fact]
@@ -46,6 +46,17 @@ public class CampaignTests
 		// Three enemies of three gems each.
 		Assert.Equal(109, stored.Gems);
 		Assert.Equal(new[] { "2/2", "9", "109", "3" }, new[] { Result.WaveText.text, Result.GemsText.text, Result.TotalGemsText.text, Result.TriesText.text });
+	}
+
+	[Fact]
+	public void ChapterBossLevelEndsWithItsChaptersResult()
+	{
+		StartLevel(TestWorld.Boot(), "Factory Boss");
+
+		LevelScene.Fight(() => Shown(CampaignLevelResult.Success));
+
+		Assert.Equal("Factory - Factory Boss", Result.LevelText.text);
+		Assert.True(Stored.Save().LevelSaveData["Factory Boss"].Cleared);
 	}
 
 	[Fact]
