@@ -452,12 +452,12 @@ public class ExpoLeaderboard : Leaderboard
 	}
 
 	/// <summary>
-	/// Rank and score are -1 when no entry is marked as the player's, which is the case after a
-	/// fresh load because loading clears You.
+	/// Rank and score are -1 when no entry has the player's current username.
 	/// </summary>
 	public override void GetHighscore(LeaderboardScoreHandler callback)
 	{
 		LoadEntries();
+		SortEntries(((ExpoPlatform)Game.Instance.Platform).Username);
 		
 		var c = entries.Find(d => d.You);
 		if (c != null)

@@ -63,6 +63,24 @@ public class LeaderboardTests
 		Assert.Empty(Entries(factory));
 	}
 
+	/// <summary>
+	/// At the expo every submission is a new player under a new name; the highscore asked for
+	/// after it is that player's, read back from the stored board.
+	/// </summary>
+	[Fact]
+	public void ExpoBoardReportsTheLatestPlayersRankAndScore()
+	{
+		TestWorld.Boot();
+		UsePlatform(Game.Instance.ExpoPlatform, ScriptableObject.CreateInstance<ExpoLeaderboard>());
+		var board = Board("Boneyard Endless");
+		board.SubmitScore(500, r => { });
+		board.SubmitScore(300, r => { });
+
+		(int rank, int score) highscore = (0, 0);
+		board.GetHighscore((rank, score) => highscore = (rank, score));
+		Assert.Equal((2, 300), highscore);
+	}
+
 	[Fact]
 	public void KartridgeBoardShowsThePlayersBestAndKeepsItFromAnotherBoard()
 	{
