@@ -74,7 +74,7 @@ public class LeaderboardUI : StoreConsumer<Save> {
 
 		// Switching modes is throttled by the platform interval since the last refresh. It uses
 		// the guarded property and so waits for initialization.
-		if (isShowing && save != null && Time.realtimeSinceStartup > lastRefresh + leaderboard.Throttle && Game.Instance.Controls.MenuActions.Highscores.WasPressed && Leaderboard.SupportsFriends) {
+		if (isShowing && save != null && Time.realtimeSinceStartup > lastRefresh + leaderboard.Throttle && Game.Instance.Controls.MenuActions.Highscores.WasPressed && Leaderboard != null && Leaderboard.SupportsFriends) {
 			save.ArcadeLeaderboardMode = save.ArcadeLeaderboardMode == ArcadeLeaderboardMode.Global ? ArcadeLeaderboardMode.Friends : ArcadeLeaderboardMode.Global;
 			Refresh();
 		}
@@ -110,8 +110,9 @@ public class LeaderboardUI : StoreConsumer<Save> {
 		Submitting.enabled = false;
 		isLoading = true;
 
-		// Falls back to global when friends are unsupported, even if the save asks for friends.
-		if (save.ArcadeLeaderboardMode == ArcadeLeaderboardMode.Friends && Leaderboard.SupportsFriends) {
+		// Falls back to global when friends are unsupported or the board is not initialized yet,
+		// even if the save asks for friends.
+		if (save.ArcadeLeaderboardMode == ArcadeLeaderboardMode.Friends && Leaderboard != null && Leaderboard.SupportsFriends) {
 			leaderboard.LoadEntriesFriends((List<LeaderboardEntry> entries, bool ioError) => {
 				Initialize(entries);
 			}, true);

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using InControl;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -96,6 +98,36 @@ public class LeaderboardTests
 		var row = Assert.Single(Entries(boneyard));
 		Assert.Equal((1, 500, true), (row.Rank, row.Score, row.You));
 		Assert.Equal(100, Assert.Single(Entries(factory)).Score);
+	}
+
+	/// <summary>
+	/// A board whose own leaderboard has not answered Initialize (a plain Leaderboard never does),
+	/// handed an initialized one as the death screen does: with the save on friends it shows the
+	/// global rows, and the highscores key leaves the mode until its own has initialized.
+	/// </summary>
+	[Fact]
+	public void BoardNotYetInitializedShowsGlobalRowsAndWaitsToSwitch()
+	{
+		var save = TestWorld.Boot();
+		save.ArcadeLeaderboardMode = ArcadeLeaderboardMode.Friends;
+		UsePlatform(Game.Instance.DummyPlatform, ScriptableObject.CreateInstance<Leaderboard>());
+		var board = LevelScene.Leaderboard(new GameObject("HUD").transform, LevelScene.Prefabs());
+		EngineHost.Frame();
+		var given = ScriptableObject.CreateInstance<DummyLeaderboard>();
+		given.Initialize("Roguelite", s => { });
+		board.SetLeaderboard(given);
+
+		board.Show();
+		EngineHost.Frames(5);
+		Assert.Equal(10, board.Entries.childCount);
+
+		var log = new StringWriter();
+		var stderr = System.Console.Error;
+		System.Console.SetError(log);
+		TestWorld.Press(Key.H);
+		System.Console.SetError(stderr);
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.Equal(ArcadeLeaderboardMode.Friends, save.ArcadeLeaderboardMode);
 	}
 
 	/// <summary>
