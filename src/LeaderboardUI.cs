@@ -150,6 +150,7 @@ public class LeaderboardUI : StoreConsumer<Save> {
 		// Null means loading failed. isLoading stays true, so the entries stay faded and the error
 		// text remains.
 		if (entries == null) {
+			Loading.enabled = true;
 			Loading.text = "Error loading";
 			return;
 		}

@@ -131,6 +131,25 @@ public class LeaderboardTests
 	}
 
 	/// <summary>
+	/// A board whose rows fail to load (on Kartridge, one nobody has scored on) says so.
+	/// </summary>
+	[Fact]
+	public void BoardShowsTheErrorWhenItsRowsFailToLoad()
+	{
+		TestWorld.Boot();
+		UsePlatform(Game.Instance.KartridgePlatform, ScriptableObject.CreateInstance<KartridgeLeaderboard>());
+		var board = LevelScene.Leaderboard(new GameObject("HUD").transform, LevelScene.Prefabs());
+		board.LeaderboardName = "Factory Endless";
+		EngineHost.Frame();
+
+		board.Show();
+		EngineHost.Frames(5);
+		Assert.Equal(0, board.Entries.childCount);
+		Assert.True(board.Loading.enabled);
+		Assert.Equal("Error loading", board.Loading.text);
+	}
+
+	/// <summary>
 	/// Puts the game on another platform, as Game does with the one it is built for.
 	/// </summary>
 	static void UsePlatform(Platform platform, Leaderboard leaderboard)
