@@ -114,11 +114,11 @@ public class LeaderboardUI : StoreConsumer<Save> {
 		// even if the save asks for friends.
 		if (save.ArcadeLeaderboardMode == ArcadeLeaderboardMode.Friends && Leaderboard != null && Leaderboard.SupportsFriends) {
 			leaderboard.LoadEntriesFriends((List<LeaderboardEntry> entries, bool ioError) => {
-				Initialize(entries);
+				Initialize(ioError ? null : entries);
 			}, true);
 		} else {
 			leaderboard.LoadEntriesGlobal((List<LeaderboardEntry> entries, bool ioError) => {
-				Initialize(entries);
+				Initialize(ioError ? null : entries);
 			}, true);
 		}
 	}
