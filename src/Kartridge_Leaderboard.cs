@@ -56,7 +56,7 @@ public class KartridgeLeaderboard : Leaderboard
 
 	IEnumerator LoadEntries(string url, LeaderboardEntriesHandler callback)
 	{
-		WWW www = new WWW(url);
+		using WWW www = new WWW(url);
 
 		yield return www;
 

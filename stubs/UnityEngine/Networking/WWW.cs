@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         /// <summary>Each returns the response body for a URL it serves, or null.</summary>
         internal static readonly List<Func<string, string>> Responders = new List<Func<string, string>>();
@@ -36,5 +36,8 @@ namespace UnityEngine
 
         /// <summary>The response body once done; "" while loading or after an error.</summary>
         public string text => request.IsCompletedSuccessfully ? request.Result : "";
+
+        /// <summary>Nothing native to release here: the request runs to its end on the shared client.</summary>
+        public void Dispose() { }
     }
 }
