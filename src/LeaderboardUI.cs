@@ -74,7 +74,7 @@ public class LeaderboardUI : StoreConsumer<Save> {
 
 		// Switching modes is throttled by the platform interval since the last refresh. It uses
 		// the guarded property and so waits for initialization.
-		if (isShowing && save != null && Time.realtimeSinceStartup > lastRefresh + leaderboard.Throttle && Game.Instance.Controls.MenuActions.Highscores.WasPressed && Leaderboard.SupportsFriends) {
+		if (isShowing && save != null && Time.realtimeSinceStartup > lastRefresh + leaderboard.Throttle && Game.Instance.Controls.MenuActions.Highscores.WasPressed && Leaderboard != null && Leaderboard.SupportsFriends) {
 			save.ArcadeLeaderboardMode = save.ArcadeLeaderboardMode == ArcadeLeaderboardMode.Global ? ArcadeLeaderboardMode.Friends : ArcadeLeaderboardMode.Global;
 			Refresh();
 		}
@@ -110,14 +110,15 @@ public class LeaderboardUI : StoreConsumer<Save> {
 		Submitting.enabled = false;
 		isLoading = true;
 
-		// Falls back to global when friends are unsupported, even if the save asks for friends.
-		if (save.ArcadeLeaderboardMode == ArcadeLeaderboardMode.Friends && Leaderboard.SupportsFriends) {
+		// Falls back to global when friends are unsupported or the board is not initialized yet,
+		// even if the save asks for friends.
+		if (save.ArcadeLeaderboardMode == ArcadeLeaderboardMode.Friends && Leaderboard != null && Leaderboard.SupportsFriends) {
 			leaderboard.LoadEntriesFriends((List<LeaderboardEntry> entries, bool ioError) => {
-				Initialize(entries);
+				Initialize(ioError ? null : entries);
 			}, true);
 		} else {
 			leaderboard.LoadEntriesGlobal((List<LeaderboardEntry> entries, bool ioError) => {
-				Initialize(entries);
+				Initialize(ioError ? null : entries);
 			}, true);
 		}
 	}
@@ -149,6 +150,7 @@ public class LeaderboardUI : StoreConsumer<Save> {
 		// Null means loading failed. isLoading stays true, so the entries stay faded and the error
 		// text remains.
 		if (entries == null) {
+			Loading.enabled = true;
 			Loading.text = "Error loading";
 			return;
 		}

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using InControl;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,6 +65,24 @@ public class LeaderboardTests
 		Assert.Empty(Entries(factory));
 	}
 
+	/// <summary>
+	/// At the expo every submission is a new player under a new name; the highscore asked for
+	/// after it is that player's, read back from the stored board.
+	/// </summary>
+	[Fact]
+	public void ExpoBoardReportsTheLatestPlayersRankAndScore()
+	{
+		TestWorld.Boot();
+		UsePlatform(Game.Instance.ExpoPlatform, ScriptableObject.CreateInstance<ExpoLeaderboard>());
+		var board = Board("Boneyard Endless");
+		board.SubmitScore(500, r => { });
+		board.SubmitScore(300, r => { });
+
+		(int rank, int score) highscore = (0, 0);
+		board.GetHighscore((rank, score) => highscore = (rank, score));
+		Assert.Equal((2, 300), highscore);
+	}
+
 	[Fact]
 	public void KartridgeBoardShowsThePlayersBestAndKeepsItFromAnotherBoard()
 	{
@@ -78,6 +98,55 @@ public class LeaderboardTests
 		var row = Assert.Single(Entries(boneyard));
 		Assert.Equal((1, 500, true), (row.Rank, row.Score, row.You));
 		Assert.Equal(100, Assert.Single(Entries(factory)).Score);
+	}
+
+	/// <summary>
+	/// A board whose own leaderboard has not answered Initialize (a plain Leaderboard never does),
+	/// handed an initialized one as the death screen does: with the save on friends it shows the
+	/// global rows, and the highscores key leaves the mode until its own has initialized.
+	/// </summary>
+	[Fact]
+	public void BoardNotYetInitializedShowsGlobalRowsAndWaitsToSwitch()
+	{
+		var save = TestWorld.Boot();
+		save.ArcadeLeaderboardMode = ArcadeLeaderboardMode.Friends;
+		UsePlatform(Game.Instance.DummyPlatform, ScriptableObject.CreateInstance<Leaderboard>());
+		var board = LevelScene.Leaderboard(new GameObject("HUD").transform, LevelScene.Prefabs());
+		EngineHost.Frame();
+		var given = ScriptableObject.CreateInstance<DummyLeaderboard>();
+		given.Initialize("Roguelite", s => { });
+		board.SetLeaderboard(given);
+
+		board.Show();
+		EngineHost.Frames(5);
+		Assert.Equal(10, board.Entries.childCount);
+
+		var log = new StringWriter();
+		var stderr = System.Console.Error;
+		System.Console.SetError(log);
+		TestWorld.Press(Key.H);
+		System.Console.SetError(stderr);
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.Equal(ArcadeLeaderboardMode.Friends, save.ArcadeLeaderboardMode);
+	}
+
+	/// <summary>
+	/// A board whose rows fail to load (on Kartridge, one nobody has scored on) says so.
+	/// </summary>
+	[Fact]
+	public void BoardShowsTheErrorWhenItsRowsFailToLoad()
+	{
+		TestWorld.Boot();
+		UsePlatform(Game.Instance.KartridgePlatform, ScriptableObject.CreateInstance<KartridgeLeaderboard>());
+		var board = LevelScene.Leaderboard(new GameObject("HUD").transform, LevelScene.Prefabs());
+		board.LeaderboardName = "Factory Endless";
+		EngineHost.Frame();
+
+		board.Show();
+		EngineHost.Frames(5);
+		Assert.Equal(0, board.Entries.childCount);
+		Assert.True(board.Loading.enabled);
+		Assert.Equal("Error loading", board.Loading.text);
 	}
 
 	/// <summary>
