@@ -97,9 +97,8 @@ public class FactoryBoss : MonoBehaviour
 
         Health.Death += () =>
         {
-            // Assumes the BOSS command already ran; StopCoroutine on a null sequence would be
-            // reached if the boss died before its fight started.
-            StopCoroutine(sequence);
+            // Stops the fight with its phases and started volleys, or nothing if it never began.
+            StopAllCoroutines();
             StartCoroutine(Death());
         };
 

@@ -125,6 +125,66 @@ public class SpecialLevelTests
 	}
 
 	/// <summary>
+	/// The "Factory Boss" scene: the level whose script calls the boss, the boss with its skull,
+	/// eye, muzzle, cone and health bar, its shot and explosion prefabs, and its gem.
+	/// </summary>
+	static void BuildFactoryBoss()
+	{
+		var level = LevelScene.Campaign("BOSS");
+		var prefabs = level.PlayerPrefab.transform.parent;
+		var boss = Boot.Add<FactoryBoss>(level.transform, "Factory Boss");
+		var b = boss.transform;
+		b.position = new Vector3(-10, -6, 0);
+		boss.Interpreter = level.Interpreter;
+		boss.Timeline = b.gameObject.AddComponent<Chronos.Timeline>();
+		boss.Health = b.gameObject.AddComponent<Health>();
+		boss.Health.Max = boss.Health.Initial = 100;
+		boss.HitArea = b.gameObject.AddComponent<HitArea>();
+		boss.HitArea.Health = boss.Health;
+		boss.Animator = b.gameObject.AddComponent<Animator>();
+		boss.SkullFlash = Boot.Add<FlashSprite>(b, "Skull");
+		boss.SkullFlash.SpriteRenderer = boss.SkullFlash.gameObject.AddComponent<SpriteRenderer>();
+		boss.Skull = boss.SkullFlash.transform;
+		boss.EyeSprite = Boot.Add<FlashSprite>(b, "Eye");
+		boss.EyeSprite.SpriteRenderer = boss.EyeSprite.gameObject.AddComponent<SpriteRenderer>();
+		boss.ProjectileSource = Boot.Child(b, "Muzzle").transform;
+		boss.Projectile = LevelScene.Shot(prefabs, "Boss Shot");
+		boss.ConeShoot = b.gameObject.AddComponent<ConeShoot>();
+		boss.ConeShoot.ProjectileSource = boss.ProjectileSource;
+		boss.ConeShoot.Projectile = boss.Projectile;
+		boss.HealthCanvasGroup = Boot.Add<CanvasGroup>(b, "Health Bar");
+		boss.HealthSlider = Boot.Add<UnityEngine.UI.Slider>(boss.HealthCanvasGroup.transform, "Slider");
+		boss.HealthText = Boot.Add<UnityEngine.UI.Text>(boss.HealthCanvasGroup.transform, "Text");
+		boss.ExplosionPrefab = Boot.Child(prefabs, "Explosion").AddComponent<PoolObject>();
+		boss.BossMusic = Boot.Clip("Boss Music");
+		boss.ShootClip = Boot.Clip("Shoot");
+		boss.FlameClip = Boot.Clip("Flame");
+		boss.BossGem = Boot.Add<BossGem>(b, "Boss Gem");
+		boss.BossGem.Animator = boss.BossGem.gameObject.AddComponent<Animator>();
+		boss.BossGem.Timeline = boss.BossGem.gameObject.AddComponent<Chronos.Timeline>();
+	}
+
+	/// <summary>
+	/// Killed while the eye flashes its warning, two seconds into the fight, the boss fires none
+	/// of the volley's shots.
+	/// </summary>
+	[Fact]
+	public void FactoryBossKilledMidVolleyShootsNoMore()
+	{
+		TestWorld.Boot().Save();
+		TestWorld.Scene("Factory Boss", BuildFactoryBoss);
+		TestWorld.Load("Factory Boss");
+		var boss = Object.FindObjectOfType<FactoryBoss>();
+		LevelScene.Run(() => boss.transform.position.x > -10);
+		EngineHost.Frames(132);
+
+		LevelScene.Kill(boss.HitArea);
+		LevelScene.Run(() => Object.FindObjectsOfType<ProjectilePoolObject>().Any(p => p.name.StartsWith("Boss Shot")), 2);
+
+		Assert.DoesNotContain(Object.FindObjectsOfType<ProjectilePoolObject>(), p => p.name.StartsWith("Boss Shot"));
+	}
+
+	/// <summary>
 	/// A "&lt;Chapter&gt; Endless" scene: the endless level with one spawn group of one enemy at
 	/// the player's feet, whose deaths drop gems, and the HUD with its leaderboard.
 	/// </summary>
