@@ -361,6 +361,9 @@ public class LabsBoss2 : Boss
 
     IEnumerator Death()
     {
+        // The attack stopped on death never ran its cleanup, so its beams and preview go off here.
+        Shooter1Beam.Preview.enabled = false;
+        Shooter1Beam.EnableBeam = Shooter2Beam.EnableBeam = Shooter3Beam.EnableBeam = Shooter4Beam.EnableBeam = false;
         yield return ExplodeAndDestroy(BossParts, 0.25f, 100);
         // Resume before Stop, so the interpreter ends from a running state.
         Interpreter.Resume();

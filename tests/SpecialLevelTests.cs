@@ -185,6 +185,82 @@ public class SpecialLevelTests
 	}
 
 	/// <summary>
+	/// The "Labs Boss" scene: the level whose script calls the boss, the boss with its head, its
+	/// four beams on a turning mount, its ring, health bar, floors and gem.
+	/// </summary>
+	static void BuildLabsBoss()
+	{
+		var level = LevelScene.Campaign("BOSS");
+		var prefabs = level.PlayerPrefab.transform.parent;
+		var boss = Boot.Add<LabsBoss2>(level.transform, "Labs Boss");
+		var b = boss.transform;
+		boss.Interpreter = level.Interpreter;
+		boss.Timeline = b.gameObject.AddComponent<Chronos.Timeline>();
+		boss.Health = b.gameObject.AddComponent<Health>();
+		boss.Health.Max = boss.Health.Initial = 100;
+		boss.HitArea = b.gameObject.AddComponent<HitArea>();
+		boss.HitArea.Health = boss.Health;
+		boss.Animator = b.gameObject.AddComponent<Animator>();
+		boss.Head = Boot.Add<SpriteRenderer>(b, "Head");
+		boss.Smoke = Boot.Add<ParticleSystem>(b, "Smoke");
+		boss.Rotation = Boot.Child(b, "Rotation").transform;
+		var beams = new[] { "1", "2", "3", "4" }.Select(n =>
+		{
+			var beam = Boot.Add<ContinuousBeam>(boss.Rotation, "Shooter " + n);
+			var t = beam.transform;
+			beam.Animator = beam.gameObject.AddComponent<Animator>();
+			beam.Timeline = beam.gameObject.AddComponent<Chronos.Timeline>();
+			beam.Damage = beam.gameObject.AddComponent<Damage>();
+			beam.Beam = Boot.Add<SpriteRenderer>(t, "Beam");
+			beam.StartGlow = Boot.Add<SpriteRenderer>(t, "Start Glow");
+			beam.EndGlow = Boot.Add<SpriteRenderer>(t, "End Glow");
+			beam.StartParticles = Boot.Add<ParticleSystem>(t, "Start Particles");
+			beam.EndParticles = Boot.Add<ParticleSystem>(t, "End Particles");
+			beam.Preview = Boot.Add<LineRenderer>(t, "Preview");
+			return beam;
+		}).ToArray();
+		(boss.Shooter1Beam, boss.Shooter2Beam, boss.Shooter3Beam, boss.Shooter4Beam) = (beams[0], beams[1], beams[2], beams[3]);
+		boss.ProjectileRing = Boot.Add<ProjectileRing>(b, "Ring");
+		boss.ProjectileRing.ShootOnStart = false;
+		boss.ProjectileRing.Projectile = LevelScene.Shot(prefabs, "Ring Shot");
+		boss.HealthBar = Boot.Add<BossHealthBar>(b, "Health Bar");
+		boss.HealthBar.Health = boss.Health;
+		boss.HealthBar.HealthCanvasGroup = boss.HealthBar.gameObject.AddComponent<CanvasGroup>();
+		boss.HealthBar.Slider = Boot.Add<UnityEngine.UI.Slider>(boss.HealthBar.transform, "Slider");
+		boss.HealthBar.Text = Boot.Add<UnityEngine.UI.Text>(boss.HealthBar.transform, "Text");
+		boss.BossExplosion = Boot.Child(prefabs, "Explosion").AddComponent<PoolObject>();
+		boss.Phase1Floor = new[] { Boot.Child(level.transform, "Floor 1", 0, -4).transform };
+		boss.Phase2Floor = new[] { Boot.Child(level.transform, "Floor 2", 0, -19).transform };
+		boss.BossParts = new[] { boss.Head.transform };
+		boss.TransitionMusic = boss.BossMusic = Boot.Clip("Music");
+		boss.TeleportStartClip = boss.TeleportEndClip = boss.RingShootClip = boss.SnipeClip = boss.LaserClip = Boot.Clip("Boss");
+		boss.GemSpawner = LevelScene.GemSpawner(b.gameObject, prefabs, boss.Timeline);
+		boss.BossGem = Boot.Add<BossGem>(b, "Boss Gem");
+		boss.BossGem.Animator = boss.BossGem.gameObject.AddComponent<Animator>();
+		boss.BossGem.Timeline = boss.BossGem.gameObject.AddComponent<Chronos.Timeline>();
+	}
+
+	/// <summary>
+	/// Killed while its beams fire, the boss switches them off.
+	/// </summary>
+	[Fact]
+	public void LabsBossKilledWhileItsBeamsFireSwitchesThemOff()
+	{
+		TestWorld.Boot().Save();
+		TestWorld.Scene("Labs Boss", BuildLabsBoss);
+		TestWorld.Load("Labs Boss");
+		var boss = Object.FindObjectOfType<LabsBoss2>();
+		var beams = boss.GetComponentsInChildren<ContinuousBeam>();
+		LevelScene.Run(() => beams.Any(beam => beam.EnableBeam));
+		Assert.Contains(beams, beam => beam.EnableBeam);
+
+		LevelScene.Kill(boss.HitArea);
+		EngineHost.Frames(30);
+
+		Assert.DoesNotContain(beams, beam => beam.EnableBeam);
+	}
+
+	/// <summary>
 	/// A "&lt;Chapter&gt; Endless" scene: the endless level with one spawn group of one enemy at
 	/// the player's feet, whose deaths drop gems, and the HUD with its leaderboard.
 	/// </summary>
