@@ -491,7 +491,7 @@ public class BoneyardBoss : Enemy
 
         // Volleys continue until health reaches untilHealth; a check each frame exits the wave
         // early.
-        while (Health.Value >= untilHealth)
+        while (Health.Value > untilHealth)
         {
             yield return FrameDuration(2, () =>
             {
