@@ -139,7 +139,7 @@ public class FactoryBoss : MonoBehaviour
                 e.DoFlash();
             }
 
-            Instantiate(ExplosionPrefab, segment.position + (Vector3)Random.insideUnitCircle * 3f, Quaternion.identity);
+            pool.Instantiate(segment.position + (Vector3)Random.insideUnitCircle * 3f, Quaternion.identity);
 
             var timer = 0f;
 
