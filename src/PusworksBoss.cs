@@ -49,7 +49,7 @@ public class PusworksBoss : MonoBehaviour {
 			// If the player dies mid-fight, the attack sequence stops and the level spawner
 			// resumes so play can continue without the boss.
 			player.Health.Death += () => {
-				StopCoroutine( sequence );
+				if ( sequence != null ) { StopCoroutine( sequence ); }
 				useGravity = true;
 				Interpreter.Resume();
 			};
