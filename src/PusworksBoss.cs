@@ -39,8 +39,11 @@ public class PusworksBoss : MonoBehaviour {
 
 	private Player player;
 	private bool enraged = false;
+	private float baseMaxSpeed;
 
 	private void Start() {
+
+		baseMaxSpeed = MaxSpeed;
 
 		WaitForPlayer.Wait( p => {
 
@@ -50,6 +53,7 @@ public class PusworksBoss : MonoBehaviour {
 			// resumes so play can continue without the boss.
 			player.Health.Death += () => {
 				if ( sequence != null ) { StopCoroutine( sequence ); }
+				MaxSpeed = baseMaxSpeed;
 				useGravity = true;
 				Interpreter.Resume();
 			};
@@ -263,8 +267,8 @@ public class PusworksBoss : MonoBehaviour {
 	IEnumerator Follow() {
 
 		float maxSpeed = MaxSpeed;
-		// The speed cap is raised for the chase and restored afterwards; the chase always ends
-		// within 8 seconds.
+		// The speed cap is raised for the chase and restored afterwards, or when the player's death
+		// stops it; the chase always ends within 8 seconds.
 		MaxSpeed = enraged ? 24 : 20;
 
 		Teleport( Vector3.down * 10 );
