@@ -452,6 +452,7 @@ public class LabsBoss2 : Boss
             }
             t.gameObject.SetActive(false);
         }
+        if (gemCount > 0) GemSpawner.Spawn(transform.position, Vector2.zero, gemCount);
         HitArea.enabled = true;
     }
 }
