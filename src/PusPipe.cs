@@ -24,13 +24,14 @@ public class PusPipe : MonoBehaviour {
 
 	bool open;
 	public bool OpenOnStart = false;
+	InterpreterCommandHandler onCommand;
 
 	void Start () {
 
 		if(Interpreter != null) {
             // Expects "<objectName> OPEN" or any other second word to close; opening restarts the
             // stream from zero length.
-            Interpreter.OnCommand += (string[] c) => {
+            Interpreter.OnCommand += onCommand = (string[] c) => {
                 if (c[0] == gameObject.name) {
                     open = c[1] == "OPEN";
                     if(open) {
@@ -47,6 +48,15 @@ public class PusPipe : MonoBehaviour {
 		if(OpenOnStart) {
 			open = true;
 			Animator.SetBool("Opened", open);
+		}
+
+	}
+
+	// A pipe that is gone no longer answers the interpreter's commands.
+	void OnDestroy () {
+
+		if(Interpreter != null) {
+			Interpreter.OnCommand -= onCommand;
 		}
 
 	}
