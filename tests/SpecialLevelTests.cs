@@ -107,10 +107,7 @@ public class SpecialLevelTests
 	[Fact]
 	public void BossDeathReleasesItsGemWhichPaysOnceAndClearsTheLevel()
 	{
-		TestWorld.Boot().Save();
-		TestWorld.Scene("Boneyard Boss", BuildBoneyardBoss);
-		TestWorld.Load("Boneyard Boss");
-		var boss = Object.FindObjectOfType<BoneyardBoss>();
+		var boss = StartBoss<BoneyardBoss>("Boneyard Boss", BuildBoneyardBoss);
 		// Shot down in its final phase.
 		LevelScene.Run(() => boss.Colliders[0].enabled);
 		EngineHost.Frames(30);
@@ -122,6 +119,39 @@ public class SpecialLevelTests
 		var stored = Stored.Save();
 		Assert.True(stored.LevelSaveData["Boneyard Boss"].Cleared);
 		Assert.Equal(1000, stored.Gems);
+	}
+
+	/// <summary>
+	/// Boots a fresh save and loads the boss scene that build makes; returns its boss.
+	/// </summary>
+	static T StartBoss<T>(string scene, System.Action build) where T : Object
+	{
+		TestWorld.Boot().Save();
+		TestWorld.Scene(scene, build);
+		TestWorld.Load(scene);
+		return Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>
+	/// A boss's health of 100 and the hit area that takes its damage.
+	/// </summary>
+	static HitArea Body(GameObject boss)
+	{
+		var area = boss.AddComponent<HitArea>();
+		area.Health = boss.AddComponent<Health>();
+		area.Health.Max = area.Health.Initial = 100;
+		return area;
+	}
+
+	/// <summary>
+	/// A boss's gem, carried by the boss until its death releases it.
+	/// </summary>
+	static BossGem Gem(Transform boss)
+	{
+		var gem = Boot.Add<BossGem>(boss, "Boss Gem");
+		gem.Animator = gem.gameObject.AddComponent<Animator>();
+		gem.Timeline = gem.gameObject.AddComponent<Chronos.Timeline>();
+		return gem;
 	}
 
 	/// <summary>
@@ -137,10 +167,8 @@ public class SpecialLevelTests
 		b.position = new Vector3(-10, -6, 0);
 		boss.Interpreter = level.Interpreter;
 		boss.Timeline = b.gameObject.AddComponent<Chronos.Timeline>();
-		boss.Health = b.gameObject.AddComponent<Health>();
-		boss.Health.Max = boss.Health.Initial = 100;
-		boss.HitArea = b.gameObject.AddComponent<HitArea>();
-		boss.HitArea.Health = boss.Health;
+		boss.HitArea = Body(b.gameObject);
+		boss.Health = boss.HitArea.Health;
 		boss.Animator = b.gameObject.AddComponent<Animator>();
 		boss.SkullFlash = Boot.Add<FlashSprite>(b, "Skull");
 		boss.SkullFlash.SpriteRenderer = boss.SkullFlash.gameObject.AddComponent<SpriteRenderer>();
@@ -159,9 +187,7 @@ public class SpecialLevelTests
 		boss.BossMusic = Boot.Clip("Boss Music");
 		boss.ShootClip = Boot.Clip("Shoot");
 		boss.FlameClip = Boot.Clip("Flame");
-		boss.BossGem = Boot.Add<BossGem>(b, "Boss Gem");
-		boss.BossGem.Animator = boss.BossGem.gameObject.AddComponent<Animator>();
-		boss.BossGem.Timeline = boss.BossGem.gameObject.AddComponent<Chronos.Timeline>();
+		boss.BossGem = Gem(b);
 	}
 
 	/// <summary>
@@ -171,10 +197,7 @@ public class SpecialLevelTests
 	[Fact]
 	public void FactoryBossKilledMidVolleyShootsNoMore()
 	{
-		TestWorld.Boot().Save();
-		TestWorld.Scene("Factory Boss", BuildFactoryBoss);
-		TestWorld.Load("Factory Boss");
-		var boss = Object.FindObjectOfType<FactoryBoss>();
+		var boss = StartBoss<FactoryBoss>("Factory Boss", BuildFactoryBoss);
 		LevelScene.Run(() => boss.transform.position.x > -10);
 		EngineHost.Frames(132);
 
@@ -196,10 +219,8 @@ public class SpecialLevelTests
 		var b = boss.transform;
 		boss.Interpreter = level.Interpreter;
 		boss.Timeline = b.gameObject.AddComponent<Chronos.Timeline>();
-		boss.Health = b.gameObject.AddComponent<Health>();
-		boss.Health.Max = boss.Health.Initial = 100;
-		boss.HitArea = b.gameObject.AddComponent<HitArea>();
-		boss.HitArea.Health = boss.Health;
+		boss.HitArea = Body(b.gameObject);
+		boss.Health = boss.HitArea.Health;
 		boss.Animator = b.gameObject.AddComponent<Animator>();
 		boss.Head = Boot.Add<SpriteRenderer>(b, "Head");
 		boss.Smoke = Boot.Add<ParticleSystem>(b, "Smoke");
@@ -235,9 +256,7 @@ public class SpecialLevelTests
 		boss.TransitionMusic = boss.BossMusic = Boot.Clip("Music");
 		boss.TeleportStartClip = boss.TeleportEndClip = boss.RingShootClip = boss.SnipeClip = boss.LaserClip = Boot.Clip("Boss");
 		boss.GemSpawner = LevelScene.GemSpawner(b.gameObject, prefabs, boss.Timeline);
-		boss.BossGem = Boot.Add<BossGem>(b, "Boss Gem");
-		boss.BossGem.Animator = boss.BossGem.gameObject.AddComponent<Animator>();
-		boss.BossGem.Timeline = boss.BossGem.gameObject.AddComponent<Chronos.Timeline>();
+		boss.BossGem = Gem(b);
 	}
 
 	/// <summary>
@@ -246,10 +265,7 @@ public class SpecialLevelTests
 	[Fact]
 	public void LabsBossKilledWhileItsBeamsFireSwitchesThemOff()
 	{
-		TestWorld.Boot().Save();
-		TestWorld.Scene("Labs Boss", BuildLabsBoss);
-		TestWorld.Load("Labs Boss");
-		var boss = Object.FindObjectOfType<LabsBoss2>();
+		var boss = StartBoss<LabsBoss2>("Labs Boss", BuildLabsBoss);
 		var beams = boss.GetComponentsInChildren<ContinuousBeam>();
 		LevelScene.Run(() => beams.Any(beam => beam.EnableBeam));
 		Assert.Contains(beams, beam => beam.EnableBeam);
