@@ -107,10 +107,7 @@ public class SpecialLevelTests
 	[Fact]
 	public void BossDeathReleasesItsGemWhichPaysOnceAndClearsTheLevel()
 	{
-		TestWorld.Boot().Save();
-		TestWorld.Scene("Boneyard Boss", BuildBoneyardBoss);
-		TestWorld.Load("Boneyard Boss");
-		var boss = Object.FindObjectOfType<BoneyardBoss>();
+		var boss = StartBoss<BoneyardBoss>("Boneyard Boss", BuildBoneyardBoss);
 		// Shot down in its final phase.
 		LevelScene.Run(() => boss.Colliders[0].enabled);
 		EngineHost.Frames(30);
@@ -122,6 +119,161 @@ public class SpecialLevelTests
 		var stored = Stored.Save();
 		Assert.True(stored.LevelSaveData["Boneyard Boss"].Cleared);
 		Assert.Equal(1000, stored.Gems);
+	}
+
+	/// <summary>
+	/// Boots a fresh save and loads the boss scene that build makes; returns its boss.
+	/// </summary>
+	static T StartBoss<T>(string scene, System.Action build) where T : Object
+	{
+		TestWorld.Boot().Save();
+		TestWorld.Scene(scene, build);
+		TestWorld.Load(scene);
+		return Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>
+	/// A boss's health of 100 and the hit area that takes its damage.
+	/// </summary>
+	static HitArea Body(GameObject boss)
+	{
+		var area = boss.AddComponent<HitArea>();
+		area.Health = boss.AddComponent<Health>();
+		area.Health.Max = area.Health.Initial = 100;
+		return area;
+	}
+
+	/// <summary>
+	/// A boss's gem, carried by the boss until its death releases it.
+	/// </summary>
+	static BossGem Gem(Transform boss)
+	{
+		var gem = Boot.Add<BossGem>(boss, "Boss Gem");
+		gem.Animator = gem.gameObject.AddComponent<Animator>();
+		gem.Timeline = gem.gameObject.AddComponent<Chronos.Timeline>();
+		return gem;
+	}
+
+	/// <summary>
+	/// The "Factory Boss" scene: the level whose script calls the boss, the boss with its skull,
+	/// eye, muzzle, cone and health bar, its shot and explosion prefabs, and its gem.
+	/// </summary>
+	static void BuildFactoryBoss()
+	{
+		var level = LevelScene.Campaign("BOSS");
+		var prefabs = level.PlayerPrefab.transform.parent;
+		var boss = Boot.Add<FactoryBoss>(level.transform, "Factory Boss");
+		var b = boss.transform;
+		b.position = new Vector3(-10, -6, 0);
+		boss.Interpreter = level.Interpreter;
+		boss.Timeline = b.gameObject.AddComponent<Chronos.Timeline>();
+		boss.HitArea = Body(b.gameObject);
+		boss.Health = boss.HitArea.Health;
+		boss.Animator = b.gameObject.AddComponent<Animator>();
+		boss.SkullFlash = Boot.Add<FlashSprite>(b, "Skull");
+		boss.SkullFlash.SpriteRenderer = boss.SkullFlash.gameObject.AddComponent<SpriteRenderer>();
+		boss.Skull = boss.SkullFlash.transform;
+		boss.EyeSprite = Boot.Add<FlashSprite>(b, "Eye");
+		boss.EyeSprite.SpriteRenderer = boss.EyeSprite.gameObject.AddComponent<SpriteRenderer>();
+		boss.ProjectileSource = Boot.Child(b, "Muzzle").transform;
+		boss.Projectile = LevelScene.Shot(prefabs, "Boss Shot");
+		boss.ConeShoot = b.gameObject.AddComponent<ConeShoot>();
+		boss.ConeShoot.ProjectileSource = boss.ProjectileSource;
+		boss.ConeShoot.Projectile = boss.Projectile;
+		boss.HealthCanvasGroup = Boot.Add<CanvasGroup>(b, "Health Bar");
+		boss.HealthSlider = Boot.Add<UnityEngine.UI.Slider>(boss.HealthCanvasGroup.transform, "Slider");
+		boss.HealthText = Boot.Add<UnityEngine.UI.Text>(boss.HealthCanvasGroup.transform, "Text");
+		boss.ExplosionPrefab = Boot.Child(prefabs, "Explosion").AddComponent<PoolObject>();
+		boss.BossMusic = Boot.Clip("Boss Music");
+		boss.ShootClip = Boot.Clip("Shoot");
+		boss.FlameClip = Boot.Clip("Flame");
+		boss.BossGem = Gem(b);
+	}
+
+	/// <summary>
+	/// Killed while the eye flashes its warning, two seconds into the fight, the boss fires none
+	/// of the volley's shots.
+	/// </summary>
+	[Fact]
+	public void FactoryBossKilledMidVolleyShootsNoMore()
+	{
+		var boss = StartBoss<FactoryBoss>("Factory Boss", BuildFactoryBoss);
+		LevelScene.Run(() => boss.transform.position.x > -10);
+		EngineHost.Frames(132);
+
+		LevelScene.Kill(boss.HitArea);
+		LevelScene.Run(() => Object.FindObjectsOfType<ProjectilePoolObject>().Any(p => p.name.StartsWith("Boss Shot")), 2);
+
+		Assert.DoesNotContain(Object.FindObjectsOfType<ProjectilePoolObject>(), p => p.name.StartsWith("Boss Shot"));
+	}
+
+	/// <summary>
+	/// The "Labs Boss" scene: the level whose script calls the boss, the boss with its head, its
+	/// four beams on a turning mount, its ring, health bar, floors and gem.
+	/// </summary>
+	static void BuildLabsBoss()
+	{
+		var level = LevelScene.Campaign("BOSS");
+		var prefabs = level.PlayerPrefab.transform.parent;
+		var boss = Boot.Add<LabsBoss2>(level.transform, "Labs Boss");
+		var b = boss.transform;
+		boss.Interpreter = level.Interpreter;
+		boss.Timeline = b.gameObject.AddComponent<Chronos.Timeline>();
+		boss.HitArea = Body(b.gameObject);
+		boss.Health = boss.HitArea.Health;
+		boss.Animator = b.gameObject.AddComponent<Animator>();
+		boss.Head = Boot.Add<SpriteRenderer>(b, "Head");
+		boss.Smoke = Boot.Add<ParticleSystem>(b, "Smoke");
+		boss.Rotation = Boot.Child(b, "Rotation").transform;
+		var beams = new[] { "1", "2", "3", "4" }.Select(n =>
+		{
+			var beam = Boot.Add<ContinuousBeam>(boss.Rotation, "Shooter " + n);
+			var t = beam.transform;
+			beam.Animator = beam.gameObject.AddComponent<Animator>();
+			beam.Timeline = beam.gameObject.AddComponent<Chronos.Timeline>();
+			beam.Damage = beam.gameObject.AddComponent<Damage>();
+			beam.Beam = Boot.Add<SpriteRenderer>(t, "Beam");
+			beam.StartGlow = Boot.Add<SpriteRenderer>(t, "Start Glow");
+			beam.EndGlow = Boot.Add<SpriteRenderer>(t, "End Glow");
+			beam.StartParticles = Boot.Add<ParticleSystem>(t, "Start Particles");
+			beam.EndParticles = Boot.Add<ParticleSystem>(t, "End Particles");
+			beam.Preview = Boot.Add<LineRenderer>(t, "Preview");
+			return beam;
+		}).ToArray();
+		(boss.Shooter1Beam, boss.Shooter2Beam, boss.Shooter3Beam, boss.Shooter4Beam) = (beams[0], beams[1], beams[2], beams[3]);
+		boss.ProjectileRing = Boot.Add<ProjectileRing>(b, "Ring");
+		boss.ProjectileRing.ShootOnStart = false;
+		boss.ProjectileRing.Projectile = LevelScene.Shot(prefabs, "Ring Shot");
+		boss.HealthBar = Boot.Add<BossHealthBar>(b, "Health Bar");
+		boss.HealthBar.Health = boss.Health;
+		boss.HealthBar.HealthCanvasGroup = boss.HealthBar.gameObject.AddComponent<CanvasGroup>();
+		boss.HealthBar.Slider = Boot.Add<UnityEngine.UI.Slider>(boss.HealthBar.transform, "Slider");
+		boss.HealthBar.Text = Boot.Add<UnityEngine.UI.Text>(boss.HealthBar.transform, "Text");
+		boss.BossExplosion = Boot.Child(prefabs, "Explosion").AddComponent<PoolObject>();
+		boss.Phase1Floor = new[] { Boot.Child(level.transform, "Floor 1", 0, -4).transform };
+		boss.Phase2Floor = new[] { Boot.Child(level.transform, "Floor 2", 0, -19).transform };
+		boss.BossParts = new[] { boss.Head.transform };
+		boss.TransitionMusic = boss.BossMusic = Boot.Clip("Music");
+		boss.TeleportStartClip = boss.TeleportEndClip = boss.RingShootClip = boss.SnipeClip = boss.LaserClip = Boot.Clip("Boss");
+		boss.GemSpawner = LevelScene.GemSpawner(b.gameObject, prefabs, boss.Timeline);
+		boss.BossGem = Gem(b);
+	}
+
+	/// <summary>
+	/// Killed while its beams fire, the boss switches them off.
+	/// </summary>
+	[Fact]
+	public void LabsBossKilledWhileItsBeamsFireSwitchesThemOff()
+	{
+		var boss = StartBoss<LabsBoss2>("Labs Boss", BuildLabsBoss);
+		var beams = boss.GetComponentsInChildren<ContinuousBeam>();
+		LevelScene.Run(() => beams.Any(beam => beam.EnableBeam));
+		Assert.Contains(beams, beam => beam.EnableBeam);
+
+		LevelScene.Kill(boss.HitArea);
+		EngineHost.Frames(30);
+
+		Assert.DoesNotContain(beams, beam => beam.EnableBeam);
 	}
 
 	/// <summary>
