@@ -26,7 +26,7 @@ public class CameraKick : StoreConsumer<Options>
         // Spring pulls the velocity's length toward Distance; this runs even at zero velocity,
         // where normalized is zero.
         var diff = (velocity.normalized * (velocity.magnitude - Distance)) * Spring * Time.fixedDeltaTime;
-        velocity += diff;
+        velocity -= diff;
         transform.position += (Vector3)velocity * Multiplier * Time.fixedDeltaTime;
     }
 

@@ -92,6 +92,25 @@ public class CampaignTests
 		Assert.Equal(13, Player.Instance.Health.Max);
 	}
 
+	/// <summary>
+	/// A kick, as a landing shockwave or a boss gives it, jolts the level's camera, which stays by
+	/// the player.
+	/// </summary>
+	[Fact]
+	public void AKickedCameraStaysByThePlayer()
+	{
+		StartLevel(TestWorld.Boot());
+		LevelScene.Run(() => Player.Instance != null);
+		var camera = Game.Instance.GameCamera.transform;
+		camera.gameObject.AddComponent<CameraKick>();
+		EngineHost.Frames(30);
+		var rest = camera.position.y;
+
+		CameraKick.Kick(Vector2.up * 10);
+		EngineHost.Frames(120);
+		Assert.InRange(camera.position.y, rest - 0.25f, rest + 0.25f);
+	}
+
 	[Fact]
 	public void PauseKeyPausesTheLevelAndResumeGoesOn()
 	{
