@@ -94,8 +94,7 @@ public class ShootAroundBehaviour : MonoBehaviour, IRecyclable {
 
 			}
 
-			// The projectile list is never cleared, so in later salvos the earlier projectiles get
-			// AddForce again, skipped if inactive.
+			// Each salvo launches only its own projectiles; AddForce skips those already inactive.
 			UEFireProjectile.Invoke();
 
 			foreach ( var projectile in projectiles ) {
@@ -104,6 +103,8 @@ public class ShootAroundBehaviour : MonoBehaviour, IRecyclable {
 				yield return new WaitForSeconds( AfterAddForceDelay );
 
 			}
+
+			projectiles.Clear();
 
 			if ( AfterSalvoDelay > 0 ) {
 				yield return new WaitForSeconds( AfterSalvoDelay );
@@ -132,9 +133,10 @@ public class ShootAroundBehaviour : MonoBehaviour, IRecyclable {
 	public void Despawn() {
 
 		if ( shootingCoroutine != null ) {
-			// Stopping the coroutine leaves shooting true, so DoShoot stays blocked after a
-			// despawn.
+			// The stopped sequence never reaches its end, so the flag is cleared here for DoShoot
+			// to work again after a respawn.
 			StopCoroutine( shootingCoroutine );
+			shooting = false;
 		}
 		
 	}

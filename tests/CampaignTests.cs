@@ -111,6 +111,47 @@ public class CampaignTests
 		Assert.InRange(camera.position.y, rest - 0.25f, rest + 0.25f);
 	}
 
+	/// <summary>
+	/// The script's enemy as a shooter, fading in above the player. Its animation calls DoShoot:
+	/// two salvos of three shots, each launched once the salvo is out. Killed as it starts, it comes
+	/// back in the next wave and shoots again.
+	/// </summary>
+	[Fact]
+	public void AShooterLaunchesEachShotOnceAndShootsAgainAfterARespawn()
+	{
+		TestWorld.Boot();
+		TestWorld.Scene("Inferno 1", () =>
+		{
+			var level = LevelScene.Campaign<CampaignLevel>("WAVE START\nSkull 1\nWAVE END\nWAVE START\nSkull 1\nWAVE END", ("Air", new Vector3(5, 3, 0)));
+			var skull = level.Interpreter.EnemyRepository.Enemies["Skull"];
+			var shoot = skull.gameObject.AddComponent<ShootAroundBehaviour>();
+			shoot.Stun = skull.Stun;
+			shoot.SalvoCount = 2;
+			shoot.AddForceImmediately = false;
+			shoot.StartDelay = shoot.AfterShotDelay = shoot.AfterAddForceDelay = shoot.AfterSalvoDelay = 0.05f;
+			shoot.ProjectilePool = skull.gameObject.AddComponent<ObjectPoolClient>();
+			shoot.ProjectilePool.Prefab = LevelScene.Shot(skull.transform.parent, "Skull Shot");
+		});
+		TestWorld.Load("Inferno 1");
+		Enemy Ready() => Object.FindObjectsOfType<Enemy>().FirstOrDefault(e => !e.Stun.IsStunned);
+		LevelScene.Run(() => Ready() != null);
+		var first = Ready();
+		first.GetComponent<ShootAroundBehaviour>().DoShoot();
+		EngineHost.Frame();
+		LevelScene.Kill(first.HitArea);
+
+		LevelScene.Run(() => Ready() != null);
+		Assert.Same(first, Ready());
+		var shoot = first.GetComponent<ShootAroundBehaviour>();
+		var done = false;
+		shoot.UEDoneShooting.AddListener(() => done = true);
+		shoot.DoShoot();
+		LevelScene.Run(() => done, 5);
+		var speeds = Object.FindObjectsOfType<ProjectilePoolObject>().Select(p => p.Rigidbody2D.velocity.magnitude).ToList();
+		Assert.Equal(6, speeds.Count);
+		Assert.All(speeds, v => Assert.Equal(shoot.Force * Time.fixedDeltaTime, v, 3));
+	}
+
 	[Fact]
 	public void PauseKeyPausesTheLevelAndResumeGoesOn()
 	{
