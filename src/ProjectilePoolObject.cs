@@ -38,8 +38,11 @@ public class ProjectilePoolObject : PoolObject
 		base.Awake();
 
 		// Remembered so Respawn can reattach the particle system after Despawn detaches it.
-		particleSystemPosition = ParticleSystem.transform.localPosition;
-		particleSystemParent = ParticleSystem.transform.parent;
+		if(ParticleSystem != null)
+		{
+			particleSystemPosition = ParticleSystem.transform.localPosition;
+			particleSystemParent = ParticleSystem.transform.parent;
+		}
 
 		// Original colours are the base the fade scales alpha from, and what Respawn restores.
 		spriteColor = SpriteRenderer.color;

@@ -152,6 +152,35 @@ public class CampaignTests
 		Assert.All(speeds, v => Assert.Equal(shoot.Force * Time.fixedDeltaTime, v, 3));
 	}
 
+	/// <summary>
+	/// The player's shot as a projectile made without particles: fired at the script's enemy, it
+	/// shows, hits, leaves its hit effect and is gone.
+	/// </summary>
+	[Fact]
+	public void AShotWithoutParticlesHitsAndIsGone()
+	{
+		TestWorld.Boot();
+		TestWorld.Scene("Inferno 1", () =>
+		{
+			var level = LevelScene.Campaign<CampaignLevel>(TwoWaves, ("Right", LevelScene.Floor + new Vector3(3, 0.5f, 0)));
+			((ProjectilePoolObject)level.PlayerItemsPrefab.GetComponentInChildren<Weapon>(true).Projectile).ParticleSystem = null;
+			// The muzzle faces right, where the enemy comes.
+			level.PlayerPrefab.ProjectileSource.rotation = Quaternion.LookRotation(Vector3.right);
+		});
+		TestWorld.Load("Inferno 1");
+		LevelScene.Run(() => Object.FindObjectsOfType<Enemy>().Any(e => !e.Stun.IsStunned));
+		var enemy = Object.FindObjectOfType<Enemy>();
+		bool Hit() => Object.FindObjectsOfType<PoolObject>().Any(p => p.name.StartsWith("Player Shot Hit"));
+
+		InputManager.SetKey(Key.Control, true);
+		EngineHost.Frames(2);
+		Assert.Equal(1, Object.FindObjectOfType<ProjectilePoolObject>().SpriteRenderer.color.a);
+		LevelScene.Hold(Key.Control, Hit, 3);
+		Assert.True(Hit());
+		Assert.False(enemy.Health.IsAlive);
+		Assert.DoesNotContain(Object.FindObjectsOfType<ProjectilePoolObject>(), p => p.transform.position.x > 2.5f);
+	}
+
 	[Fact]
 	public void PauseKeyPausesTheLevelAndResumeGoesOn()
 	{
