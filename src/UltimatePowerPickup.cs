@@ -10,8 +10,12 @@ public class UltimatePowerPickup : BasePickup
 			return;
 		}
 
-		// Amount counts in whole ultimates: 0.5 adds half of Cost.
-		player.UltimatePower.Value += player.UltimateAction.Ultimate.Cost * Amount;
+		// Amount counts in whole ultimates: 0.5 adds half of Cost. Without an ultimate there is no
+		// cost, and nothing is added.
+		if(player.UltimateAction.Ultimate != null)
+		{
+			player.UltimatePower.Value += player.UltimateAction.Ultimate.Cost * Amount;
+		}
 		player.Pickup(this);
 		base.Pickup(player);
 	}

@@ -102,6 +102,31 @@ public class PlayerTests
 	}
 
 	/// <summary>
+	/// A player who has no ultimate yet still collects an ultimate power pickup, and gains no power.
+	/// </summary>
+	[Fact]
+	public void APowerPickupIsCollectedWithoutAnUltimate()
+	{
+		World();
+		var player = PlayerBuilder.Build(Vector3.zero);
+		var orb = new GameObject("Power");
+		orb.transform.position = new Vector3(0, 0.5f, 0);
+		orb.AddComponent<CircleCollider2D>().isTrigger = true;
+		var pickup = orb.AddComponent<UltimatePowerPickup>();
+		pickup.DestroyObj = orb.AddComponent<DestroyObject>();
+		pickup.PickupClip = Boot.Clip("Power");
+		pickup.Respawn();
+		int pickups = 0;
+		player.UEPickup.AddListener((p, by) => pickups++);
+
+		EngineHost.Frames(30);
+		Assert.True(pickup.HasBeenPickedUp);
+		Assert.Equal(1, pickups);
+		Assert.False(orb, "the collected pickup is destroyed");
+		Assert.Equal(0, player.UltimatePower.Value);
+	}
+
+	/// <summary>
 	/// A released boss gem touched by the player's body and stomp trigger at once.
 	/// </summary>
 	[Fact]
