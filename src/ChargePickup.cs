@@ -12,7 +12,10 @@ public class ChargePickup : BasePickup
 			return;
 		}
 
-		player.UltimatePower.Value += player.UltimateAction.Ultimate.Cost;
+		if(player.UltimateAction.Ultimate != null)
+		{
+			player.UltimatePower.Value += player.UltimateAction.Ultimate.Cost;
+		}
 		player.Pickup(this);
 		base.Pickup(player);
 	}
