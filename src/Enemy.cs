@@ -25,6 +25,7 @@ public class Enemy : Entity {
 
     public Transform GraphicRoot;
     Coroutine ai;
+    float stunLength;
 
     /// <summary>
     /// True when the enemy is inside the camera's vertical band, Height/2 above or below the camera
@@ -94,6 +95,7 @@ public class Enemy : Entity {
         }
         if(ai != null) {
             StopCoroutine(ai);
+            Stun.Length = stunLength;
         }
     }
 
@@ -127,9 +129,9 @@ public class Enemy : Entity {
         }
         gameObject.layer = LayerMask.NameToLayer("Fade In");
         HitArea.gameObject.layer = LayerMask.NameToLayer("Fade In");
-        // Stun length is borrowed for the fade and restored afterwards, so later stuns keep their
-        // configured length.
-        var stunLength = Stun.Length;
+        // Stun length is borrowed for the fade and restored afterwards (by Despawn if the fade is
+        // cut short), so later stuns keep their configured length.
+        stunLength = Stun.Length;
         Stun.Length = FadeInEnemy.Length.Length;
         Stun.DoStun();
         yield return Timeline.WaitForSeconds(FadeInEnemy.Length.Length * .75f);

@@ -39,6 +39,7 @@ public class FadeInEnemy : MonoBehaviour, IRecyclable {
 	public void Respawn() {
 
 		Length.Reset();
+		wasReady = false;
 
 		gameObject.layer = LayerMask.NameToLayer( "Fade In" );
 
@@ -50,8 +51,8 @@ public class FadeInEnemy : MonoBehaviour, IRecyclable {
 
 	void Update() {
 
-		// The layer restore and flash run once per ready transition; wasReady is never cleared, so
-		// later respawns skip them.
+		// The layer restore and flash run once per ready transition; Respawn clears wasReady, so
+		// each spawn gets them.
 		if ( Length.Ready && !wasReady ) {
 
 			gameObject.layer = baseLayer;

@@ -112,6 +112,35 @@ public class CampaignTests
 	}
 
 	/// <summary>
+	/// The script's enemy comes back from the pool in each of three waves: shot down as its fade-in
+	/// ends, then once it is in, it still comes back with its own stun length and flashes as its
+	/// fade-in ends.
+	/// </summary>
+	[Fact]
+	public void AnEnemyShotDownAsItFadesInComesBackAsBefore()
+	{
+		TestWorld.Boot();
+		Enemy prefab = null;
+		TestWorld.Scene("Inferno 1", () =>
+		{
+			var level = LevelScene.Campaign(string.Concat(Enumerable.Repeat("WAVE START\nSkull 1\nWAVE END\n", 3)));
+			prefab = level.Interpreter.EnemyRepository.Enemies["Skull"];
+			prefab.FadeInEnemy.FlashSprites = new[] { prefab.FlashSprite };
+		});
+		TestWorld.Load("Inferno 1");
+		Enemy enemy = null;
+		bool Spawned() => (enemy = Object.FindObjectOfType<Enemy>()) != null;
+		LevelScene.Run(() => Spawned() && enemy.gameObject.layer == LayerMask.NameToLayer("Enemies") && enemy.Stun.IsStunned);
+		LevelScene.Kill(enemy.HitArea);
+		LevelScene.Run(() => Spawned() && !enemy.Stun.IsStunned);
+		LevelScene.Kill(enemy.HitArea);
+
+		LevelScene.Run(() => Spawned() && !enemy.Stun.IsStunned);
+		Assert.Equal(prefab.Stun.Length, enemy.Stun.Length);
+		Assert.False(enemy.FlashSprite.Interval.Ready, "the fade-in ends with a flash");
+	}
+
+	/// <summary>
 	/// The script's enemy as a shooter, fading in above the player. Its animation calls DoShoot:
 	/// two salvos of three shots, each launched once the salvo is out. Killed as it starts, it comes
 	/// back in the next wave and shoots again.
