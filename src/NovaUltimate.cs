@@ -29,7 +29,7 @@ public class NovaUltimate : Ultimate
 				ppo.Despawn(false);
 			}
 		}
-		for (int i = 0; i <= Count; i++)
+		for (int i = 0; i < Count; i++)
 		{
 			// Angle step is 2π / Count; with Count 16 each shot is 22.5 degrees apart.
 			float angle = ((float)i / (float)Count) * (Mathf.PI * 2);

@@ -210,6 +210,23 @@ public class CampaignTests
 		Assert.DoesNotContain(Object.FindObjectsOfType<ProjectilePoolObject>(), p => p.transform.position.x > 2.5f);
 	}
 
+	/// <summary>
+	/// A fresh slot's ultimate, Nova, fired on a full charge: sixteen shots, one each way.
+	/// </summary>
+	[Fact]
+	public void NovaSendsSixteenShotsOneEachWay()
+	{
+		StartLevel(TestWorld.Boot());
+		LevelScene.Run(() => Player.Instance != null && Player.Instance.UltimateAction.Ultimate != null);
+		var player = Player.Instance;
+		player.UltimatePower.AddPower(player.UltimateAction.Ultimate.Cost, true);
+
+		TestWorld.Press(Key.F);
+		var ways = Object.FindObjectsOfType<ProjectilePoolObject>().Select(p => p.Rigidbody2D.velocity).Select(v => Mathf.Round(Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg)).ToList();
+		Assert.Equal(16, ways.Count);
+		Assert.Equal(16, ways.Distinct().Count());
+	}
+
 	[Fact]
 	public void PauseKeyPausesTheLevelAndResumeGoesOn()
 	{
