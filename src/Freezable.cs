@@ -23,8 +23,8 @@ public class Freezable : MonoBehaviour, IRecyclable
 	{
 		(objectPool.Instantiate(transform.position, IceBlock.transform.rotation) as IceBlock).Freeze(this);
 
-		// Colliders are captured at freeze time so Unfreeze re-enables exactly those.
-		activeColliders = GetComponentsInChildren<Collider2D>();
+		// The colliders on at freeze time are captured so Unfreeze re-enables exactly those.
+		activeColliders = System.Array.FindAll(GetComponentsInChildren<Collider2D>(), c => c.enabled);
 
 		Timeline.clock.paused = true;
 

@@ -93,6 +93,9 @@ public class IceBlock : PoolObject {
 
 		Interval.Reset();
 
+		// The blink before a thaw may have left the sprite off.
+		SpriteRenderer.enabled = true;
+
 		FlashSprite.DoFlash();
 
 		// Paired with the unsubscribe in Despawn so a reused block never runs Explode twice per

@@ -127,6 +127,56 @@ public class PlayerTests
 	}
 
 	/// <summary>
+	/// An ice shot reaching the player encases it in a pooled ice block: its clock stops and its
+	/// colliders are off until the block thaws, when those that were on come back. The next shot
+	/// gets the same block, shown again.
+	/// </summary>
+	[Fact]
+	public void IceHoldsThePlayerUntilItThawsAndComesBackShown()
+	{
+		World();
+		var prefabs = LevelScene.Prefabs();
+		var block = Boot.Add<IceBlock>(prefabs, "Ice Block");
+		block.Health = block.gameObject.AddComponent<Health>();
+		block.Damage = block.gameObject.AddComponent<Damage>();
+		block.SpriteRenderer = block.gameObject.AddComponent<SpriteRenderer>();
+		block.FlashSprite = block.gameObject.AddComponent<FlashSprite>();
+		block.FlashSprite.SpriteRenderer = block.SpriteRenderer;
+		block.Interval.Length = 2;
+		var player = PlayerBuilder.Build(Vector3.zero);
+		var freezable = player.gameObject.AddComponent<Freezable>();
+		freezable.IceBlock = block;
+		freezable.Timeline = player.Timeline;
+		var hitbox = Boot.Child(player.transform, "Attack Hitbox").AddComponent<BoxCollider2D>();
+		hitbox.enabled = false;
+		GameObject Shot()
+		{
+			var shot = new GameObject("Ice Shot");
+			shot.transform.position = new Vector3(0, 0.5f, 0);
+			shot.AddComponent<CircleCollider2D>().isTrigger = true;
+			shot.AddComponent<FreezeOnEnter>();
+			return shot;
+		}
+		EngineHost.Frames(5);
+
+		var first = Shot();
+		EngineHost.Frames(2);
+		Object.Destroy(first);
+		var ice = Object.FindObjectOfType<IceBlock>();
+		Assert.True(player.Timeline.clock.paused);
+		Assert.False(player.Collider.enabled);
+		LevelScene.Run(() => !ice.gameObject.activeSelf, 5);
+		Assert.False(player.Timeline.clock.paused);
+		Assert.True(player.Collider.enabled && player.StompArea.enabled);
+		Assert.False(hitbox.enabled, "the hitbox that was off stays off");
+
+		Shot();
+		EngineHost.Frames(2);
+		Assert.Same(ice, Object.FindObjectOfType<IceBlock>());
+		Assert.True(ice.SpriteRenderer.enabled, "the block blinked out as it thawed shows again");
+	}
+
+	/// <summary>
 	/// A released boss gem touched by the player's body and stomp trigger at once.
 	/// </summary>
 	[Fact]
