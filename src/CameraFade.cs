@@ -38,14 +38,19 @@ public class CameraFade : MonoBehaviour
     }
 
     public void DoFadeIn() {
+        direction = -1;
         Game.Instance.FadeIn();
     }
 
     public void DoFadeOut() {
+        direction = 1;
         Game.Instance.FadeOut();
     }
 
     public void DoBlackOut() {
+        // Black at once, and held there until a fade in.
+        FadeSprite.color = Color.black;
+        direction = 1;
         Game.Instance.Blackout();
     }
 

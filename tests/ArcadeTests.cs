@@ -74,6 +74,30 @@ public class ArcadeTests
 	}
 
 	/// <summary>
+	/// The run's fade sprite, fading at the speed of the game's own fade: it clears as it comes,
+	/// goes black as a cleared level ends, and clears again for the next level.
+	/// </summary>
+	[Fact]
+	public void ClearingALevelFadesOutAndTheNextFadesIn()
+	{
+		var game = ArcadeScenes.StartRun();
+		var fade = new GameObject("Camera Fade").AddComponent<CameraFade>();
+		fade.FadeSprite = fade.gameObject.AddComponent<SpriteRenderer>();
+		fade.Speed = 4;
+		int outs = 0, ins = 0;
+		fade.UEFullyFadedOut.AddListener(() => outs++);
+		fade.UEFullyFadedIn.AddListener(() => ins++);
+		ArcadeScenes.RunUntil(() => ins == 1, "the fade-in");
+
+		ArcadeScenes.ClearWave(game);
+		ArcadeScenes.RunUntil(() => outs == 1, "the fade-out");
+		Assert.Equal(1, fade.FadeSprite.color.a);
+		ArcadeScenes.RunUntil(() => ins == 2, "the next fade-in");
+		Assert.Equal(game.Levels[1], game.CurrentLevel);
+		Assert.Equal(0, fade.FadeSprite.color.a);
+	}
+
+	/// <summary>
 	/// Clearing the first level with 600 gems reaches the first level-up: it offers the upgrades
 	/// Nova does not hold; one reroll costs 500 gems, the next is refused for want of them; the
 	/// upgrade picked is equipped.
