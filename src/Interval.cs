@@ -20,7 +20,7 @@ public class Interval
         }
         set
         {
-            referenceTime = time + value;
+            referenceTime = time - value;
         }
     }
 
