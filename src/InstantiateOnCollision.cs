@@ -36,9 +36,9 @@ public class InstantiateOnCollision : MonoBehaviour {
         for (int i = 0; i < count; i++) {
 
 			var collisionEvent = collisionEvents [i];
-            // Atan2 returns radians but AngleAxis expects degrees, so the result is not aligned
-            // with the contact normal in degrees.
-            DoInstantiate(collisionEvent.intersection, Quaternion.AngleAxis(Mathf.Atan2(collisionEvent.normal.y, collisionEvent.normal.x), Vector3.forward));
+            // Atan2 returns radians and AngleAxis expects degrees, hence the conversion; the spawn
+            // is turned to the contact normal.
+            DoInstantiate(collisionEvent.intersection, Quaternion.AngleAxis(Mathf.Atan2(collisionEvent.normal.y, collisionEvent.normal.x) * Mathf.Rad2Deg, Vector3.forward));
 
 		}
 
