@@ -125,7 +125,7 @@ public class ChainLightningProjectile : MonoBehaviour, IRecyclable
 					if (entity != null)
 						entity.Message("+" + Mathf.FloorToInt(Damage.Amount - baseDamage), false);
 					Damage.DoDamage(nextArea);
-					jumpEffectPool.Instantiate(hitPosition, JumpEffect.transform.rotation);
+					jumpEffectPool.Instantiate(next.bounds.center, JumpEffect.transform.rotation);
 					CameraShake.Shake(Shake2);
 				}
 
