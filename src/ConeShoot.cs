@@ -20,8 +20,8 @@ public class ConeShoot : MonoBehaviour {
 		for ( int i = 0 ; i < ShotCount ; i++ ) {
 
 			// Spreads shots evenly from -cone/2 to +cone/2; with 90° and 5 shots: -45, -22.5, 0,
-			// 22.5, 45. ShotCount 1 divides by zero, giving a NaN angle.
-			float angle = ((float)i / (ShotCount - 1) - 0.5f) * ShootCone;
+			// 22.5, 45. A single shot goes straight ahead.
+			float angle = (ShotCount > 1 ? (float)i / (ShotCount - 1) - 0.5f : 0) * ShootCone;
 
 			var rot = Quaternion.Euler(0, 0, angle) * Quaternion.LookRotation( ProjectileSource.forward );
 
