@@ -33,7 +33,7 @@ public class DelayedFadeIn : MonoBehaviour, IRecyclable
 		SpriteRenderer.color = Color.clear;
 		time = 0;
 
-		// Fade length; FadeStart equal to FadeEnd makes it zero and the alpha divide by zero.
+		// Fade length; FadeStart equal to FadeEnd makes it zero, and the colour is then set at once.
 		deltaTime = FadeEnd - FadeStart;
 	}
 
@@ -53,9 +53,9 @@ public class DelayedFadeIn : MonoBehaviour, IRecyclable
 				UEEndFade.Invoke();
 				SpriteRenderer.color = color;
 			}
-			// Runs after the end-of-fade assignment, so alpha keeps rising past full once time
-			// exceeds FadeEnd.
-			SpriteRenderer.color = new Color(color.r, color.g, color.b, color.a * ((time - FadeStart) / deltaTime));
+			// Ramps only before FadeEnd, so the stored colour set at the end stays.
+			else if (time < FadeEnd)
+				SpriteRenderer.color = new Color(color.r, color.g, color.b, color.a * ((time - FadeStart) / deltaTime));
 		}
 	}
 }
