@@ -69,12 +69,13 @@ public class LaserSniper : Enemy {
                 shootCooldown = ShootCooldown;
                 continue;
             } else if(Move) {
-                // Cooldown counts down only while moving, so with Move off it never reaches zero
-                // after the first shot.
+                // Cooldown counts down whether the sniper moves or not.
                 shootCooldown -= Timeline.fixedDeltaTime;
                 // Approaches when out of range or off screen, otherwise backs away.
                 var limitedAcceleration = targetDistance > MaxRange || !IsVisible ? Acceleration : -Acceleration;
                 Timeline.rigidbody2D.AddForce(delta.normalized * limitedAcceleration * Time.fixedDeltaTime, ForceMode2D.Force);
+            } else {
+                shootCooldown -= Timeline.fixedDeltaTime;
             }
         }
     }
