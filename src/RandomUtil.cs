@@ -35,13 +35,13 @@ public class RandomUtil
 
     public static T ItemTopHeavy<T>(T[] array)
     {
-        // The value is below 1, so the floored index stays within the array.
-        return array[Mathf.FloorToInt(TopHeavy * array.Length)];
+        // The value can reach 1, so the floored index is held within the array.
+        return array[Mathf.Min(Mathf.FloorToInt(TopHeavy * array.Length), array.Length - 1)];
     }
 
     public static T ItemBottomHeavy<T>(T[] array)
     {
-        return array[Mathf.FloorToInt(BottomHeavy * array.Length)];
+        return array[Mathf.Min(Mathf.FloorToInt(BottomHeavy * array.Length), array.Length - 1)];
     }
 
     /// <summary>
