@@ -31,7 +31,7 @@ public class RotatingLaser : Enemy {
                 continue;
             }
 
-            timer += Time.fixedDeltaTime;
+            timer += Timeline.fixedDeltaTime;
             if(timer > OnDuration + OffDuration) {
                 timer -= OnDuration + OffDuration;
             }
