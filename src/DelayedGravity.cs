@@ -41,7 +41,9 @@ public class DelayedGravity : MonoBehaviour, IRecyclable
 		{
 			Rigidbody2D.gravityScale = baseGravity;
 		}
-		// Unity Invoke runs on unscaled Unity time, not the Chronos timeline.
+		// Unity Invoke runs on unscaled Unity time, not the Chronos timeline. A switch still pending
+		// from the previous spawn is dropped first.
+		CancelInvoke("DoSetGravity");
 		Invoke("DoSetGravity", Delay);
 	}
 
