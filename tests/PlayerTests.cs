@@ -109,20 +109,16 @@ public class PlayerTests
 	{
 		World();
 		var player = PlayerBuilder.Build(Vector3.zero);
-		var orb = new GameObject("Power");
-		orb.transform.position = new Vector3(0, 0.5f, 0);
-		orb.AddComponent<CircleCollider2D>().isTrigger = true;
-		var pickup = orb.AddComponent<UltimatePowerPickup>();
-		pickup.DestroyObj = orb.AddComponent<DestroyObject>();
-		pickup.PickupClip = Boot.Clip("Power");
-		pickup.Respawn();
+		var prefab = LevelScene.Pickup<UltimatePowerPickup>(LevelScene.Prefabs(), "Power");
+		var orb = ObjectPoolManager.GetPool(prefab).Instantiate(new Vector3(0, 0.5f, 0));
+		var pickup = orb.GetComponent<UltimatePowerPickup>();
 		int pickups = 0;
 		player.UEPickup.AddListener((p, by) => pickups++);
 
 		EngineHost.Frames(30);
 		Assert.True(pickup.HasBeenPickedUp);
 		Assert.Equal(1, pickups);
-		Assert.False(orb, "the collected pickup is destroyed");
+		Assert.False(orb.gameObject.activeSelf, "the collected pickup is put away");
 		Assert.Equal(0, player.UltimatePower.Value);
 	}
 
