@@ -92,6 +92,141 @@ public class CampaignTests
 		Assert.Equal(13, Player.Instance.Health.Max);
 	}
 
+	/// <summary>
+	/// A kick, as a landing shockwave or a boss gives it, jolts the level's camera, which stays by
+	/// the player.
+	/// </summary>
+	[Fact]
+	public void AKickedCameraStaysByThePlayer()
+	{
+		StartLevel(TestWorld.Boot());
+		LevelScene.Run(() => Player.Instance != null);
+		var camera = Game.Instance.GameCamera.transform;
+		camera.gameObject.AddComponent<CameraKick>();
+		EngineHost.Frames(30);
+		var rest = camera.position.y;
+
+		CameraKick.Kick(Vector2.up * 10);
+		EngineHost.Frames(120);
+		Assert.InRange(camera.position.y, rest - 0.25f, rest + 0.25f);
+	}
+
+	/// <summary>
+	/// The script's enemy comes back from the pool in each of three waves: shot down as its fade-in
+	/// ends, then once it is in, it still comes back with its own stun length and flashes as its
+	/// fade-in ends.
+	/// </summary>
+	[Fact]
+	public void AnEnemyShotDownAsItFadesInComesBackAsBefore()
+	{
+		TestWorld.Boot();
+		Enemy prefab = null;
+		TestWorld.Scene("Inferno 1", () =>
+		{
+			var level = LevelScene.Campaign(string.Concat(Enumerable.Repeat("WAVE START\nSkull 1\nWAVE END\n", 3)));
+			prefab = level.Interpreter.EnemyRepository.Enemies["Skull"];
+			prefab.FadeInEnemy.FlashSprites = new[] { prefab.FlashSprite };
+		});
+		TestWorld.Load("Inferno 1");
+		Enemy enemy = null;
+		bool Spawned() => (enemy = Object.FindObjectOfType<Enemy>()) != null;
+		LevelScene.Run(() => Spawned() && enemy.gameObject.layer == LayerMask.NameToLayer("Enemies") && enemy.Stun.IsStunned);
+		LevelScene.Kill(enemy.HitArea);
+		LevelScene.Run(() => Spawned() && !enemy.Stun.IsStunned);
+		LevelScene.Kill(enemy.HitArea);
+
+		LevelScene.Run(() => Spawned() && !enemy.Stun.IsStunned);
+		Assert.Equal(prefab.Stun.Length, enemy.Stun.Length);
+		Assert.False(enemy.FlashSprite.Interval.Ready, "the fade-in ends with a flash");
+	}
+
+	/// <summary>
+	/// The script's enemy as a shooter, fading in above the player. Its animation calls DoShoot:
+	/// two salvos of three shots, each launched once the salvo is out. Killed as it starts, it comes
+	/// back in the next wave and shoots again.
+	/// </summary>
+	[Fact]
+	public void AShooterLaunchesEachShotOnceAndShootsAgainAfterARespawn()
+	{
+		TestWorld.Boot();
+		TestWorld.Scene("Inferno 1", () =>
+		{
+			var level = LevelScene.Campaign<CampaignLevel>("WAVE START\nSkull 1\nWAVE END\nWAVE START\nSkull 1\nWAVE END", ("Air", new Vector3(5, 3, 0)));
+			var skull = level.Interpreter.EnemyRepository.Enemies["Skull"];
+			var shoot = skull.gameObject.AddComponent<ShootAroundBehaviour>();
+			shoot.Stun = skull.Stun;
+			shoot.SalvoCount = 2;
+			shoot.AddForceImmediately = false;
+			shoot.StartDelay = shoot.AfterShotDelay = shoot.AfterAddForceDelay = shoot.AfterSalvoDelay = 0.05f;
+			shoot.ProjectilePool = skull.gameObject.AddComponent<ObjectPoolClient>();
+			shoot.ProjectilePool.Prefab = LevelScene.Shot(skull.transform.parent, "Skull Shot");
+		});
+		TestWorld.Load("Inferno 1");
+		Enemy Ready() => Object.FindObjectsOfType<Enemy>().FirstOrDefault(e => !e.Stun.IsStunned);
+		LevelScene.Run(() => Ready() != null);
+		var first = Ready();
+		first.GetComponent<ShootAroundBehaviour>().DoShoot();
+		EngineHost.Frame();
+		LevelScene.Kill(first.HitArea);
+
+		LevelScene.Run(() => Ready() != null);
+		Assert.Same(first, Ready());
+		var shoot = first.GetComponent<ShootAroundBehaviour>();
+		var done = false;
+		shoot.UEDoneShooting.AddListener(() => done = true);
+		shoot.DoShoot();
+		LevelScene.Run(() => done, 5);
+		var speeds = Object.FindObjectsOfType<ProjectilePoolObject>().Select(p => p.Rigidbody2D.velocity.magnitude).ToList();
+		Assert.Equal(6, speeds.Count);
+		Assert.All(speeds, v => Assert.Equal(shoot.Force * Time.fixedDeltaTime, v, 3));
+	}
+
+	/// <summary>
+	/// The player's shot as a projectile made without particles: fired at the script's enemy, it
+	/// shows, hits, leaves its hit effect and is gone.
+	/// </summary>
+	[Fact]
+	public void AShotWithoutParticlesHitsAndIsGone()
+	{
+		TestWorld.Boot();
+		TestWorld.Scene("Inferno 1", () =>
+		{
+			var level = LevelScene.Campaign<CampaignLevel>(TwoWaves, ("Right", LevelScene.Floor + new Vector3(3, 0.5f, 0)));
+			((ProjectilePoolObject)level.PlayerItemsPrefab.GetComponentInChildren<Weapon>(true).Projectile).ParticleSystem = null;
+			// The muzzle faces right, where the enemy comes.
+			level.PlayerPrefab.ProjectileSource.rotation = Quaternion.LookRotation(Vector3.right);
+		});
+		TestWorld.Load("Inferno 1");
+		LevelScene.Run(() => Object.FindObjectsOfType<Enemy>().Any(e => !e.Stun.IsStunned));
+		var enemy = Object.FindObjectOfType<Enemy>();
+		bool Hit() => Object.FindObjectsOfType<PoolObject>().Any(p => p.name.StartsWith("Player Shot Hit"));
+
+		InputManager.SetKey(Key.Control, true);
+		EngineHost.Frames(2);
+		Assert.Equal(1, Object.FindObjectOfType<ProjectilePoolObject>().SpriteRenderer.color.a);
+		LevelScene.Hold(Key.Control, Hit, 3);
+		Assert.True(Hit());
+		Assert.False(enemy.Health.IsAlive);
+		Assert.DoesNotContain(Object.FindObjectsOfType<ProjectilePoolObject>(), p => p.transform.position.x > 2.5f);
+	}
+
+	/// <summary>
+	/// A fresh slot's ultimate, Nova, fired on a full charge: sixteen shots, one each way.
+	/// </summary>
+	[Fact]
+	public void NovaSendsSixteenShotsOneEachWay()
+	{
+		StartLevel(TestWorld.Boot());
+		LevelScene.Run(() => Player.Instance != null && Player.Instance.UltimateAction.Ultimate != null);
+		var player = Player.Instance;
+		player.UltimatePower.AddPower(player.UltimateAction.Ultimate.Cost, true);
+
+		TestWorld.Press(Key.F);
+		var ways = Object.FindObjectsOfType<ProjectilePoolObject>().Select(p => p.Rigidbody2D.velocity).Select(v => Mathf.Round(Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg)).ToList();
+		Assert.Equal(16, ways.Count);
+		Assert.Equal(16, ways.Distinct().Count());
+	}
+
 	[Fact]
 	public void PauseKeyPausesTheLevelAndResumeGoesOn()
 	{
