@@ -74,10 +74,17 @@ public class LevelUpUI : MonoBehaviour
 
         UpdateRerollButton();
 
+        // With every upgrade held or hidden and no weapon choice there is nothing to pick, so the
+        // level-up ends at once.
+        if (lastButton == null)
+        {
+            added = true;
+            return;
+        }
+
         UIUtils.SetupNavigationHorizontal(lastButton, RerollButton);
         LayoutRebuilder.MarkLayoutForRebuild(transform.GetComponent<RectTransform>());
 
-        // This assumes at least one choice exists. With no choices, lastButton stays null.
         lastButton.Select();
     }
 

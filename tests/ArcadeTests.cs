@@ -104,6 +104,24 @@ public class ArcadeTests
 	}
 
 	/// <summary>
+	/// A level-up when Nova already holds every upgrade it could offer has nothing to pick: the run
+	/// goes on to the next level.
+	/// </summary>
+	[Fact]
+	public void LevelUpWithNothingToOfferLetsTheRunGoOn()
+	{
+		var game = ArcadeScenes.StartRun();
+		var player = Player.Instance;
+		EquippableManager.GetByName("Accuracy Upgrade").Equip(player);
+		EquippableManager.GetByName("Battery Upgrade").Equip(player);
+		player.Currency.Add(600, false);
+		ArcadeScenes.ClearWave(game);
+
+		ArcadeScenes.RunUntil(() => game.CurrentLevel == game.Levels[1], "the next level");
+		Assert.Equal(1, player.Experience.Level);
+	}
+
+	/// <summary>
 	/// With online leaderboards on, the death screen shows the run's gems, keeps them as Nova's
 	/// highscore, submits it and shows the board with the player's row.
 	/// </summary>
