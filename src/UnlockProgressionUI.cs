@@ -48,10 +48,10 @@ public class UnlockProgressionUI : StoreConsumer<Save>
 
 	void FixedUpdate()
 	{
-		if (visible)
+		if (visible && Game.Instance.EventSystem.currentSelectedGameObject != null)
 		{
 			// While open, the current selection is remembered so reopening returns to the same
-			// row.
+			// row; with none (a click on empty space) the last row is kept.
 			selectable = Game.Instance.EventSystem.currentSelectedGameObject.GetComponent<Selectable>();
 		}
 

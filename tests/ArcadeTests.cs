@@ -48,6 +48,29 @@ public class ArcadeTests
 	}
 
 	/// <summary>
+	/// Pause opens the unlock list over the character screen; a click on empty space leaves no
+	/// selection; Back still closes it, and the screen stays.
+	/// </summary>
+	[Fact]
+	public void BackClosesTheUnlockListEvenWithNothingSelected()
+	{
+		TestWorld.Boot();
+		ArcadeScenes.Register();
+		TestWorld.Load("Character Selection");
+		var unlocks = Object.FindObjectOfType<UnlockProgressionUI>();
+
+		TestWorld.Press(Key.P);
+		Assert.True(unlocks.Visible);
+		Game.Instance.EventSystem.SetSelectedGameObject(null);
+		EngineHost.Frame();
+		TestWorld.Press(Key.Escape);
+
+		Assert.False(unlocks.Visible);
+		EngineHost.Frames(60);
+		Assert.Equal("Character Selection", SceneManager.GetActiveScene().name);
+	}
+
+	/// <summary>
 	/// The run as the character screen starts it: clearing the wave level moves on to the
 	/// side-scrolling level; the player's death there ends the run and writes the gems collected.
 	/// </summary>
