@@ -57,8 +57,9 @@ public class UnlockProgressionUI : StoreConsumer<Save>
 
 		if (Game.Instance.Controls.MenuActions.Back.WasPressed)
 		{
-			// Back only hides the list; interactable stays as set by the last Pause toggle.
+			// Back hides the list, and its rows stop taking input as after a Pause toggle.
 			visible = false;
+			CanvasGroup.interactable = false;
 		}
 
 		if (Game.Instance.Controls.MenuActions.Pause.WasPressed)
