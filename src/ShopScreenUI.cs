@@ -45,7 +45,7 @@ public class ShopScreenUI : StoreConsumer<Save>
         Game.Instance.FadeThenLoadScene("Map", "");
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Game.Instance.EventSystem.currentSelectedGameObject != null)
         {
@@ -102,8 +102,8 @@ public class ShopScreenUI : StoreConsumer<Save>
         }
         // Shown amount eases toward the real total; the text flashes white whenever the rounded
         // figure changes and fades back to its base colour.
-        displayCurrency = Mathf.Lerp(displayCurrency, currency, Time.fixedDeltaTime * 10);
-        CurrencyText.color = Color.Lerp(CurrencyText.color, currencyBaseColor, Time.fixedDeltaTime * 10f);
+        displayCurrency = Mathf.Lerp(displayCurrency, currency, Time.deltaTime * 10);
+        CurrencyText.color = Color.Lerp(CurrencyText.color, currencyBaseColor, Time.deltaTime * 10f);
         var printedCurrency = Mathf.RoundToInt(displayCurrency).ToString();
         if (CurrencyText.text != printedCurrency)
         {

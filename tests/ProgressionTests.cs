@@ -91,6 +91,22 @@ public class ProgressionTests
 		Assert.Equal(200, shop.LoadSlotItem.Cost);
 	}
 
+	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// the press still buys one load slot.
+	/// </summary>
+	[Fact]
+	public void OnePressBuysOnceWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		var shop = Shop(300, null);
+		Time.fixedDeltaTime = 1f / 120;
+		Buy(shop, "Load Slot");
+
+		var written = Stored.Save();
+		Assert.Equal(200, written.Gems);
+		Assert.Equal(1, written.EquipmentLoad);
+	}
+
 	[Theory]
 	[InlineData("Slot 1", 50, null, true)]
 	[InlineData("Slot 1", 49, null, false)]
