@@ -130,13 +130,16 @@ public class EquipSlotList: StoreConsumer<Save> {
   }
 
   void UpdateSelected(GameObject selected) {
+    var previous = currentSelected;
     currentSelected = selected;
     var equipSlot = currentSelected.GetComponentInParent<EquipSlot>();
     var listItem = currentSelected.GetComponent<EquipItem>();
     // Unequips what was chosen before and equips the new item, so only one item per row is ever
-    // marked as equipped.
-    if (equipSlot.Selected.Equippable != null) {
-      equipSlot.Selected.Equippable.IsEquipped = false;
+    // marked as equipped. Focus moving along the row may already have made the new item the row's
+    // Selected (EquipSlot.Update), so the item focused before stands for the old choice then.
+    var chosen = previous != null && previous.GetComponentInParent<EquipSlot>() == equipSlot ? previous.GetComponent<EquipItem>() : equipSlot.Selected;
+    if (chosen.Equippable != null) {
+      chosen.Equippable.IsEquipped = false;
     }
     equipSlot.Selected = listItem;
     if (listItem.Equippable != null) {

@@ -142,6 +142,55 @@ public class CampaignScreenTests
 	}
 
 	/// <summary>
+	/// The "Equip" scene with its alternative root, the list of slot rows: the row prefab with its
+	/// border and item holder, the item and title prefabs, and the items in their manager.
+	/// </summary>
+	static void BuildEquipSlots()
+	{
+		var canvas = new GameObject("Canvas", typeof(RectTransform));
+		canvas.AddComponent<Canvas>();
+		LevelScene.Equippables(canvas.transform);
+		var list = Boot.Add<EquipSlotList>(canvas.transform, "Slots");
+
+		var prefabs = LevelScene.Prefabs();
+		list.TitlePrefab = Boot.Add<Text>(prefabs, "Title");
+		var slot = list.SlotPrefab = Boot.Add<EquipSlot>(prefabs, "Slot");
+		slot.Border = slot.gameObject.AddComponent<Image>();
+		slot.ItemTransform = Boot.Child(slot.transform, "Items").transform;
+		var item = list.ItemPrefab = Boot.Add<EquipItem>(prefabs, "Item");
+		item.Image = item.gameObject.AddComponent<Image>();
+		item.Selectable = item.gameObject.AddComponent<Button>();
+		// The rows link their items explicitly.
+		var navigation = item.Selectable.navigation;
+		navigation.mode = Navigation.Mode.Explicit;
+		item.Selectable.navigation = navigation;
+		item.Border = Boot.Add<Image>(item.transform, "Border");
+	}
+
+	/// <summary>
+	/// On the slot rows, moving along the weapon row chooses the item moved to: it alone is
+	/// marked equipped.
+	/// </summary>
+	[Fact]
+	public void SlotRowsMarkOnlyTheChosenWeaponEquipped()
+	{
+		var save = TestWorld.Boot();
+		save.Bought.Add("Spread Gun");
+		save.Save();
+		TestWorld.Scene("Equip", BuildEquipSlots);
+		TestWorld.Load("Equip");
+		var blaster = EquippableManager.GetByName("Blaster");
+		var spreadGun = EquippableManager.GetByName("Spread Gun");
+		Assert.True(blaster.IsEquipped);
+
+		TestWorld.Press(Key.RightArrow);
+
+		Assert.Equal("Spread Gun", Game.Instance.EventSystem.currentSelectedGameObject.GetComponent<EquipItem>().Name);
+		Assert.True(spreadGun.IsEquipped);
+		Assert.False(blaster.IsEquipped);
+	}
+
+	/// <summary>
 	/// A new slot at the equip screen of the level chosen on the map: Play goes into the level
 	/// with the starting weapon.
 	/// </summary>
