@@ -54,7 +54,7 @@ public class EquipmentScreen : StoreConsumer<Save>
         base.Start();
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Game.Instance.Controls.MenuActions.Back.WasPressed)
         {

@@ -3,6 +3,7 @@ using System.Linq;
 using InControl;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -139,6 +140,29 @@ public class CampaignScreenTests
 		Assert.Empty(save.EquippedUpgrades);
 		var notice = Game.Instance.LocalizationManager.GetString("equip_overburdened");
 		Assert.Contains(Object.FindObjectsOfType<NotificationUI>(), n => n.Text.text == notice);
+	}
+
+	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// Back on an item still only goes back to Play, and the screen stays.
+	/// </summary>
+	[Fact]
+	public void OneBackOnAnItemOnlyReturnsToPlayWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		var save = TestWorld.Boot();
+		save.Bought.Add("Spread Gun");
+		save.Save();
+		TestWorld.Scene("Equip", BuildEquip);
+		TestWorld.Load("Equip");
+		var screen = Object.FindObjectOfType<EquipmentScreen>();
+		Game.Instance.EventSystem.SetSelectedGameObject(Object.FindObjectsOfType<EquipItem>().Single(i => i.name == "Spread Gun").gameObject);
+		Time.fixedDeltaTime = 1f / 120;
+
+		TestWorld.Press(Key.Escape);
+		EngineHost.Frames(120);
+
+		Assert.Same(screen.PlayButton.gameObject, Game.Instance.EventSystem.currentSelectedGameObject);
+		Assert.Equal("Equip", SceneManager.GetActiveScene().name);
 	}
 
 	/// <summary>
