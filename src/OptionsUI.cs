@@ -523,11 +523,11 @@ public class OptionsUI : StoreConsumer<Options> {
     /// This makes Back be ignored for the first 0.5 s after opening, so the same press that opened
     /// the menu does not close it.
     /// </summary>
-    void FixedUpdate() {
+    void Update() {
 
         if (CanvasGroup.interactable)
         {
-            interactableTimer += Time.fixedDeltaTime;
+            interactableTimer += Time.deltaTime;
         }
         else
         {

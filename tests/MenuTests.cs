@@ -68,6 +68,27 @@ public class MenuTests
 		Assert.Equal(0, Stored.Save().Gems);
 	}
 
+	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// one Back from a setting still goes back only to its group.
+	/// </summary>
+	[Fact]
+	public void OneBackGoesBackOneLevelWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		TestWorld.Boot();
+		TestWorld.Load("Menu");
+		MoveTo(Key.DownArrow, "Options");
+		TestWorld.Press(Key.Return, 10);
+		MoveTo(Key.DownArrow, "options_audio");
+		TestWorld.Press(Key.RightArrow);
+		Assert.Equal("options_master_volume", Selected());
+		Time.fixedDeltaTime = 1f / 120;
+
+		TestWorld.Press(Key.Escape);
+
+		Assert.Equal("options_audio", Selected());
+	}
+
 	[Fact]
 	public void ControllerRowsAreUsableOnlyWhileTheControllerIsEnabled()
 	{
