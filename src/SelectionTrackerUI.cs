@@ -55,9 +55,10 @@ public class SelectionTrackerUI : MonoBehaviour
             rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, rect2.rect.width);
             rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, rect2.rect.height);
             var color = NormalColor;
-            // Alpha fades linearly from 1 toward 0.5 along the trail, e.g. with 10 entries, entry
-            // 5 gets 1 - 0.5*0.5 = 0.75.
-            color.a = 1f - (float)i / TrailCount * 0.5f;
+            // Alpha fades linearly from the highlight's own toward half of it along the trail, e.g.
+            // with 10 entries and the highlight fully shown, entry 5 gets 1 - 0.5*0.5 = 0.75; as the
+            // highlight fades out, so does the trail.
+            color.a = Image.color.a * (1f - (float)i / TrailCount * 0.5f);
             trail[i].color = color;
         }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Chronos;
 using InControl;
 using TMPro;
@@ -65,6 +66,34 @@ public class InterfaceTests
 	{
 		Game.Instance.EventSystem.SetSelectedGameObject(control.gameObject);
 		TestWorld.Press(key, 1);
+	}
+
+	/// <summary>
+	/// The highlight follows the selected button of a scene; once nothing is selected it fades
+	/// out, its trail with it.
+	/// </summary>
+	[Fact]
+	public void SelectionHighlightAndItsTrailHideWithNothingSelected()
+	{
+		TestWorld.Boot();
+		Button button = null;
+		TestWorld.Scene("Buttons", () =>
+		{
+			var canvas = new GameObject("Canvas", typeof(RectTransform));
+			canvas.AddComponent<Canvas>();
+			button = Boot.Add<Button>(canvas.transform, "Button");
+		});
+		TestWorld.Load("Buttons");
+		Game.Instance.EventSystem.SetSelectedGameObject(button.gameObject);
+		EngineHost.Frames(60);
+		var highlights = Object.FindObjectsOfType<Image>().Where(i => i.name.StartsWith("Highlight")).ToArray();
+		Assert.Equal(10, highlights.Length);
+		Assert.All(highlights, h => Assert.True(h.color.a > 0.5f));
+
+		Game.Instance.EventSystem.SetSelectedGameObject(null);
+		EngineHost.Frames(300);
+
+		Assert.All(highlights, h => Assert.True(h.color.a < 0.1f));
 	}
 
 	[Fact]
