@@ -59,9 +59,9 @@ public static class UIUtils
 
     public static void SetupLoopingHorizontalNavigation(Transform root, Selectable up = null, Selectable down = null, bool loop = true)
     {
-        // Items are ordered by descending x, so "right" moves toward smaller x.
+        // Items are ordered by ascending x, so "right" moves toward larger x.
         var selectables = root.GetComponentsInChildren<Selectable>()
-            .OrderByDescending(n => n.transform.position.x)
+            .OrderBy(n => n.transform.position.x)
             .Where(n => n.gameObject.activeInHierarchy && n.transform.parent == root).ToList();
 
         var left = loop ? selectables.Last() : null;

@@ -150,4 +150,28 @@ public class InterfaceTests
 		Assert.Null(bottom.navigation.selectOnDown);
 		Assert.Same(bottom, middle.navigation.selectOnDown);
 	}
+
+	[Fact]
+	public void HorizontalNavigationLinksActiveChildrenLeftToRight()
+	{
+		TestWorld.Reset();
+		var root = new GameObject("Row").transform;
+		Button Item(float x)
+		{
+			var item = new GameObject("Item" + x).AddComponent<Button>();
+			item.transform.SetParent(root, false);
+			item.transform.localPosition = new Vector3(x, 0, 0);
+			return item;
+		}
+		var right = Item(2);
+		var left = Item(0);
+		var middle = Item(1);
+
+		UIUtils.SetupLoopingHorizontalNavigation(root);
+		Assert.Same(middle, left.navigation.selectOnRight);
+		Assert.Same(right, middle.navigation.selectOnRight);
+		Assert.Same(left, middle.navigation.selectOnLeft);
+		Assert.Same(left, right.navigation.selectOnRight);
+		Assert.Same(right, left.navigation.selectOnLeft);
+	}
 }
