@@ -143,9 +143,8 @@ public class SlotUI : MonoBehaviour
             // The bar is 155 units wide when all levels are cleared, so 3 of 10 gives 46.5.
             Bar.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, clearedCount / (float)levelCount * 155);
 
-            // The equipped weapon id must match an Equippable that is a Weapon, or this line
-            // throws.
-            Weapon.sprite = (EquippableManager.Equippables.Find(d => d.Id == save.EquippedWeapon) as Weapon).WeaponSprite;
+            // A save with its weapon unequipped (an empty id) shows no weapon.
+            Weapon.sprite = (EquippableManager.Equippables.Find(d => d.Id == save.EquippedWeapon) as Weapon)?.WeaponSprite;
         }
     }
 

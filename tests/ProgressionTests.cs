@@ -154,6 +154,27 @@ public class ProgressionTests
 		Assert.StartsWith("1/", slots[1].ClearedText.text);
 	}
 
+	/// <summary>
+	/// A slot with progress whose weapon was unequipped shows its progress with no weapon, and the
+	/// slots after it still show.
+	/// </summary>
+	[Fact]
+	public void ASlotWithNoWeaponEquippedShowsAndSoDoTheNext()
+	{
+		var save = TestWorld.Boot();
+		save.GetOrCreateSaveData("Tutorial").Cleared = true;
+		save.EquippedWeapon = "";
+		save.Save();
+		TestWorld.WaitForScene("Select Slot");
+		EngineHost.Frames(120);
+
+		var slots = UnityEngine.Object.FindObjectOfType<SlotSelectorUI>().Slots;
+		Assert.Equal(1, slots[0].UsedGroup.alpha, 2);
+		Assert.Null(slots[0].Weapon.sprite);
+		Assert.Equal(1, slots[1].EmptyGroup.alpha, 2);
+		Assert.Equal(1, slots[2].EmptyGroup.alpha, 2);
+	}
+
 	static MetaUnlockable Unlockable(string key, int threshold)
 	{
 		var unlockable = new GameObject(key).AddComponent<MetaUnlockable>();
