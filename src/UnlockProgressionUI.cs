@@ -46,7 +46,7 @@ public class UnlockProgressionUI : StoreConsumer<Save>
 		}
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if (visible && Game.Instance.EventSystem.currentSelectedGameObject != null)
 		{
@@ -79,6 +79,6 @@ public class UnlockProgressionUI : StoreConsumer<Save>
 		}
 
 		// Fade uses the Chronos timeline step, so it follows that timeline's time scale.
-		CanvasGroup.alpha = Mathf.Lerp(CanvasGroup.alpha, visible ? 1 : 0, Timeline.fixedDeltaTime * 10);
+		CanvasGroup.alpha = Mathf.Lerp(CanvasGroup.alpha, visible ? 1 : 0, Timeline.deltaTime * 10);
 	}
 }

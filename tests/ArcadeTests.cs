@@ -71,6 +71,23 @@ public class ArcadeTests
 	}
 
 	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// one Pause still opens the unlock list.
+	/// </summary>
+	[Fact]
+	public void OnePauseOpensTheUnlockListWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		TestWorld.Boot();
+		ArcadeScenes.Register();
+		TestWorld.Load("Character Selection");
+		Time.fixedDeltaTime = 1f / 120;
+
+		TestWorld.Press(Key.P);
+
+		Assert.True(Object.FindObjectOfType<UnlockProgressionUI>().Visible);
+	}
+
+	/// <summary>
 	/// The run as the character screen starts it: clearing the wave level moves on to the
 	/// side-scrolling level; the player's death there ends the run and writes the gems collected.
 	/// </summary>
