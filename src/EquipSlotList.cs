@@ -115,7 +115,7 @@ public class EquipSlotList: StoreConsumer<Save> {
   }
 
   void SaveEquipment() {
-    // Blocks further input in FixedUpdate while the save runs and the scene fades.
+    // Blocks further input in Update while the save runs and the scene fades.
     saving = true;
 
     this.Save.EquippedWeapon = weaponSlot.Selected.Name;
@@ -153,7 +153,7 @@ public class EquipSlotList: StoreConsumer<Save> {
     }
   }
 
-  void FixedUpdate() {
+  void Update() {
     if (Time.timeScale == 0) {
       return;
     }
@@ -178,6 +178,6 @@ public class EquipSlotList: StoreConsumer<Save> {
       UpdateSelected(eventSystem.currentSelectedGameObject);
     }
     // Slides the whole list vertically to bring the focused item toward the middle of the screen.
-    transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, transform.position.y - center.position.y, Time.fixedDeltaTime * Smooth), transform.position.z);
+    transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, transform.position.y - center.position.y, Time.deltaTime * Smooth), transform.position.z);
   }
 }

@@ -215,6 +215,27 @@ public class CampaignScreenTests
 	}
 
 	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// one Back on the slot rows loads the map once.
+	/// </summary>
+	[Fact]
+	public void OneBackOnTheSlotRowsLoadsTheMapOnceWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		TestWorld.Boot();
+		TestWorld.Scene("Equip", BuildEquipSlots);
+		TestWorld.Load("Equip");
+		int loads = 0;
+		SceneManager.sceneLoaded += (scene, mode) => loads += scene.name == "Map" ? 1 : 0;
+		Time.fixedDeltaTime = 1f / 120;
+
+		TestWorld.Press(Key.Escape);
+		TestWorld.WaitForScene("Map");
+		EngineHost.Frames(120);
+
+		Assert.Equal(1, loads);
+	}
+
+	/// <summary>
 	/// A new slot at the equip screen of the level chosen on the map: Play goes into the level
 	/// with the starting weapon.
 	/// </summary>
