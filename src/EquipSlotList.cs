@@ -146,8 +146,10 @@ public class EquipSlotList: StoreConsumer<Save> {
       listItem.Equippable.IsEquipped = true;
     }
 
-    // Upgrade rows point up and down at each other's chosen item, so they need relinking after any
-    // change.
+    // Rows point up and down at their neighbours' chosen items, so every row needs relinking after
+    // any change.
+    weaponSlot.SetupNavigation();
+    ultimateSlot.SetupNavigation();
     foreach (var upgradeSlot in upgradeSlots) {
       upgradeSlot.SetupNavigation();
     }
