@@ -84,9 +84,9 @@ public class MetaUnlockableManager : StoreConsumer<Save>
     {
         foreach (var unlockable in MetaUnlockables)
         {
-            // Because of >=, with thresholds 100 and 250 and 100 gems, both this and
-            // PreviousUnlock return the 100 item.
-            if (unlockable.Threshold >= currentGems)
+            // A threshold already reached is PreviousUnlock's, so with thresholds 100 and 250 and
+            // 100 gems this returns the 250 item.
+            if (unlockable.Threshold > currentGems)
             {
                 return unlockable;
             }

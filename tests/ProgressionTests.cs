@@ -220,7 +220,7 @@ public class ProgressionTests
 		Assert.Null(manager.PreviousUnlock(99));
 		Assert.Same(low, manager.NextUnlock(99));
 		Assert.Same(low, manager.PreviousUnlock(100));
-		Assert.Same(low, manager.NextUnlock(100));
+		Assert.Same(high, manager.NextUnlock(100));
 		Assert.Same(high, manager.NextUnlock(101));
 		Assert.Null(manager.NextUnlock(251));
 		Assert.Empty(manager.Unlock(99));
