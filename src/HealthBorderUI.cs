@@ -24,6 +24,6 @@ public class HealthBorderUI : MonoBehaviour {
     // Pulses brightness between 0.5 and 1 of the base colour while health is low but the player is
     // still alive.
     var flash = color * (Mathf.Sin(Timeline.time * Speed) * 0.25f + 0.75f);
-    image.color = Color.Lerp(image.color, active ? flash : Color.clear, Timeline.fixedDeltaTime * 10);
+    image.color = Color.Lerp(image.color, active ? flash : Color.clear, Timeline.deltaTime * 10);
   }
 }
