@@ -129,7 +129,7 @@ public class DebugSpawnUI : MonoBehaviour
             player.UltimatePower.AddPower(9999, true);
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // Destroyed or pooled-away objects drop out, so the count shows only live spawns.
         spawned.RemoveAll(d => d == null || !d.activeSelf);
