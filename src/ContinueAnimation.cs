@@ -6,9 +6,9 @@ public class ContinueAnimation : MonoBehaviour
 	public string Trigger = "Continue";
 
 	/// <summary>
-	/// Polled in FixedUpdate, so a press seen only in a frame without a physics step can be missed.
+	/// Polled once a frame, as the press is, so it is neither missed nor seen twice.
 	/// </summary>
-	void FixedUpdate()
+	void Update()
 	{
 		if (Game.Instance.Controls.MenuActions.Ok.WasPressed)
 		{
