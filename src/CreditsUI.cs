@@ -13,7 +13,7 @@ public class CreditsUI : MonoBehaviour
 		Game.Instance.FadeIn();
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if (Game.Instance.Controls.MenuActions.Back.WasPressed)
 		{
