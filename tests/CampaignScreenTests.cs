@@ -143,17 +143,25 @@ public class CampaignScreenTests
 	}
 
 	/// <summary>
+	/// Boots on a save that bought the Spread Gun and loads the "Equip" scene as build makes it.
+	/// </summary>
+	static void LoadEquip(System.Action build)
+	{
+		var save = TestWorld.Boot();
+		save.Bought.Add("Spread Gun");
+		save.Save();
+		TestWorld.Scene("Equip", build);
+		TestWorld.Load("Equip");
+	}
+
+	/// <summary>
 	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
 	/// Back on an item still only goes back to Play, and the screen stays.
 	/// </summary>
 	[Fact]
 	public void OneBackOnAnItemOnlyReturnsToPlayWhenTwoPhysicsStepsRunInItsFrame()
 	{
-		var save = TestWorld.Boot();
-		save.Bought.Add("Spread Gun");
-		save.Save();
-		TestWorld.Scene("Equip", BuildEquip);
-		TestWorld.Load("Equip");
+		LoadEquip(BuildEquip);
 		var screen = Object.FindObjectOfType<EquipmentScreen>();
 		Game.Instance.EventSystem.SetSelectedGameObject(Object.FindObjectsOfType<EquipItem>().Single(i => i.name == "Spread Gun").gameObject);
 		Time.fixedDeltaTime = 1f / 120;
@@ -198,11 +206,7 @@ public class CampaignScreenTests
 	[Fact]
 	public void SlotRowsMarkOnlyTheChosenWeaponEquipped()
 	{
-		var save = TestWorld.Boot();
-		save.Bought.Add("Spread Gun");
-		save.Save();
-		TestWorld.Scene("Equip", BuildEquipSlots);
-		TestWorld.Load("Equip");
+		LoadEquip(BuildEquipSlots);
 		var blaster = EquippableManager.GetByName("Blaster");
 		var spreadGun = EquippableManager.GetByName("Spread Gun");
 		Assert.True(blaster.IsEquipped);
@@ -221,9 +225,7 @@ public class CampaignScreenTests
 	[Fact]
 	public void OneBackOnTheSlotRowsLoadsTheMapOnceWhenTwoPhysicsStepsRunInItsFrame()
 	{
-		TestWorld.Boot();
-		TestWorld.Scene("Equip", BuildEquipSlots);
-		TestWorld.Load("Equip");
+		LoadEquip(BuildEquipSlots);
 		int loads = 0;
 		SceneManager.sceneLoaded += (scene, mode) => loads += scene.name == "Map" ? 1 : 0;
 		Time.fixedDeltaTime = 1f / 120;

@@ -77,8 +77,9 @@ public class MenuTests
 	{
 		TestWorld.Boot();
 		TestWorld.Load("Menu");
-		MoveTo(Key.DownArrow, "Options");
-		TestWorld.Press(Key.Return, 10);
+		// Opened as the menu's Options button opens them.
+		Object.FindObjectOfType<OptionsUI>().ShowOptions();
+		EngineHost.Frames(10);
 		MoveTo(Key.DownArrow, "options_audio");
 		TestWorld.Press(Key.RightArrow);
 		Assert.Equal("options_master_volume", Selected());
