@@ -115,7 +115,7 @@ public class EquipSlotList: StoreConsumer<Save> {
   }
 
   void SaveEquipment() {
-    // Blocks further input in FixedUpdate while the save runs and the scene fades.
+    // Blocks further input in Update while the save runs and the scene fades.
     saving = true;
 
     this.Save.EquippedWeapon = weaponSlot.Selected.Name;
@@ -130,27 +130,32 @@ public class EquipSlotList: StoreConsumer<Save> {
   }
 
   void UpdateSelected(GameObject selected) {
+    var previous = currentSelected;
     currentSelected = selected;
     var equipSlot = currentSelected.GetComponentInParent<EquipSlot>();
     var listItem = currentSelected.GetComponent<EquipItem>();
     // Unequips what was chosen before and equips the new item, so only one item per row is ever
-    // marked as equipped.
-    if (equipSlot.Selected.Equippable != null) {
-      equipSlot.Selected.Equippable.IsEquipped = false;
+    // marked as equipped. Focus moving along the row may already have made the new item the row's
+    // Selected (EquipSlot.Update), so the item focused before stands for the old choice then.
+    var chosen = previous != null && previous.GetComponentInParent<EquipSlot>() == equipSlot ? previous.GetComponent<EquipItem>() : equipSlot.Selected;
+    if (chosen.Equippable != null) {
+      chosen.Equippable.IsEquipped = false;
     }
     equipSlot.Selected = listItem;
     if (listItem.Equippable != null) {
       listItem.Equippable.IsEquipped = true;
     }
 
-    // Upgrade rows point up and down at each other's chosen item, so they need relinking after any
-    // change.
+    // Rows point up and down at their neighbours' chosen items, so every row needs relinking after
+    // any change.
+    weaponSlot.SetupNavigation();
+    ultimateSlot.SetupNavigation();
     foreach (var upgradeSlot in upgradeSlots) {
       upgradeSlot.SetupNavigation();
     }
   }
 
-  void FixedUpdate() {
+  void Update() {
     if (Time.timeScale == 0) {
       return;
     }
@@ -175,6 +180,6 @@ public class EquipSlotList: StoreConsumer<Save> {
       UpdateSelected(eventSystem.currentSelectedGameObject);
     }
     // Slides the whole list vertically to bring the focused item toward the middle of the screen.
-    transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, transform.position.y - center.position.y, Time.fixedDeltaTime * Smooth), transform.position.z);
+    transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, transform.position.y - center.position.y, Time.deltaTime * Smooth), transform.position.z);
   }
 }

@@ -46,19 +46,20 @@ public class UnlockProgressionUI : StoreConsumer<Save>
 		}
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
-		if (visible)
+		if (visible && Game.Instance.EventSystem.currentSelectedGameObject != null)
 		{
 			// While open, the current selection is remembered so reopening returns to the same
-			// row.
+			// row; with none (a click on empty space) the last row is kept.
 			selectable = Game.Instance.EventSystem.currentSelectedGameObject.GetComponent<Selectable>();
 		}
 
 		if (Game.Instance.Controls.MenuActions.Back.WasPressed)
 		{
-			// Back only hides the list; interactable stays as set by the last Pause toggle.
+			// Back hides the list, and its rows stop taking input as after a Pause toggle.
 			visible = false;
+			CanvasGroup.interactable = false;
 		}
 
 		if (Game.Instance.Controls.MenuActions.Pause.WasPressed)
@@ -78,6 +79,6 @@ public class UnlockProgressionUI : StoreConsumer<Save>
 		}
 
 		// Fade uses the Chronos timeline step, so it follows that timeline's time scale.
-		CanvasGroup.alpha = Mathf.Lerp(CanvasGroup.alpha, visible ? 1 : 0, Timeline.fixedDeltaTime * 10);
+		CanvasGroup.alpha = Mathf.Lerp(CanvasGroup.alpha, visible ? 1 : 0, Timeline.deltaTime * 10);
 	}
 }

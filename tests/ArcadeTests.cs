@@ -48,6 +48,46 @@ public class ArcadeTests
 	}
 
 	/// <summary>
+	/// Pause opens the unlock list over the character screen; a click on empty space leaves no
+	/// selection; Back still closes it, and the screen stays.
+	/// </summary>
+	[Fact]
+	public void BackClosesTheUnlockListEvenWithNothingSelected()
+	{
+		TestWorld.Boot();
+		ArcadeScenes.Register();
+		TestWorld.Load("Character Selection");
+		var unlocks = Object.FindObjectOfType<UnlockProgressionUI>();
+
+		TestWorld.Press(Key.P);
+		Assert.True(unlocks.Visible);
+		Game.Instance.EventSystem.SetSelectedGameObject(null);
+		EngineHost.Frame();
+		TestWorld.Press(Key.Escape);
+
+		Assert.False(unlocks.Visible);
+		EngineHost.Frames(60);
+		Assert.Equal("Character Selection", SceneManager.GetActiveScene().name);
+	}
+
+	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// one Pause still opens the unlock list.
+	/// </summary>
+	[Fact]
+	public void OnePauseOpensTheUnlockListWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		TestWorld.Boot();
+		ArcadeScenes.Register();
+		TestWorld.Load("Character Selection");
+		Time.fixedDeltaTime = 1f / 120;
+
+		TestWorld.Press(Key.P);
+
+		Assert.True(Object.FindObjectOfType<UnlockProgressionUI>().Visible);
+	}
+
+	/// <summary>
 	/// The run as the character screen starts it: clearing the wave level moves on to the
 	/// side-scrolling level; the player's death there ends the run and writes the gems collected.
 	/// </summary>
@@ -125,6 +165,24 @@ public class ArcadeTests
 		Assert.Contains(player.EquippedItems, e => e.Id == "Accuracy Upgrade");
 		Assert.Equal(0.5f, player.Accuracy);
 		ArcadeScenes.RunUntil(() => game.CurrentLevel == game.Levels[1], "the next level");
+	}
+
+	/// <summary>
+	/// A level-up when Nova already holds every upgrade it could offer has nothing to pick: the run
+	/// goes on to the next level.
+	/// </summary>
+	[Fact]
+	public void LevelUpWithNothingToOfferLetsTheRunGoOn()
+	{
+		var game = ArcadeScenes.StartRun();
+		var player = Player.Instance;
+		EquippableManager.GetByName("Accuracy Upgrade").Equip(player);
+		EquippableManager.GetByName("Battery Upgrade").Equip(player);
+		player.Currency.Add(600, false);
+		ArcadeScenes.ClearWave(game);
+
+		ArcadeScenes.RunUntil(() => game.CurrentLevel == game.Levels[1], "the next level");
+		Assert.Equal(1, player.Experience.Level);
 	}
 
 	/// <summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using InControl;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -139,6 +140,101 @@ public class CampaignScreenTests
 		Assert.Empty(save.EquippedUpgrades);
 		var notice = Game.Instance.LocalizationManager.GetString("equip_overburdened");
 		Assert.Contains(Object.FindObjectsOfType<NotificationUI>(), n => n.Text.text == notice);
+	}
+
+	/// <summary>
+	/// Boots on a save that bought the Spread Gun and loads the "Equip" scene as build makes it.
+	/// </summary>
+	static void LoadEquip(System.Action build)
+	{
+		var save = TestWorld.Boot();
+		save.Bought.Add("Spread Gun");
+		save.Save();
+		TestWorld.Scene("Equip", build);
+		TestWorld.Load("Equip");
+	}
+
+	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// Back on an item still only goes back to Play, and the screen stays.
+	/// </summary>
+	[Fact]
+	public void OneBackOnAnItemOnlyReturnsToPlayWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		LoadEquip(BuildEquip);
+		var screen = Object.FindObjectOfType<EquipmentScreen>();
+		Game.Instance.EventSystem.SetSelectedGameObject(Object.FindObjectsOfType<EquipItem>().Single(i => i.name == "Spread Gun").gameObject);
+		Time.fixedDeltaTime = 1f / 120;
+
+		TestWorld.Press(Key.Escape);
+		EngineHost.Frames(120);
+
+		Assert.Same(screen.PlayButton.gameObject, Game.Instance.EventSystem.currentSelectedGameObject);
+		Assert.Equal("Equip", SceneManager.GetActiveScene().name);
+	}
+
+	/// <summary>
+	/// The "Equip" scene with its alternative root, the list of slot rows: the row prefab with its
+	/// border and item holder, the item and title prefabs, and the items in their manager.
+	/// </summary>
+	static void BuildEquipSlots()
+	{
+		var canvas = new GameObject("Canvas", typeof(RectTransform));
+		canvas.AddComponent<Canvas>();
+		LevelScene.Equippables(canvas.transform);
+		var list = Boot.Add<EquipSlotList>(canvas.transform, "Slots");
+
+		var prefabs = LevelScene.Prefabs();
+		list.TitlePrefab = Boot.Add<Text>(prefabs, "Title");
+		var slot = list.SlotPrefab = Boot.Add<EquipSlot>(prefabs, "Slot");
+		slot.Border = slot.gameObject.AddComponent<Image>();
+		slot.ItemTransform = Boot.Child(slot.transform, "Items").transform;
+		var item = list.ItemPrefab = Boot.Add<EquipItem>(prefabs, "Item");
+		item.Image = item.gameObject.AddComponent<Image>();
+		item.Selectable = item.gameObject.AddComponent<Button>();
+		// The rows link their items explicitly.
+		var navigation = item.Selectable.navigation;
+		navigation.mode = Navigation.Mode.Explicit;
+		item.Selectable.navigation = navigation;
+		item.Border = Boot.Add<Image>(item.transform, "Border");
+	}
+
+	/// <summary>
+	/// On the slot rows, moving along the weapon row chooses the item moved to: it alone is
+	/// marked equipped.
+	/// </summary>
+	[Fact]
+	public void SlotRowsMarkOnlyTheChosenWeaponEquipped()
+	{
+		LoadEquip(BuildEquipSlots);
+		var blaster = EquippableManager.GetByName("Blaster");
+		var spreadGun = EquippableManager.GetByName("Spread Gun");
+		Assert.True(blaster.IsEquipped);
+
+		TestWorld.Press(Key.RightArrow);
+
+		Assert.Equal("Spread Gun", Game.Instance.EventSystem.currentSelectedGameObject.GetComponent<EquipItem>().Name);
+		Assert.True(spreadGun.IsEquipped);
+		Assert.False(blaster.IsEquipped);
+	}
+
+	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// one Back on the slot rows loads the map once.
+	/// </summary>
+	[Fact]
+	public void OneBackOnTheSlotRowsLoadsTheMapOnceWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		LoadEquip(BuildEquipSlots);
+		int loads = 0;
+		SceneManager.sceneLoaded += (scene, mode) => loads += scene.name == "Map" ? 1 : 0;
+		Time.fixedDeltaTime = 1f / 120;
+
+		TestWorld.Press(Key.Escape);
+		TestWorld.WaitForScene("Map");
+		EngineHost.Frames(120);
+
+		Assert.Equal(1, loads);
 	}
 
 	/// <summary>

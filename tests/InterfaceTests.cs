@@ -1,3 +1,4 @@
+using System.Linq;
 using Chronos;
 using InControl;
 using TMPro;
@@ -67,6 +68,34 @@ public class InterfaceTests
 		TestWorld.Press(key, 1);
 	}
 
+	/// <summary>
+	/// The highlight follows the selected button of a scene; once nothing is selected it fades
+	/// out, its trail with it.
+	/// </summary>
+	[Fact]
+	public void SelectionHighlightAndItsTrailHideWithNothingSelected()
+	{
+		TestWorld.Boot();
+		Button button = null;
+		TestWorld.Scene("Buttons", () =>
+		{
+			var canvas = new GameObject("Canvas", typeof(RectTransform));
+			canvas.AddComponent<Canvas>();
+			button = Boot.Add<Button>(canvas.transform, "Button");
+		});
+		TestWorld.Load("Buttons");
+		Game.Instance.EventSystem.SetSelectedGameObject(button.gameObject);
+		EngineHost.Frames(60);
+		var highlights = Object.FindObjectsOfType<Image>().Where(i => i.name.StartsWith("Highlight")).ToArray();
+		Assert.Equal(10, highlights.Length);
+		Assert.All(highlights, h => Assert.True(h.color.a > 0.5f));
+
+		Game.Instance.EventSystem.SetSelectedGameObject(null);
+		EngineHost.Frames(300);
+
+		Assert.All(highlights, h => Assert.True(h.color.a < 0.1f));
+	}
+
 	[Fact]
 	public void SegmentedBarGrowsAndShrinksItsSegments()
 	{
@@ -120,5 +149,29 @@ public class InterfaceTests
 		Assert.Null(top.navigation.selectOnUp);
 		Assert.Null(bottom.navigation.selectOnDown);
 		Assert.Same(bottom, middle.navigation.selectOnDown);
+	}
+
+	[Fact]
+	public void HorizontalNavigationLinksActiveChildrenLeftToRight()
+	{
+		TestWorld.Reset();
+		var root = new GameObject("Row").transform;
+		Button Item(float x)
+		{
+			var item = new GameObject("Item" + x).AddComponent<Button>();
+			item.transform.SetParent(root, false);
+			item.transform.localPosition = new Vector3(x, 0, 0);
+			return item;
+		}
+		var right = Item(2);
+		var left = Item(0);
+		var middle = Item(1);
+
+		UIUtils.SetupLoopingHorizontalNavigation(root);
+		Assert.Same(middle, left.navigation.selectOnRight);
+		Assert.Same(right, middle.navigation.selectOnRight);
+		Assert.Same(left, middle.navigation.selectOnLeft);
+		Assert.Same(left, right.navigation.selectOnRight);
+		Assert.Same(right, left.navigation.selectOnLeft);
 	}
 }

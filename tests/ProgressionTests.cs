@@ -91,6 +91,22 @@ public class ProgressionTests
 		Assert.Equal(200, shop.LoadSlotItem.Cost);
 	}
 
+	/// <summary>
+	/// At a frame rate below the physics rate, two physics steps run in the frame of the press:
+	/// the press still buys one load slot.
+	/// </summary>
+	[Fact]
+	public void OnePressBuysOnceWhenTwoPhysicsStepsRunInItsFrame()
+	{
+		var shop = Shop(300, null);
+		Time.fixedDeltaTime = 1f / 120;
+		Buy(shop, "Load Slot");
+
+		var written = Stored.Save();
+		Assert.Equal(200, written.Gems);
+		Assert.Equal(1, written.EquipmentLoad);
+	}
+
 	[Theory]
 	[InlineData("Slot 1", 50, null, true)]
 	[InlineData("Slot 1", 49, null, false)]
@@ -138,6 +154,27 @@ public class ProgressionTests
 		Assert.StartsWith("1/", slots[1].ClearedText.text);
 	}
 
+	/// <summary>
+	/// A slot with progress whose weapon was unequipped shows its progress with no weapon, and the
+	/// slots after it still show.
+	/// </summary>
+	[Fact]
+	public void ASlotWithNoWeaponEquippedShowsAndSoDoTheNext()
+	{
+		var save = TestWorld.Boot();
+		save.GetOrCreateSaveData("Tutorial").Cleared = true;
+		save.EquippedWeapon = "";
+		save.Save();
+		TestWorld.WaitForScene("Select Slot");
+		EngineHost.Frames(120);
+
+		var slots = UnityEngine.Object.FindObjectOfType<SlotSelectorUI>().Slots;
+		Assert.Equal(1, slots[0].UsedGroup.alpha, 2);
+		Assert.Null(slots[0].Weapon.sprite);
+		Assert.Equal(1, slots[1].EmptyGroup.alpha, 2);
+		Assert.Equal(1, slots[2].EmptyGroup.alpha, 2);
+	}
+
 	static MetaUnlockable Unlockable(string key, int threshold)
 	{
 		var unlockable = new GameObject(key).AddComponent<MetaUnlockable>();
@@ -183,7 +220,7 @@ public class ProgressionTests
 		Assert.Null(manager.PreviousUnlock(99));
 		Assert.Same(low, manager.NextUnlock(99));
 		Assert.Same(low, manager.PreviousUnlock(100));
-		Assert.Same(low, manager.NextUnlock(100));
+		Assert.Same(high, manager.NextUnlock(100));
 		Assert.Same(high, manager.NextUnlock(101));
 		Assert.Null(manager.NextUnlock(251));
 		Assert.Empty(manager.Unlock(99));
