@@ -18,13 +18,15 @@ public static class Boot
 {
 	/// <summary>
 	/// Builds the first scene and wakes it (Game first, then the logos), and sets the builder of
-	/// the later scenes. The data comes from Data/ beside the program.
+	/// the later scenes. The data comes from Data/ beside the program. Under an inactive parent the
+	/// Game object is built as a level scene's system prefab instead, returned, and nothing wakes.
 	/// </summary>
-	public static void Start()
+	public static GameObject Start(Transform parent = null)
 	{
 		// Built inactive, so that every field is set before Awake reads it.
 		var root = new GameObject("Game", typeof(RectTransform));
 		root.SetActive(false);
+		root.transform.SetParent(parent, false);
 		var t = root.transform;
 		var game = root.AddComponent<Game>();
 
@@ -133,7 +135,8 @@ public static class Boot
 
 		EngineHost.SceneBuilder = name => BuildScene(name, repository);
 		root.SetActive(true);
-		logos.SetActive(true);
+		logos.SetActive(parent == null);
+		return root;
 	}
 
 	static void BuildScene(string name, HierarchyRepository repository)

@@ -56,10 +56,10 @@ public class CampaignLevel : StoreConsumer<Save> {
     /// </summary>
     public override void Start() {
         bounds = GetComponent<LevelBounds>();
-        Game.Instance.WorldCanvas = GetComponent<Canvas>();
         if (Game.Instance == null) {
             Instantiate(SystemPrefab);
         }
+        Game.Instance.WorldCanvas = GetComponent<Canvas>();
         Instantiate(ObjectPoolsPrefab);
         Instantiate(PlayerItemsPrefab);
         // Stats are posted if the scene is left early; Run unsubscribes before posting at the end,

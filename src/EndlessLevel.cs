@@ -61,12 +61,12 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 
 	public override void Start()
 	{
-		Game.Instance.WorldCanvas = GetComponent<Canvas>();
 		bounds = LevelEndless.Bounds;
 		if (Game.Instance == null)
 		{
 			Instantiate(SystemPrefab);
 		}
+		Game.Instance.WorldCanvas = GetComponent<Canvas>();
 		Instantiate(PlayerItemsPrefab);
 		Game.Instance.BeforeSceneLoad += OnBeforeSceneLoad;
 		base.Start();

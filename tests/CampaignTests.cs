@@ -59,6 +59,23 @@ public class CampaignTests
 		Assert.True(Stored.Save().LevelSaveData["Factory Boss"].Cleared);
 	}
 
+	/// <summary>
+	/// A level scene started on its own, as the editor plays it: with no Game yet, the level makes
+	/// one from its system prefab, gives it its canvas and runs.
+	/// </summary>
+	[Fact]
+	public void LevelStartedOnItsOwnCreatesTheGameFromItsSystemPrefab()
+	{
+		CampaignLevel level = null;
+		TestWorld.StartWithoutGame("Inferno 1", system => (level = LevelScene.Campaign(TwoWaves)).SystemPrefab = system);
+
+		LevelScene.Fight(() => Shown(CampaignLevelResult.Success));
+
+		Assert.True(Shown(CampaignLevelResult.Success));
+		Assert.Same(level.GetComponent<Canvas>(), Game.Instance.WorldCanvas);
+		Assert.True(Stored.Save().LevelSaveData["Inferno 1"].Cleared);
+	}
+
 	[Fact]
 	public void DeathInALevelSavesAFailure()
 	{

@@ -188,4 +188,24 @@ public class SpecialLevelTests
 		Assert.True(board.Animator.GetBool("Show"));
 		Assert.Equal(10, board.Entries.childCount);
 	}
+
+	/// <summary>
+	/// An endless scene started on its own, as the editor plays it: with no Game yet, the level
+	/// makes one from its system prefab, gives it its canvas and runs its waves.
+	/// </summary>
+	[Fact]
+	public void EndlessStartedOnItsOwnCreatesTheGameFromItsSystemPrefab()
+	{
+		TestWorld.StartWithoutGame("Boneyard Endless", system =>
+		{
+			BuildEndless();
+			Object.FindObjectOfType<EndlessLevel>().SystemPrefab = system;
+		});
+		var level = Object.FindObjectOfType<RogueliteLevelEndless>();
+
+		LevelScene.Fight(() => level.Wave == 3, 30);
+
+		Assert.Equal(3, level.Wave);
+		Assert.Same(Object.FindObjectOfType<EndlessLevel>().GetComponent<Canvas>(), Game.Instance.WorldCanvas);
+	}
 }

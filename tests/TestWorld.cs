@@ -30,6 +30,20 @@ public static class TestWorld
 		return LoadSave();
 	}
 
+	/// <summary>
+	/// A fresh world with no Game yet, where the named scene is started on its own, as the editor
+	/// plays a level scene: build makes its objects, given the system prefab to hand its root (the
+	/// Game object that Boot builds, kept as a prefab).
+	/// </summary>
+	public static void StartWithoutGame(string name, Action<GameObject> build)
+	{
+		Reset();
+		Game.SaveSlot = 0;
+		EngineHost.SceneBuilder = n => build(global::Boot.Start(LevelScene.Prefabs()));
+		SceneManager.LoadScene(name);
+		EngineHost.Frame();
+	}
+
 	public static Save LoadSave()
 	{
 		Save save = null;
