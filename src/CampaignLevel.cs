@@ -128,7 +128,7 @@ public class CampaignLevel : StoreConsumer<Save> {
                 List<HierarchyItem> children = new List<HierarchyItem>();
                 children.Add(resumeButton);
 
-                children.Add(new HierarchyButton("arcade_level_menu_retry", (b) => Game.Instance.FadeThenLoadScene(LevelObject.Scene, "campaign"), true));
+                children.Add(new HierarchyButton("arcade_level_menu_retry", (b) => Game.Instance.FadeThenLoadScene(SceneName, "campaign"), true));
                 children.Add(new HierarchyButton("campaign_level_menu_back_to_equip", (b) => Game.Instance.FadeThenLoadScene("Equip", ""), true));
                 children.Add(new HierarchyButton("campaign_level_menu_back_to_map", (b) => Game.Instance.FadeThenLoadScene("Map", ""), true));
 
@@ -276,7 +276,7 @@ public class CampaignLevel : StoreConsumer<Save> {
         save.Save((s, e) => {
             hud.GetComponentInChildren<CampaignScoreUI>().gameObject.SetActive(false);
             resultUI.Show(Player.Instance == null ? CampaignLevelResult.Failure : CampaignLevelResult.Success,
-                Game.Instance.LocalizationManager.GetString("chapter_" + LevelObject.Chapter.ToLower()) + " - " + Game.Instance.LocalizationManager.GetString(LevelObject.Scene),
+                LevelObject == null ? "" : Game.Instance.LocalizationManager.GetString("chapter_" + LevelObject.Chapter.ToLower()) + " - " + Game.Instance.LocalizationManager.GetString(LevelObject.Scene),
                 Interpreter.CurrentWave.ToString() + "/" + Interpreter.WaveCount, gems.ToString(), save.Gems.ToString(), (Mathf.Round(duration * 10) / 10).ToString(), tries.ToString());
         });
 

@@ -231,7 +231,7 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 			resultUI.Show
 				(
 					CampaignLevelResult.Endless,
-					Game.Instance.LocalizationManager.GetString("chapter_" + LevelObject.Chapter.ToLower()) + " - " + Game.Instance.LocalizationManager.GetString(LevelObject.Scene),
+					LevelObject == null ? "" : Game.Instance.LocalizationManager.GetString("chapter_" + LevelObject.Chapter.ToLower()) + " - " + Game.Instance.LocalizationManager.GetString(LevelObject.Scene),
 					LevelEndless.Wave.ToString(),
 					gems.ToString(),
 					save.Gems.ToString(),

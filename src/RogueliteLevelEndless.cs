@@ -36,7 +36,10 @@ public class RogueliteLevelEndless : RogueliteLevelWaves
 
             Debug.Log("-- Wave " + Wave + " (" + budget + ")");
 
-            ldui.Show(Game.Instance.LocalizationManager.GetString("endless_wave"), Wave.ToString());
+            // The banner hides itself until shown, and a scene outside the level list never
+            // shows its title, so then there is no banner to find.
+            if (ldui != null)
+                ldui.Show(Game.Instance.LocalizationManager.GetString("endless_wave"), Wave.ToString());
             
             yield return Timeline.WaitForSeconds(WaveDelay);
 			

@@ -76,6 +76,31 @@ public class CampaignTests
 		Assert.True(Stored.Save().LevelSaveData["Inferno 1"].Cleared);
 	}
 
+	/// <summary>
+	/// A level scene that the level list does not hold plays without a title or counted tries: the
+	/// pause menu's retry, confirmed, loads it again, and it ends with its result.
+	/// </summary>
+	[Fact]
+	public void LevelOutsideTheLevelListRetriesAndShowsItsResult()
+	{
+		StartLevel(TestWorld.Boot(), "Factory 1");
+		LevelScene.Run(() => Player.Instance != null);
+		var first = Object.FindObjectOfType<CampaignLevel>();
+
+		TestWorld.Press(Key.P);
+		EngineHost.Frames(30);
+		TestWorld.Press(Key.DownArrow);
+		TestWorld.Press(Key.Return);
+		TestWorld.Press(Key.RightArrow);
+		TestWorld.Press(Key.Return);
+		TestWorld.WaitForScene("Factory 1");
+		Assert.True(first == null, "the retry loads the level again");
+		LevelScene.Fight(() => Shown(CampaignLevelResult.Success));
+
+		Assert.True(Shown(CampaignLevelResult.Success));
+		Assert.Equal(new[] { "", "2/2", "1" }, new[] { Result.LevelText.text, Result.WaveText.text, Result.TriesText.text });
+	}
+
 	[Fact]
 	public void DeathInALevelSavesAFailure()
 	{

@@ -208,4 +208,24 @@ public class SpecialLevelTests
 		Assert.Equal(3, level.Wave);
 		Assert.Same(Object.FindObjectOfType<EndlessLevel>().GetComponent<Canvas>(), Game.Instance.WorldCanvas);
 	}
+
+	/// <summary>
+	/// An endless scene that the level list does not hold plays its waves without a title or
+	/// counted tries, and the player's death still shows its result.
+	/// </summary>
+	[Fact]
+	public void EndlessOutsideTheLevelListPlaysAndShowsItsResult()
+	{
+		TestWorld.Boot().Save();
+		TestWorld.Scene("Factory Endless", BuildEndless);
+		TestWorld.Load("Factory Endless");
+		LevelScene.Run(() => Object.FindObjectOfType<Enemy>() != null, 20);
+
+		LevelScene.Kill(Player.Instance.GetComponent<HitArea>());
+		var result = Object.FindObjectOfType<CampaignLevelResultUI>();
+		LevelScene.Run(() => result.Animator.GetBool("Endless"));
+
+		Assert.True(result.Animator.GetBool("Endless"));
+		Assert.Equal(new[] { "", "1" }, new[] { result.LevelText.text, result.TriesText.text });
+	}
 }
