@@ -207,7 +207,7 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 			yield return new WaitForSeconds(SubSpawnDelay);
 		}
 
-		// Only ring commands with a third argument spawn a center enemy.
+		// Only ring commands with a third argument other than an SP: filter spawn a center enemy.
 		if (centerKey != "")
 		{
 			ObjectPool poolCenter = ObjectPoolManager.GetPool(EnemyRepository.Enemies[centerKey]);
@@ -291,7 +291,7 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 				yield return SpawnMirror(key, count, filter);
 				break;
 			case "ring":
-				yield return SpawnRing(key, count, arguments.Length > 2 ? arguments[2] : "", filter);
+				yield return SpawnRing(key, count, arguments.Length > 2 && !arguments[2].StartsWith("SP:") ? arguments[2] : "", filter);
 				yield break;
 			case "random":
 				yield return SpawnRandom(key, count, filter);

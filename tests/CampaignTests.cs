@@ -174,6 +174,28 @@ public class CampaignTests
 	}
 
 	/// <summary>
+	/// A ring of three limited to the "Right" point, with no centre enemy named, spawns around that
+	/// point (at a radius of 2.4 units an enemy, over 2 pi), and the level goes on to its end.
+	/// </summary>
+	[Fact]
+	public void RingLimitedToASpawnPointSpawnsAroundIt()
+	{
+		TestWorld.Boot();
+		CampaignLevel level = null;
+		var right = LevelScene.Floor + new Vector3(8, 5, 0);
+		TestWorld.Scene("Inferno 1", () => level = LevelScene.Campaign<CampaignLevel>(
+			"WAVE START\nSkull 3 ring SP:Right\nWAVE END", ("Left", LevelScene.Floor + new Vector3(-8, 5, 0)), ("Right", right)));
+		TestWorld.Load("Inferno 1");
+		var killed = new List<Vector3>();
+
+		LevelScene.Fight(() => Shown(CampaignLevelResult.Success), 20, e => killed.Add(e.transform.position));
+
+		Assert.True(Shown(CampaignLevelResult.Success));
+		Assert.Equal(3, killed.Count);
+		Assert.All(killed, p => Assert.Equal(7.2f / (2 * Mathf.PI), Vector3.Distance(p, right), 3));
+	}
+
+	/// <summary>
 	/// The "Tutorial" scene: its script hands over to the tutorial, which places the orbs left,
 	/// right and above the player and spawns "SB" and "BB" enemies to its right; the player pulls
 	/// the gems in. The dash step ends with its animation (no beam stands in the way).
