@@ -134,7 +134,10 @@ public class RogueliteLevel : MonoBehaviour
 
         Game.Instance.ColorReduction.Changed -= SetupColors;
 
-        LevelGenerator.Clear();
+        if (LevelGenerator != null)
+        {
+            LevelGenerator.Clear();
+        }
 
         if (root != null)
         {

@@ -74,6 +74,32 @@ public class ArcadeTests
 	}
 
 	/// <summary>
+	/// A wave level set up without a generator, its spawn point placed by hand on the floor of its
+	/// bounds: clearing it still moves on to the side-scrolling level.
+	/// </summary>
+	[Fact]
+	public void WaveLevelWithoutAGeneratorIsClearedAndTheRunGoesOn()
+	{
+		TestWorld.Boot().SelectedCharacter = "Nova";
+		ArcadeScenes.Register();
+		var build = EngineHost.SceneBuilder;
+		TestWorld.Scene("Roguelite", () =>
+		{
+			build("Roguelite");
+			var waves = Object.FindObjectOfType<RogueliteLevelWaves>();
+			waves.LevelGenerator = null;
+			Boot.Add<SpawnPoint>(waves.transform, "Spawn Point").transform.position = new Vector3(8, -1.5f);
+		});
+		TestWorld.Load("Roguelite");
+		var game = Object.FindObjectOfType<RogueliteGame>();
+
+		ArcadeScenes.ClearWave(game);
+		ArcadeScenes.RunUntil(() => game.CurrentLevel == game.Levels[1] && game.Levels[1].gameObject.activeSelf, "the next level");
+
+		Assert.False(game.Levels[0].gameObject.activeSelf);
+	}
+
+	/// <summary>
 	/// Clearing the first level with 600 gems reaches the first level-up: it offers the upgrades
 	/// Nova does not hold; one reroll costs 500 gems, the next is refused for want of them; the
 	/// upgrade picked is equipped.
