@@ -13,7 +13,7 @@ public class Level3 : Level1
 	
 	public override IEnumerator Generate(XRandom random, Transform root)
 	{
-		base.Generate(random, root);
+		yield return base.Generate(random, root);
 		int t = 0;
 		// The counter makes the first piece of the column come from StartPieces and every later
 		// one from CenterPieces.

@@ -280,7 +280,7 @@ public class LevelGenerator : MonoBehaviour
 		for (int i = minY; i < maxY; i++)
 		{
 			var position = new Vector3(x, i);
-			var piece = candidates(position).Where(c => c.CanPlace(position, this) && (!c.DisallowRepeating || lastPiece != c) && !once.Contains(c)).OrderBy(c => random.Int()).FirstOrDefault();
+			var piece = candidates(position).Where(c => c.CanPlace(x == 0 ? position : position + (Vector3.right * (-c.Bounds.min.x - 1)), this) && (!c.DisallowRepeating || lastPiece != c) && !once.Contains(c)).OrderBy(c => random.Int()).FirstOrDefault();
 
 			if (piece != null)
 			{

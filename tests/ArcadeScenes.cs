@@ -25,13 +25,21 @@ public static class ArcadeScenes
 
 	/// <summary>
 	/// Boots on a save whose selected character is Nova, and loads the arcade run as the character
-	/// screen does.
+	/// screen does; change, if given, alters the "Roguelite" scene as it is built, before it starts.
 	/// </summary>
-	public static RogueliteGame StartRun()
+	public static RogueliteGame StartRun(Action<RogueliteGame> change = null)
 	{
 		var save = TestWorld.Boot();
 		save.SelectedCharacter = "Nova";
 		Register();
+		if (change != null)
+		{
+			TestWorld.Scene("Roguelite", () =>
+			{
+				Roguelite();
+				change(UnityEngine.Object.FindObjectOfType<RogueliteGame>());
+			});
+		}
 		TestWorld.Load("Roguelite");
 		return UnityEngine.Object.FindObjectOfType<RogueliteGame>();
 	}
@@ -249,7 +257,7 @@ public static class ArcadeScenes
 	/// A piece whose Bounds, relative to its position, are given; solid pieces have a collider of
 	/// that box.
 	/// </summary>
-	static Piece Piece(Transform prefabs, string name, Vector3 center, Vector3 size, bool solid)
+	public static Piece Piece(Transform prefabs, string name, Vector3 center, Vector3 size, bool solid)
 	{
 		var piece = Boot.Add<Piece>(prefabs, name);
 		piece.Bounds = new Bounds(center, size);

@@ -80,18 +80,12 @@ public class ArcadeTests
 	[Fact]
 	public void WaveLevelWithoutAGeneratorIsClearedAndTheRunGoesOn()
 	{
-		TestWorld.Boot().SelectedCharacter = "Nova";
-		ArcadeScenes.Register();
-		var build = EngineHost.SceneBuilder;
-		TestWorld.Scene("Roguelite", () =>
+		var game = ArcadeScenes.StartRun(g =>
 		{
-			build("Roguelite");
-			var waves = Object.FindObjectOfType<RogueliteLevelWaves>();
+			var waves = g.Levels[0];
 			waves.LevelGenerator = null;
 			Boot.Add<SpawnPoint>(waves.transform, "Spawn Point").transform.position = new Vector3(8, -1.5f);
 		});
-		TestWorld.Load("Roguelite");
-		var game = Object.FindObjectOfType<RogueliteGame>();
 
 		ArcadeScenes.ClearWave(game);
 		ArcadeScenes.RunUntil(() => game.CurrentLevel == game.Levels[1] && game.Levels[1].gameObject.activeSelf, "the next level");

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -44,5 +45,49 @@ public class LevelGenerationTests
 			Assert.Equal(sections[i].EndPiece.Bounds.max.x, i < 2 ? sections[i + 1].Left : generator.ExitTrigger.transform.position.x);
 		}
 		Assert.True(generator.ExitTrigger.transform.IsChildOf(game.Levels[1].transform));
+	}
+
+	/// <summary>
+	/// A wave level whose arena Level3 generates: Level1's ground, spawn points and platforms (one
+	/// a side, at x = 14), then a column up the centre, a ceiling above the level and a column of
+	/// 6-unit walls from x = 8 on each side, with no two solid pieces overlapping and no spawn
+	/// point inside one.
+	/// </summary>
+	[Fact]
+	public void Level3BuildsLevel1sArenaWithItsColumnsAndCeilingWithoutOverlaps()
+	{
+		var game = ArcadeScenes.StartRun(g =>
+		{
+			var waves = g.Levels[0];
+			var level1 = (Level1)waves.LevelGenerator;
+			var prefabs = level1.GroundPieces[0].transform.parent;
+			var level3 = waves.gameObject.AddComponent<Level3>();
+			level3.GroundPieces = level1.GroundPieces;
+			level3.GroundPiecesObstacles = level1.GroundPiecesObstacles;
+			level3.Platforms = level1.Platforms;
+			level3.PlatformsObstacles = level1.PlatformsObstacles;
+			level3.PlatformColumns = level3.PlatformRows = level3.PlatformCount = 1;
+			level3.ObstaclePlatformCount = 0;
+			level3.SpawnPoints = level1.SpawnPoints;
+			level3.StartPieces = level3.CenterPieces = new List<Piece> { ArcadeScenes.Piece(prefabs, "Column", new Vector3(0, 0.5f), new Vector3(1, 1), true) };
+			level3.CeilingPieces = new List<Piece> { ArcadeScenes.Piece(prefabs, "Ceiling", new Vector3(0, 0.5f), new Vector3(3, 1), true) };
+			level3.WallPieces = new List<Piece> { ArcadeScenes.Piece(prefabs, "Wall", new Vector3(0, 0.5f), new Vector3(6, 1), true) };
+			waves.LevelGenerator = level3;
+		});
+		var waves = game.Levels[0];
+		ArcadeScenes.RunUntil(() => waves.LiveEnemyCount > 0, "the first wave");
+		var level = waves.Bounds.Level;
+		var pieces = waves.GetComponentsInChildren<Piece>();
+		var spawns = pieces.Where(p => p.name == "Spawn Point(Clone)").ToList();
+		var solids = pieces.Except(spawns).ToList();
+		var ground = solids.Where(p => p.name == "Ground(Clone)").ToList();
+		Assert.True(ground.Count > 0 && ground.Min(p => p.Bounds.min.x) <= level.min.x && ground.Max(p => p.Bounds.max.x) >= level.max.x, "the ground spans the level");
+		foreach (var name in new[] { "Platform", "Column", "Ceiling", "Wall" })
+		{
+			Assert.Contains(solids, p => p.name == name + "(Clone)");
+		}
+		Assert.NotEmpty(spawns);
+		Assert.All(solids, a => Assert.DoesNotContain(solids, b => b != a && a.Overlaps(Vector3.zero, b)));
+		Assert.All(spawns, s => Assert.DoesNotContain(solids, p => s.Overlaps(Vector3.zero, p)));
 	}
 }
