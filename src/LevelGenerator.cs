@@ -164,8 +164,9 @@ public class LevelGenerator : MonoBehaviour
 		{
 			var position = new Vector3(i, y + YOffset(i));
 			// A piece is tested at the spot it would really occupy, shifted right by its left
-			// extent minus one, so its left edge lines up with the column rather than its pivot.
-			var piece = candidates(position).Where(c => c.CanPlace(position + (Vector3.right * (-c.Bounds.min.x - 1)), this) && (!c.DisallowRepeating || lastPiece != c) && !once.Contains(c)).OrderBy(c => random.Int()).FirstOrDefault();
+			// extent minus one, so its left edge lines up with the column rather than its pivot;
+			// the centre column is not shifted.
+			var piece = candidates(position).Where(c => c.CanPlace(i == 0 ? position : position + (Vector3.right * (-c.Bounds.min.x - 1)), this) && (!c.DisallowRepeating || lastPiece != c) && !once.Contains(c)).OrderBy(c => random.Int()).FirstOrDefault();
 
 			if (piece != null)
 			{
