@@ -64,12 +64,12 @@ public class RogueliteLevelSideScrolling : RogueliteLevel
                 // This caps the loop at 99 passes. When no enemy is affordable, the budget never
                 // drops and the loop would otherwise spin forever.
                 int iter = 100;
-                while (sliceBudget > 0 && (iter -= 1) > 0)
+                while (sliceBudget > 0 && spawnPositions.Count > 0 && (iter -= 1) > 0)
                 {
                     var affordables = PossibleEnemies.Where(e => sliceBudget >= e.Health.Max).OrderByDescending(e => Random.Float());
                     var enemy = affordables.FirstOrDefault();
-                    // When the slice runs out of spawn points, this is the default Vector3, so the
-                    // enemy spawns at the origin.
+                    // The slice stops spending once it runs out of spawn points, so this is always
+                    // one of them.
                     var spawnPosition = spawnPositions.FirstOrDefault();
                     if (enemy != null)
                     {

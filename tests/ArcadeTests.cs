@@ -94,6 +94,35 @@ public class ArcadeTests
 	}
 
 	/// <summary>
+	/// The side-scrolling level with the wave level's enemy to spend its section budgets on, and
+	/// a spawn point in each reward piece: walking into the first section brings its enemies in at
+	/// spawn points only, none for the slices that have none.
+	/// </summary>
+	[Fact]
+	public void SideScrollingEnemiesComeInOnlyAtSpawnPoints()
+	{
+		var game = ArcadeScenes.StartRun(g =>
+		{
+			var scrolling = (RogueliteLevelSideScrolling)g.Levels[1];
+			// The level from x = -2, so that the player starts inside it.
+			var bounds = scrolling.GetComponent<LevelBounds>();
+			bounds.Camera.center = bounds.Level.center = new Vector3(28, 8);
+			var reward = ((SideScrollingLevel)scrolling.LevelGenerator).RewardPieces[0];
+			Boot.Add<SpawnPoint>(reward.transform, "Spawn Point").transform.localPosition = new Vector3(-1, 1);
+			scrolling.PossibleEnemies.Add((Enemy)g.Levels[0].GetComponentInChildren<SpawnSingle>().Prefab);
+		});
+		var level = game.Levels[1];
+		ArcadeScenes.ClearWave(game);
+		ArcadeScenes.RunUntil(() => game.CurrentLevel == level && level.gameObject.activeSelf, "the next level");
+
+		LevelScene.Hold(Key.RightArrow, () => level.Enemies.Count > 0);
+
+		var points = level.GetComponentsInChildren<SpawnPoint>().Select(p => p.transform.position).ToList();
+		Assert.NotEmpty(level.Enemies);
+		Assert.All(level.Enemies, e => Assert.Contains(e.transform.position, points));
+	}
+
+	/// <summary>
 	/// Clearing the first level with 600 gems reaches the first level-up: it offers the upgrades
 	/// Nova does not hold; one reroll costs 500 gems, the next is refused for want of them; the
 	/// upgrade picked is equipped.
