@@ -67,7 +67,7 @@ public class Lava : MonoBehaviour {
 	/// Shifts world x by Width/2 and clamps to 0..Width before sampling the surface.
 	/// </summary>
 	public Vector3 GetSurfaceLevel (Vector3 position) {
-		var x = Mathf.Clamp (position.x - Width / 2f, 0, Width);
+		var x = Mathf.Clamp (position.x + Width / 2f, 0, Width);
 		return new Vector3 (position.x, transform.position.y + GetY(x), 0);
 	}
 	

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Chronos;
 using InControl;
 using UnityEngine;
@@ -28,19 +29,7 @@ public class LavaClimbTests
 		mode.OptionsUI = LevelScene.Options(prefabs).GetComponentInChildren<OptionsUI>(true);
 		mode.DeathScreenUI = ArcadeScenes.DeathScreen(root.transform, prefabs, "");
 
-		var lava = new GameObject("Lava");
-		lava.SetActive(false);
-		lava.transform.position = new Vector3(0, -6);
-		mode.Lava = lava.AddComponent<Lava>();
-		mode.Lava.MeshFilter = lava.AddComponent<MeshFilter>();
-		mode.Lava.MeshRenderer = lava.AddComponent<MeshRenderer>();
-		mode.Lava.PolygonCollider2D = lava.AddComponent<PolygonCollider2D>();
-		mode.Lava.PolygonCollider2D.isTrigger = true;
-		mode.Lava.Timeline = lava.AddComponent<Timeline>();
-		mode.Lava.Settings = ScriptableObject.CreateInstance<LavaSettings>();
-		mode.Lava.Settings.Damage = 100;
-		lava.AddComponent<Damage>();
-		lava.SetActive(true);
+		mode.Lava = Lava(new Vector3(0, -6));
 
 		var scheme = new GameObject("Boneyard").AddComponent<ColorScheme>();
 		scheme.Colors = new[] { Color.black, Color.gray, Color.white, Color.white };
@@ -52,6 +41,27 @@ public class LavaClimbTests
 		Solid("Floor", new Vector2(0, -0.5f), new Vector2(16, 1));
 		root.SetActive(true);
 		return mode;
+	}
+
+	/// <summary>
+	/// Lava 32 wide, centred on its position, that deals 100 damage.
+	/// </summary>
+	static Lava Lava(Vector3 position)
+	{
+		var go = new GameObject("Lava");
+		go.SetActive(false);
+		go.transform.position = position;
+		var lava = go.AddComponent<Lava>();
+		lava.MeshFilter = go.AddComponent<MeshFilter>();
+		lava.MeshRenderer = go.AddComponent<MeshRenderer>();
+		lava.PolygonCollider2D = go.AddComponent<PolygonCollider2D>();
+		lava.PolygonCollider2D.isTrigger = true;
+		lava.Timeline = go.AddComponent<Timeline>();
+		lava.Settings = ScriptableObject.CreateInstance<LavaSettings>();
+		lava.Settings.Damage = 100;
+		go.AddComponent<Damage>();
+		go.SetActive(true);
+		return lava;
 	}
 
 	static Transform Solid(string name, Vector2 position, Vector2 size)
@@ -92,5 +102,44 @@ public class LavaClimbTests
 		// The board's own record, kept for the next run's highscore text.
 		Assert.Equal(score, save.GetOrCreateHighscoreData("Lava Climb").Score);
 		Assert.True(mode.DeathScreenUI.gameObject.activeSelf);
+	}
+
+	/// <summary>
+	/// A geyser standing in the lava's left half rides the waving surface where it stands, not the
+	/// surface at the lava's left end.
+	/// </summary>
+	[Fact]
+	public void GeyserRidesTheLavaSurfaceWhereItStands()
+	{
+		TestWorld.Boot();
+		Geyser geyser = null;
+		Lava lava = null;
+		TestWorld.Scene("Inferno 1", () =>
+		{
+			lava = Lava(Vector3.zero);
+			// Gentle waves and no drops.
+			lava.Settings.Amplitude = 0.04f;
+			lava.Settings.DropForce = lava.Settings.DropOffset = 0;
+			var go = new GameObject("Geyser");
+			go.SetActive(false);
+			go.transform.position = new Vector3(-8, 0);
+			geyser = go.AddComponent<Geyser>();
+			geyser.Lava = lava;
+			geyser.Timeline = go.AddComponent<Timeline>();
+			geyser.Animator = go.AddComponent<Animator>();
+			geyser.LineRenderer = go.AddComponent<LineRenderer>();
+			geyser.LavaForceToFace = new AnimationCurve();
+			geyser.Top = Boot.Child(go.transform, "Top").transform;
+			geyser.DamageBox = Boot.Add<BoxCollider2D>(go.transform, "Damage");
+			go.SetActive(true);
+		});
+		TestWorld.Load("Inferno 1");
+		// Where a ray from above meets the lava's collider.
+		float Surface(float x) => Physics2D.CircleCastAll(new Vector2(x, 500), 0, Vector2.down, 1000).Single(h => h.collider == lava.PolygonCollider2D).point.y;
+
+		EngineHost.Frames(180);
+
+		float y = geyser.transform.position.y, here = Surface(-8), end = Surface(-16);
+		Assert.True(Mathf.Abs(y - here) < Mathf.Abs(y - end), $"the geyser at {y} rides the surface at {here}, not at the end's {end}");
 	}
 }
