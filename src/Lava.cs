@@ -123,9 +123,9 @@ public class Lava : MonoBehaviour {
             // value. The interpreter is resumed once the values are applied.
             Interpreter.OnCommand += (string[] c) => {
                 if (c[0] != "LAVA"){ return; }
-                desiredY = float.Parse (c[1]);
+                desiredY = float.Parse (c[1], System.Globalization.CultureInfo.InvariantCulture);
                 if (c.Length >= 3) {
-                    HeightSpeed = float.Parse(c[2]);
+                    HeightSpeed = float.Parse(c[2], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 Interpreter.Invoke("Resume", 0);
                 

@@ -335,12 +335,12 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 		if (param == "BaseDelay")
 		{
 			// Values are given in milliseconds and stored in seconds.
-			BaseDelay = float.Parse(value) / 1000f;
+			BaseDelay = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) / 1000f;
 		}
 
 		if (param == "SubSpawnDelay")
 		{
-			SubSpawnDelay = float.Parse(value) / 1000f;
+			SubSpawnDelay = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) / 1000f;
 		}
 
 		if (param == "WaveUI")

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Chronos;
 using InControl;
@@ -141,5 +142,41 @@ public class LavaClimbTests
 
 		float y = geyser.transform.position.y, here = Surface(-8), end = Surface(-16);
 		Assert.True(Mathf.Abs(y - here) < Mathf.Abs(y - end), $"the geyser at {y} rides the surface at {here}, not at the end's {end}");
+	}
+
+	/// <summary>
+	/// A level script's numbers read alike whatever the machine's number format, here German with
+	/// its decimal comma: "SET SubSpawnDelay 12.5" sets 12.5 ms, and "LAVA -12.5 2" moves the lava
+	/// to y = -12.5 at 2 units a second.
+	/// </summary>
+	[Fact]
+	public void ScriptNumbersReadAlikeInEveryCulture()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			TestWorld.Boot();
+			CampaignLevel level = null;
+			Lava lava = null;
+			TestWorld.Scene("Inferno 1", () =>
+			{
+				level = LevelScene.Campaign("SET SubSpawnDelay 12.5\nLAVA -12.5 2");
+				lava = Lava(new Vector3(0, -16));
+				lava.Interpreter = level.Interpreter;
+				// Calm, without waves, so that it stays below the player.
+				lava.Settings.Amplitude = 0;
+			});
+			TestWorld.Load("Inferno 1");
+
+			LevelScene.Run(() => false, 12);
+
+			Assert.Equal(0.0125f, level.Interpreter.SubSpawnDelay, 5);
+			Assert.Equal(-12.5f, lava.transform.position.y, 1);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }
