@@ -205,6 +205,8 @@ public class RogueliteLevel : MonoBehaviour
         // already counted in EnemyKilled.
         if (reuseOfActive)
         {
+            enemy.Health.HealthChanged -= EnemyHealthChanged;
+            enemies.Remove(enemy);
             liveEnemyCount--;
             killedEnemyCount++;
             UEEnemyDeath.Invoke(enemy.Health, null);
