@@ -32,18 +32,17 @@ public class RogueliteLevelSideScrolling : RogueliteLevel
             float sliceLength = (section.Right - section.Left) / numberOfSlices;
             var sectionSpawns = new List<SpawnPositionEnemy>();
 
-            // shareSum is 0+1+...+7 = 28, while the shares used below are 1..8 and sum to 36.
-            // Slices therefore get about 36/28 of the section budget in total, weighted toward
-            // later slices.
+            // shareSum is 1+2+...+8 = 36, the sum of the shares used below, so the slices share
+            // the section budget, weighted toward later slices.
             float shareSum = 0;
             for (int i = 0; i < numberOfSlices; ++i)
             {
-                shareSum += i;
+                shareSum += i + 1;
             }
 
             for (int slice = 0; slice < numberOfSlices; ++slice)
             {
-                // Slice 0 of a 28 budget gets round(1/28*28) = 1; slice 7 gets round(8/28*28) = 8.
+                // Slice 0 of a 36 budget gets round(1/36*36) = 1; slice 7 gets round(8/36*36) = 8.
                 int sliceBudget = Mathf.RoundToInt((slice + 1) / shareSum * sectionBudget);
 
                 float sl = section.Left + sliceLength * slice;
