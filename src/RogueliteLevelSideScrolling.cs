@@ -157,7 +157,8 @@ public class RogueliteLevelSideScrolling : RogueliteLevel
         int i = generator.SideScrollingSections.IndexOf(this.currentSection) + 1;
 
         // EnemySpawnPositionCount is kept separately because EnemySpawnPositions shrinks as
-        // enemies spawn. A section with zero spawns divides by zero here, giving infinity or NaN.
-        this.UELevelProgress.Invoke((float)this.KilledEnemyCount / this.currentSection.EnemySpawnPositionCount, i, generator.SideScrollingSections.Count, this.flawless);
+        // enemies spawn. A section with zero spawns divides by one instead, so its progress stays
+        // a number.
+        this.UELevelProgress.Invoke((float)this.KilledEnemyCount / Mathf.Max(1, this.currentSection.EnemySpawnPositionCount), i, generator.SideScrollingSections.Count, this.flawless);
     }
 }
