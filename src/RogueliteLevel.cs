@@ -152,6 +152,8 @@ public class RogueliteLevel : MonoBehaviour
 		
 		if (colorScheme != null)
 		{
+			// Activate has already subscribed it; taken off first so that it is on once.
+			Game.Instance.ColorReduction.Changed -= SetupColors;
 			Game.Instance.ColorReduction.Changed += SetupColors;
 			SetupColors();
 		}
