@@ -45,7 +45,9 @@ public class CampaignTutorialLevel : MonoBehaviour {
             // can still end.
             p.Health.Death += () => {
                 Interpreter.Resume();
-                StopCoroutine(sequence);
+                if (sequence != null) {
+                    StopCoroutine(sequence);
+                }
                 TextGroup.alpha = 0;
             };
         });
