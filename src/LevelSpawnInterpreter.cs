@@ -453,7 +453,7 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 						{
 							int ms = Mathf.RoundToInt(BaseDelay * 1000f);
 							// Without a numeric argument the wait falls back to BaseDelay.
-							int.TryParse(arguments[0], out ms);
+							ms = int.TryParse(arguments[0], out int parsed) ? parsed : ms;
 							yield return Wait(ms);
 						}
 						break;
