@@ -102,6 +102,10 @@ public class CampaignLevel : StoreConsumer<Save> {
         }
     }
 
+    private void OnDestroy() {
+        Game.Instance.ColorReduction.Changed -= SetupColors;
+    }
+
     public override void InitializeStore(Save s) {
         save = s;
 

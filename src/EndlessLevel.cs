@@ -59,6 +59,11 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 		}
 	}
 
+	private void OnDestroy()
+	{
+		Game.Instance.ColorReduction.Changed -= SetupColors;
+	}
+
 	public override void Start()
 	{
 		bounds = LevelEndless.Bounds;

@@ -126,6 +126,11 @@ public class RogueliteLevel : MonoBehaviour
 		}
 	}
 
+	private void OnDestroy()
+	{
+		Game.Instance.ColorReduction.Changed -= SetupColors;
+	}
+
     public void Deactivate()
     {
         if (Player.Instance != null)
