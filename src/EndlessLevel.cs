@@ -59,14 +59,19 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 		}
 	}
 
+	private void OnDestroy()
+	{
+		Game.Instance.ColorReduction.Changed -= SetupColors;
+	}
+
 	public override void Start()
 	{
-		Game.Instance.WorldCanvas = GetComponent<Canvas>();
 		bounds = LevelEndless.Bounds;
 		if (Game.Instance == null)
 		{
 			Instantiate(SystemPrefab);
 		}
+		Game.Instance.WorldCanvas = GetComponent<Canvas>();
 		Instantiate(PlayerItemsPrefab);
 		Game.Instance.BeforeSceneLoad += OnBeforeSceneLoad;
 		base.Start();
@@ -231,7 +236,7 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 			resultUI.Show
 				(
 					CampaignLevelResult.Endless,
-					Game.Instance.LocalizationManager.GetString("chapter_" + LevelObject.Chapter.ToLower()) + " - " + Game.Instance.LocalizationManager.GetString(LevelObject.Scene),
+					LevelObject == null ? "" : Game.Instance.LocalizationManager.GetString("chapter_" + LevelObject.Chapter.ToLower()) + " - " + Game.Instance.LocalizationManager.GetString(LevelObject.Scene),
 					LevelEndless.Wave.ToString(),
 					gems.ToString(),
 					save.Gems.ToString(),

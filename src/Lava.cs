@@ -67,7 +67,7 @@ public class Lava : MonoBehaviour {
 	/// Shifts world x by Width/2 and clamps to 0..Width before sampling the surface.
 	/// </summary>
 	public Vector3 GetSurfaceLevel (Vector3 position) {
-		var x = Mathf.Clamp (position.x - Width / 2f, 0, Width);
+		var x = Mathf.Clamp (position.x + Width / 2f, 0, Width);
 		return new Vector3 (position.x, transform.position.y + GetY(x), 0);
 	}
 	
@@ -123,9 +123,9 @@ public class Lava : MonoBehaviour {
             // value. The interpreter is resumed once the values are applied.
             Interpreter.OnCommand += (string[] c) => {
                 if (c[0] != "LAVA"){ return; }
-                desiredY = float.Parse (c[1]);
+                desiredY = float.Parse (c[1], System.Globalization.CultureInfo.InvariantCulture);
                 if (c.Length >= 3) {
-                    HeightSpeed = float.Parse(c[2]);
+                    HeightSpeed = float.Parse(c[2], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 Interpreter.Invoke("Resume", 0);
                 

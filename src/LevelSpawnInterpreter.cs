@@ -207,7 +207,7 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 			yield return new WaitForSeconds(SubSpawnDelay);
 		}
 
-		// Only ring commands with a third argument spawn a center enemy.
+		// Only ring commands with a third argument other than an SP: filter spawn a center enemy.
 		if (centerKey != "")
 		{
 			ObjectPool poolCenter = ObjectPoolManager.GetPool(EnemyRepository.Enemies[centerKey]);
@@ -291,7 +291,7 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 				yield return SpawnMirror(key, count, filter);
 				break;
 			case "ring":
-				yield return SpawnRing(key, count, arguments.Length > 2 ? arguments[2] : "", filter);
+				yield return SpawnRing(key, count, arguments.Length > 2 && !arguments[2].StartsWith("SP:") ? arguments[2] : "", filter);
 				yield break;
 			case "random":
 				yield return SpawnRandom(key, count, filter);
@@ -335,12 +335,12 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 		if (param == "BaseDelay")
 		{
 			// Values are given in milliseconds and stored in seconds.
-			BaseDelay = float.Parse(value) / 1000f;
+			BaseDelay = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) / 1000f;
 		}
 
 		if (param == "SubSpawnDelay")
 		{
-			SubSpawnDelay = float.Parse(value) / 1000f;
+			SubSpawnDelay = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) / 1000f;
 		}
 
 		if (param == "WaveUI")
@@ -453,7 +453,7 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 						{
 							int ms = Mathf.RoundToInt(BaseDelay * 1000f);
 							// Without a numeric argument the wait falls back to BaseDelay.
-							int.TryParse(arguments[0], out ms);
+							ms = int.TryParse(arguments[0], out int parsed) ? parsed : ms;
 							yield return Wait(ms);
 						}
 						break;

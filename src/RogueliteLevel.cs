@@ -126,6 +126,11 @@ public class RogueliteLevel : MonoBehaviour
 		}
 	}
 
+	private void OnDestroy()
+	{
+		Game.Instance.ColorReduction.Changed -= SetupColors;
+	}
+
     public void Deactivate()
     {
         if (Player.Instance != null)
@@ -134,7 +139,10 @@ public class RogueliteLevel : MonoBehaviour
 
         Game.Instance.ColorReduction.Changed -= SetupColors;
 
-        LevelGenerator.Clear();
+        if (LevelGenerator != null)
+        {
+            LevelGenerator.Clear();
+        }
 
         if (root != null)
         {
@@ -149,6 +157,8 @@ public class RogueliteLevel : MonoBehaviour
 		
 		if (colorScheme != null)
 		{
+			// Activate has already subscribed it; taken off first so that it is on once.
+			Game.Instance.ColorReduction.Changed -= SetupColors;
 			Game.Instance.ColorReduction.Changed += SetupColors;
 			SetupColors();
 		}
@@ -202,6 +212,8 @@ public class RogueliteLevel : MonoBehaviour
         // already counted in EnemyKilled.
         if (reuseOfActive)
         {
+            enemy.Health.HealthChanged -= EnemyHealthChanged;
+            enemies.Remove(enemy);
             liveEnemyCount--;
             killedEnemyCount++;
             UEEnemyDeath.Invoke(enemy.Health, null);

@@ -32,18 +32,17 @@ public class RogueliteLevelSideScrolling : RogueliteLevel
             float sliceLength = (section.Right - section.Left) / numberOfSlices;
             var sectionSpawns = new List<SpawnPositionEnemy>();
 
-            // shareSum is 0+1+...+7 = 28, while the shares used below are 1..8 and sum to 36.
-            // Slices therefore get about 36/28 of the section budget in total, weighted toward
-            // later slices.
+            // shareSum is 1+2+...+8 = 36, the sum of the shares used below, so the slices share
+            // the section budget, weighted toward later slices.
             float shareSum = 0;
             for (int i = 0; i < numberOfSlices; ++i)
             {
-                shareSum += i;
+                shareSum += i + 1;
             }
 
             for (int slice = 0; slice < numberOfSlices; ++slice)
             {
-                // Slice 0 of a 28 budget gets round(1/28*28) = 1; slice 7 gets round(8/28*28) = 8.
+                // Slice 0 of a 36 budget gets round(1/36*36) = 1; slice 7 gets round(8/36*36) = 8.
                 int sliceBudget = Mathf.RoundToInt((slice + 1) / shareSum * sectionBudget);
 
                 float sl = section.Left + sliceLength * slice;
@@ -64,12 +63,12 @@ public class RogueliteLevelSideScrolling : RogueliteLevel
                 // This caps the loop at 99 passes. When no enemy is affordable, the budget never
                 // drops and the loop would otherwise spin forever.
                 int iter = 100;
-                while (sliceBudget > 0 && (iter -= 1) > 0)
+                while (sliceBudget > 0 && spawnPositions.Count > 0 && (iter -= 1) > 0)
                 {
                     var affordables = PossibleEnemies.Where(e => sliceBudget >= e.Health.Max).OrderByDescending(e => Random.Float());
                     var enemy = affordables.FirstOrDefault();
-                    // When the slice runs out of spawn points, this is the default Vector3, so the
-                    // enemy spawns at the origin.
+                    // The slice stops spending once it runs out of spawn points, so this is always
+                    // one of them.
                     var spawnPosition = spawnPositions.FirstOrDefault();
                     if (enemy != null)
                     {
@@ -158,7 +157,8 @@ public class RogueliteLevelSideScrolling : RogueliteLevel
         int i = generator.SideScrollingSections.IndexOf(this.currentSection) + 1;
 
         // EnemySpawnPositionCount is kept separately because EnemySpawnPositions shrinks as
-        // enemies spawn. A section with zero spawns divides by zero here, giving infinity or NaN.
-        this.UELevelProgress.Invoke((float)this.KilledEnemyCount / this.currentSection.EnemySpawnPositionCount, i, generator.SideScrollingSections.Count, this.flawless);
+        // enemies spawn. A section with zero spawns divides by one instead, so its progress stays
+        // a number.
+        this.UELevelProgress.Invoke((float)this.KilledEnemyCount / Mathf.Max(1, this.currentSection.EnemySpawnPositionCount), i, generator.SideScrollingSections.Count, this.flawless);
     }
 }

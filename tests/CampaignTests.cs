@@ -59,6 +59,48 @@ public class CampaignTests
 		Assert.True(Stored.Save().LevelSaveData["Factory Boss"].Cleared);
 	}
 
+	/// <summary>
+	/// A level scene started on its own, as the editor plays it: with no Game yet, the level makes
+	/// one from its system prefab, gives it its canvas and runs.
+	/// </summary>
+	[Fact]
+	public void LevelStartedOnItsOwnCreatesTheGameFromItsSystemPrefab()
+	{
+		CampaignLevel level = null;
+		TestWorld.StartWithoutGame("Inferno 1", system => (level = LevelScene.Campaign(TwoWaves)).SystemPrefab = system);
+
+		LevelScene.Fight(() => Shown(CampaignLevelResult.Success));
+
+		Assert.True(Shown(CampaignLevelResult.Success));
+		Assert.Same(level.GetComponent<Canvas>(), Game.Instance.WorldCanvas);
+		Assert.True(Stored.Save().LevelSaveData["Inferno 1"].Cleared);
+	}
+
+	/// <summary>
+	/// A level scene that the level list does not hold plays without a title or counted tries: the
+	/// pause menu's retry, confirmed, loads it again, and it ends with its result.
+	/// </summary>
+	[Fact]
+	public void LevelOutsideTheLevelListRetriesAndShowsItsResult()
+	{
+		StartLevel(TestWorld.Boot(), "Factory 1");
+		LevelScene.Run(() => Player.Instance != null);
+		var first = Object.FindObjectOfType<CampaignLevel>();
+
+		TestWorld.Press(Key.P);
+		EngineHost.Frames(30);
+		TestWorld.Press(Key.DownArrow);
+		TestWorld.Press(Key.Return);
+		TestWorld.Press(Key.RightArrow);
+		TestWorld.Press(Key.Return);
+		TestWorld.WaitForScene("Factory 1");
+		Assert.True(first == null, "the retry loads the level again");
+		LevelScene.Fight(() => Shown(CampaignLevelResult.Success));
+
+		Assert.True(Shown(CampaignLevelResult.Success));
+		Assert.Equal(new[] { "", "2/2", "1" }, new[] { Result.LevelText.text, Result.WaveText.text, Result.TriesText.text });
+	}
+
 	[Fact]
 	public void DeathInALevelSavesAFailure()
 	{
@@ -264,6 +306,28 @@ public class CampaignTests
 
 		Assert.Equal(new[] { 0.3f, 0f }, killed);
 		Assert.Equal(0.05f, level.Interpreter.SubSpawnDelay);
+	}
+
+	/// <summary>
+	/// A ring of three limited to the "Right" point, with no centre enemy named, spawns around that
+	/// point (at a radius of 2.4 units an enemy, over 2 pi), and the level goes on to its end.
+	/// </summary>
+	[Fact]
+	public void RingLimitedToASpawnPointSpawnsAroundIt()
+	{
+		TestWorld.Boot();
+		CampaignLevel level = null;
+		var right = LevelScene.Floor + new Vector3(8, 5, 0);
+		TestWorld.Scene("Inferno 1", () => level = LevelScene.Campaign<CampaignLevel>(
+			"WAVE START\nSkull 3 ring SP:Right\nWAVE END", ("Left", LevelScene.Floor + new Vector3(-8, 5, 0)), ("Right", right)));
+		TestWorld.Load("Inferno 1");
+		var killed = new List<Vector3>();
+
+		LevelScene.Fight(() => Shown(CampaignLevelResult.Success), 20, e => killed.Add(e.transform.position));
+
+		Assert.True(Shown(CampaignLevelResult.Success));
+		Assert.Equal(3, killed.Count);
+		Assert.All(killed, p => Assert.Equal(7.2f / (2 * Mathf.PI), Vector3.Distance(p, right), 3));
 	}
 
 	/// <summary>
