@@ -35,7 +35,7 @@ public class GhostDashUpgrade : Upgrade
 		Trail.Source = player.FlashSprite.SpriteRenderer;
 		// Saved before any dash so DashEnded can restore it.
 		defaultLayer = player.Collider.gameObject.layer;
-		player.DashAction.DashStarted += (_DashAction) =>
+		player.DashAction.DashStarted += (dashAction) =>
 		{
 			// Requires a layer named Ghost to exist.
 			player.Collider.gameObject.layer = LayerMask.NameToLayer("Ghost");
@@ -44,7 +44,7 @@ public class GhostDashUpgrade : Upgrade
 			player.FlashSprite.DoFlash();
 			Trail.enabled = true;
 		};
-		player.DashAction.DashEnded += (_DashAction) =>
+		player.DashAction.DashEnded += (dashAction) =>
 		{
 			player.Collider.gameObject.layer = defaultLayer;
 			player.StompArea.enabled = true;

@@ -14,12 +14,12 @@ public class ImpactUpgrade : Upgrade
 	public float MaxScale = 1.5f;
 	public float Damage = 3;
 
-	private UnityEngine.Events.UnityAction<Vector2> jumpAction;
+	private UnityEngine.Events.UnityAction<Vector2> landAction;
 
 	public override void Equip(Player player)
 	{
 		base.Equip(player);
-		jumpAction += (v) =>
+		landAction += (v) =>
 		{
 			// Soft landings below Threshold are ignored.
 			if(v.magnitude < Threshold)
@@ -56,6 +56,6 @@ public class ImpactUpgrade : Upgrade
 			Interval.Reset();
 			CameraShake.Shake(scale * 10);
 		};
-		player.JumpAction.UELand.AddListener(jumpAction);
+		player.JumpAction.UELand.AddListener(landAction);
 	}
 }

@@ -51,9 +51,9 @@ public class UltraDashUltimate : Ultimate
 		{
 			yield return new WaitForFixedUpdate();
 			// Curve input is progress from 0 to 1; at 4 of 8 units travelled it samples 0.5.
-			var speedd = SpeedCurve.Evaluate((Player.Center - start).magnitude / distance) * Speed * Player.Timeline.fixedDeltaTime;
-			x += speedd;
-			Player.transform.position += dir * speedd;
+			var step = SpeedCurve.Evaluate((Player.Center - start).magnitude / distance) * Speed * Player.Timeline.fixedDeltaTime;
+			x += step;
+			Player.transform.position += dir * step;
 		}
 		animator.SetTrigger("Exit");
 		// Physics is restored only after the loop ends.
