@@ -34,7 +34,7 @@ public class EnemiesExplodeOnDeathUpgrade : Upgrade
 		if(Player.Instance != null && source != Player.Instance.StompAction.Damage && Random.value <= Chance)
 		{
 			(health.Max <= BigThreshold ? smallPool : bigPool)
-				.Instantiate(health.transform.position, ((health.Max <= BigThreshold ? SmallExplosionPrefab : BigExplosionPrefab) as Component).transform.rotation);
+				.Instantiate(health.transform.position, (health.Max <= BigThreshold ? SmallExplosionPrefab : BigExplosionPrefab).transform.rotation);
 		}
 	}
 }

@@ -18,7 +18,7 @@ public class NovaUltimate : Ultimate
 		base.Use();
 		// Half a unit above the pivot, so the ring and the clearing circle share one center.
 		Vector3 center = Player.transform.position + (Vector3.up * 0.5f);
-		Collider2D[] colliders = Physics2D.OverlapCircleAll(center, Radius, (int)DespawnBullets);
+		Collider2D[] colliders = Physics2D.OverlapCircleAll(center, Radius, DespawnBullets);
 		foreach (Collider2D col in colliders)
 		{
 			// Searches parents because the hit collider may sit on a child of the pooled
