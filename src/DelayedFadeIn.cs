@@ -15,7 +15,7 @@ public class DelayedFadeIn : MonoBehaviour, IRecyclable
 	public Chronos.Timeline Timeline;
 
 	Color color = Color.white;
-	float deltaTime = 1;
+	float fadeLength = 1;
 	float time;
 
 	void Awake()
@@ -34,7 +34,7 @@ public class DelayedFadeIn : MonoBehaviour, IRecyclable
 		time = 0;
 
 		// Fade length; FadeStart equal to FadeEnd makes it zero, and the colour is then set at once.
-		deltaTime = FadeEnd - FadeStart;
+		fadeLength = FadeEnd - FadeStart;
 	}
 
 	void Update()
@@ -55,7 +55,7 @@ public class DelayedFadeIn : MonoBehaviour, IRecyclable
 			}
 			// Ramps only before FadeEnd, so the stored colour set at the end stays.
 			else if (time < FadeEnd)
-				SpriteRenderer.color = new Color(color.r, color.g, color.b, color.a * ((time - FadeStart) / deltaTime));
+				SpriteRenderer.color = new Color(color.r, color.g, color.b, color.a * ((time - FadeStart) / fadeLength));
 		}
 	}
 }

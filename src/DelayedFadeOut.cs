@@ -15,7 +15,7 @@ public class DelayedFadeOut : MonoBehaviour, IRecyclable
 	public UnityEvent UEEndFade;
 
 	Color color = Color.white;
-	float deltaTime = 1;
+	float fadeLength = 1;
 	float time;
 
 	void Awake()
@@ -33,7 +33,7 @@ public class DelayedFadeOut : MonoBehaviour, IRecyclable
 		SpriteRenderer.color = color;
 		time = 0;
 
-		deltaTime = FadeEnd - FadeStart;
+		fadeLength = FadeEnd - FadeStart;
 	}
 
 	void Update()
@@ -51,7 +51,7 @@ public class DelayedFadeOut : MonoBehaviour, IRecyclable
 
 			// After FadeEnd the factor goes negative; Unity clamps the resulting alpha when
 			// rendering.
-			SpriteRenderer.color = new Color(color.r, color.g, color.b, color.a * (1 - (time - FadeStart) / deltaTime));
+			SpriteRenderer.color = new Color(color.r, color.g, color.b, color.a * (1 - (time - FadeStart) / fadeLength));
 		}
 	}
 }
