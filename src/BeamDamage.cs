@@ -28,11 +28,11 @@ public class BeamDamage : MonoBehaviour, IRecyclable
         End.enabled = false;
 
         // CircleCastAll results are not guaranteed to be in distance order, so they are sorted.
-        var res = from rch in hits orderby rch.distance select rch;
+        var sortedHits = from rch in hits orderby rch.distance select rch;
 
         var range = Range;
 
-        foreach (var hit in res)
+        foreach (var hit in sortedHits)
         {
             var hitArea = hit.collider.GetComponent<HitArea>();
 

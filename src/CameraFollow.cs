@@ -7,7 +7,7 @@ public class CameraFollow : MonoBehaviour
 {
     public Vector3 Offset = Vector3.back * 10;
     private Vector3 position = Vector3.zero;
-    private Vector3 offset = Vector3.zero;
+    private Vector3 lookOffset = Vector3.zero;
     public Camera Camera;
     public Transform Follow;
     public float Width = 30f;
@@ -38,10 +38,10 @@ public class CameraFollow : MonoBehaviour
         } else {
             lookVelocity = 0;
         }
-        offset -= offset * LookDamp * Time.fixedDeltaTime;
-        offset = new Vector3(
-            offset.x,
-            Mathf.Clamp(offset.y + lookVelocity, -LookAmount, LookAmount),
+        lookOffset -= lookOffset * LookDamp * Time.fixedDeltaTime;
+        lookOffset = new Vector3(
+            lookOffset.x,
+            Mathf.Clamp(lookOffset.y + lookVelocity, -LookAmount, LookAmount),
             0);
         if (Follow != null) {
             position = Follow.position + Offset;
@@ -64,7 +64,7 @@ public class CameraFollow : MonoBehaviour
             else
             {
                 // The look offset is applied only when the bounds are tall enough to clamp.
-                position.y = Mathf.Clamp(position.y, Bounds.min.y + height, Bounds.max.y - height) + offset.y;
+                position.y = Mathf.Clamp(position.y, Bounds.min.y + height, Bounds.max.y - height) + lookOffset.y;
             }
         }
         // Snapping to 1/16 steps, likely a 16 pixels-per-unit grid, keeps the camera from settling

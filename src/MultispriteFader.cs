@@ -8,7 +8,7 @@ public class MultispriteFader : MonoBehaviour {
 	/// <summary>
 	/// Each renderer's base alpha is recorded the first time it is seen and then scaled by Alpha.
 	/// </summary>
-	Dictionary<SpriteRenderer, float> sprites = new Dictionary<SpriteRenderer, float> ();
+	Dictionary<SpriteRenderer, float> baseAlphas = new Dictionary<SpriteRenderer, float> ();
 
 	[Range(0, 1)]
 	public float Alpha = 1;
@@ -25,12 +25,12 @@ public class MultispriteFader : MonoBehaviour {
 
 			var color = sprite.color;
 
-			if (!sprites.ContainsKey (sprite)) {
+			if (!baseAlphas.ContainsKey (sprite)) {
 				// With InitializeToOne, a renderer's own starting alpha is ignored.
-				sprites.Add (sprite, InitializeToOne ? 1 : sprite.color.a);
+				baseAlphas.Add (sprite, InitializeToOne ? 1 : sprite.color.a);
 			}
 
-			color.a = sprites [sprite] * Alpha;
+			color.a = baseAlphas [sprite] * Alpha;
 			sprite.color = color;
 
 		}

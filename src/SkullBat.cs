@@ -80,9 +80,9 @@ public class SkullBat : Enemy {
             } else {
                 // Offset shrinks as the bat nears the target and is dropped within 2 units, so it
                 // closes in directly.
-                var randomOffsetMagnitude = Vector3.Distance(transform.position, Target.position) < 2 ? Vector3.zero : randomOffset * Mathf.Clamp01(delta.magnitude / RandomOffsetRadius);
+                var scaledOffset = Vector3.Distance(transform.position, Target.position) < 2 ? Vector3.zero : randomOffset * Mathf.Clamp01(delta.magnitude / RandomOffsetRadius);
                 // Aims one unit above the target.
-                var targetPosition = Target.position + randomOffsetMagnitude + Vector3.up;
+                var targetPosition = Target.position + scaledOffset + Vector3.up;
                 var direction = (Vector2)(targetPosition - transform.position);
 
                 Timeline.rigidbody2D.AddForce(direction.normalized * Acceleration * Timeline.fixedDeltaTime, ForceMode2D.Force);

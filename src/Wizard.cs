@@ -41,8 +41,8 @@ public class Wizard : Enemy
             
             // The half-step offset rotates the ring so no projectile sits on an axis; with 6
             // projectiles the angles are 30, 90, 150, 210, 270 and 330 degrees.
-            float r = ((0.5f + i) / ProjectileCount) * Mathf.PI * 2;
-            Vector2 direction = new Vector2(Mathf.Cos(r), Mathf.Sin(r));
+            float angle = ((0.5f + i) / ProjectileCount) * Mathf.PI * 2;
+            Vector2 direction = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
             
             var projectile = projectileOP.Instantiate(transform.position + (Vector3)direction.normalized * StartDistance, Quaternion.LookRotation(direction.normalized, Vector3.right)) as FollowingProjectile;
             projectiles.Add(projectile);
