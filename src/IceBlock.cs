@@ -36,10 +36,10 @@ public class IceBlock : PoolObject {
 		for(int i = 0; i < Count; i++) {
 			// Spreads Count shots evenly round a full circle; with Count 6 they sit 60 degrees
 			// apart.
-			float angle = (((float)i) / ((float)Count)) * Mathf.PI * 2;
+			float angle = ((float)i / Count) * Mathf.PI * 2;
 			var p = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
 			var projectile = ExplosionProjectile.Instantiate (transform.position + (Vector3)p.normalized ,
-                Quaternion.LookRotation((Vector3)p.normalized, Vector3.right),
+                Quaternion.LookRotation(p.normalized, Vector3.right),
                 null);
 			projectile.GetComponent<Rigidbody2D>().AddForce(p*Force);
 		}

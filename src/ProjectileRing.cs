@@ -29,7 +29,7 @@ public class ProjectileRing : MonoBehaviour {
 		for(int i = 0; i < Count; i ++) {
 
 			// A fraction of a full turn; Count 8 gives 45 degrees per shot.
-			float angle = ((float)i) / ((float)Count);
+			float angle = (float)i / Count;
 			var direction = new Vector3(Mathf.Cos(angle * Mathf.PI * 2), Mathf.Sin(angle * Mathf.PI * 2), 0);
 
 			var p = pool.Instantiate (transform.position + direction * Distance, 
