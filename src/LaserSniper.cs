@@ -85,7 +85,7 @@ public class LaserSniper : Enemy {
     /// </summary>
     public void DoShoot() {
         Timeline.rigidbody2D.AddForce(-PreviewLine.transform.forward * LaserRecoil, ForceMode2D.Force);
-        ObjectPoolManager.GetPool(LaserBeamPrefab).Instantiate(base.transform.position + PreviewLine.transform.forward, Quaternion.LookRotation(PreviewLine.transform.forward), null);
+        ObjectPoolManager.GetPool(LaserBeamPrefab).Instantiate(transform.position + PreviewLine.transform.forward, Quaternion.LookRotation(PreviewLine.transform.forward), null);
         shootCooldown = ShootCooldown;
     }
 }

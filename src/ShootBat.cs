@@ -25,7 +25,7 @@ public class ShootBat : Enemy {
         if(RotateToTarget && Target != null) {
             var delta = Target.transform.position - transform.position;
             // Flattened so the right vector stays in the 2D plane.
-            delta.z = -0;
+            delta.z = 0;
             GraphicRoot.right = delta.normalized;
         }
     }
