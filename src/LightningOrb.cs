@@ -28,9 +28,7 @@ public class LightningOrb : PoolObject {
 
 	public void Trigger (Vector3 direction) {
 
-		Quaternion rot = Quaternion.LookRotation (direction);
-
-		pool.Instantiate (transform.position, rot, null);
+		pool.Instantiate (transform.position, Quaternion.LookRotation (direction), null);
 
 		Despawn (false);
 
