@@ -24,7 +24,7 @@ public class BossGem : MonoBehaviour
     {
         if (released)
         {
-            transform.position = Vector3.Lerp(transform.transform.position, Destination, Timeline.fixedDeltaTime * 5.0f);
+            transform.position = Vector3.Lerp(transform.position, Destination, Timeline.fixedDeltaTime * 5.0f);
         }
     }
 

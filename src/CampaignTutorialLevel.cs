@@ -68,7 +68,7 @@ public class CampaignTutorialLevel : MonoBehaviour {
                     text = message.Substring(0, text.Length + 1);
                 }
             }
-            Text.text = text + " <color=#00000000>x</color>";
+            Text.text = text + indent;
         }
 	}
 

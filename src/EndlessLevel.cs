@@ -240,7 +240,7 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 					LevelEndless.Wave.ToString(),
 					gems.ToString(),
 					save.Gems.ToString(),
-					(Mathf.Round((float) duration * 10) / 10).ToString(),
+					(Mathf.Round(duration * 10) / 10).ToString(),
 					tries.ToString()
 				);
 			StoreManager.Load("Options", new StorageHandler((o, e2) =>

@@ -151,7 +151,7 @@ public class GatewayRoom : CampaignLevel
 						hasStartedAnimation = true;
 					}
 					Game.Instance.ColorReduction.Fade *= 0.85f;
-					GemTransfer.position = newPosition + Vector3.up * GemTransferCurve.Evaluate(time / duration) * 4f; ;
+					GemTransfer.position = newPosition + Vector3.up * GemTransferCurve.Evaluate(time / duration) * 4f;
 					GemTransfer.gameObject.SetActive(true);
 				}
 				SoundManager.PlayAtPosition(Altars[i].transform.position, AltarSpawn, 1f);

@@ -397,7 +397,7 @@ public class LabsBoss2 : Boss
             if (explode && explodeTimer > 0.1f)
             {
                 explodeTimer = 0;
-                pool.Instantiate((Vector3)transform.position + (Vector3)Random.insideUnitCircle * 2, Quaternion.identity, transform);
+                pool.Instantiate(transform.position + (Vector3)Random.insideUnitCircle * 2, Quaternion.identity, transform);
                 // Until the floor breaks, the head flickers between old and new sprites;
                 // afterwards it stays on the new one.
                 if (!hasExplodedFloor) Head.sprite = Head.sprite != headSprite ? headSprite : oldHeadSprite;
@@ -428,7 +428,7 @@ public class LabsBoss2 : Boss
         var pool = ObjectPoolManager.GetPool(BossExplosion);
         for (int i = 0; i < 10; i++)
         {
-            pool.Instantiate((Vector3)transform.position + (Vector3)Random.insideUnitCircle * 2, Quaternion.identity, transform);
+            pool.Instantiate(transform.position + (Vector3)Random.insideUnitCircle * 2, Quaternion.identity, transform);
             if (i == 5) Head.sprite = headSprite;
             yield return Timeline.WaitForSeconds(Random.value * delay);
         }
@@ -447,7 +447,7 @@ public class LabsBoss2 : Boss
         {
             for (int i = 0; i < 3; i++)
             {
-                pool.Instantiate((Vector3)t.position + (Vector3)Random.insideUnitCircle * 2, Quaternion.identity, transform);
+                pool.Instantiate(t.position + (Vector3)Random.insideUnitCircle * 2, Quaternion.identity, transform);
                 yield return Timeline.WaitForSeconds(Random.value * delay);
             }
             t.gameObject.SetActive(false);

@@ -35,7 +35,7 @@ public class LevelBounds : MonoBehaviour
 		bound.transform.SetParent(parent);
 		float thickness = 20f;
 		var collider = bound.AddComponent<BoxCollider2D>();
-		bound.gameObject.layer = LayerMask.NameToLayer("World Bounds");
+		bound.layer = LayerMask.NameToLayer("World Bounds");
 		// Top and bottom walls span the level width plus 20 on each side so the corners overlap;
 		// left and right walls span the height plus 20 on each side.
 		collider.size = new Vector2(direction.y != 0 ? Level.size.x + thickness * 2f : thickness, direction.x != 0 ? Level.size.y + thickness * 2f : thickness);

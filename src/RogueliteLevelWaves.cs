@@ -113,7 +113,7 @@ public class RogueliteLevelWaves : RogueliteLevel
 
 		var fulfilled = new Queue<SpawnGroup>();
 
-		var @game = GetComponentInParent<RogueliteGame>();
+		var game = GetComponentInParent<RogueliteGame>();
 
 		if(game != null)
 		{
