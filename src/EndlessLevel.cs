@@ -230,7 +230,7 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 		// twice.
 		Game.Instance.BeforeSceneLoad -= OnBeforeSceneLoad;
 		PostStats();
-		save.Save(new StorageHandler((s, e) =>
+		save.Save((s, e) =>
 		{
 			hud.GetComponentInChildren<CampaignScoreUI>().gameObject.SetActive(false);
 			resultUI.Show
@@ -243,11 +243,11 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 					(Mathf.Round(duration * 10) / 10).ToString(),
 					tries.ToString()
 				);
-			StoreManager.Load("Options", new StorageHandler((o, e2) =>
+			StoreManager.Load("Options", (o, e2) =>
 			{
 				ConfirmOnlineLeaderboards(save, o as Options, gems);
-			}));
-		}));
+			});
+		});
 		yield return Timeline.WaitForSeconds(1f);
 	}
 

@@ -13,10 +13,10 @@ public class Level1 : LevelGenerator
 		Piece groundPiece = RandomUtil.Item(GroundPieces.Where(d => !d.DisallowCenter).ToArray());
 		GenerateGround(random, groundPiece, root);
 		GeneratePlatforms(random, root);
-		GenerateSpawnPoints(random, root, new CandidatePieces((d =>
+		GenerateSpawnPoints(random, root, d =>
 		{
 			return SpawnPoints;
-		})));
+		});
 		yield return null;
 	}
 }

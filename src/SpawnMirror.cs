@@ -27,7 +27,7 @@ public class SpawnMirror : EnemySpawner
         {
             // Only points left of x = -1 are chosen, then mirrored across x = 0. Each pair is
             // therefore at least two units apart.
-            var spawnPoint = Group.RogueliteLevel.RandomSpawnPoint(new SpawnPointFilter((d) => d.transform.position.x < -1f));
+            var spawnPoint = Group.RogueliteLevel.RandomSpawnPoint((d) => d.transform.position.x < -1f);
 
             yield return objectPool.Instantiate(spawnPoint.transform.position, Prefab.transform.rotation);
             yield return objectPool.Instantiate(new Vector3(-spawnPoint.transform.position.x, spawnPoint.transform.position.y, spawnPoint.transform.position.z), Prefab.transform.rotation);

@@ -34,7 +34,7 @@ public class SpawnSingle : EnemySpawner
             if (Center)
             {
                 // With Center set, only points within one unit of x = 0 qualify.
-                spawnPoint = Group.RogueliteLevel.RandomSpawnPoint(new SpawnPointFilter((d) => Mathf.Abs(d.transform.position.x) < 1f));
+                spawnPoint = Group.RogueliteLevel.RandomSpawnPoint((d) => Mathf.Abs(d.transform.position.x) < 1f);
             }
             else
             {
