@@ -179,20 +179,20 @@ public class BounceArenaGameMode : StoreConsumer<Save>
 		// entry.
 		optionsUI.BeforeInstantiate = root => {
 			root.ForceVisible = false;
-			var save = root.Children.Last();
+			var exit = root.Children.Last();
 			var back = root.Children.First();
-			root.Children.Remove(save);
+			root.Children.Remove(exit);
 			root.Children.Remove(back);
 			back.LocalizationId = "campaign_level_menu_back";
-			var name = "arcade_level_menu";
+			var locId = "arcade_level_menu";
 			var list = new List<HierarchyItem>();
 			list.Add(back);
 			list.Add(new HierarchyButton("arcade_level_menu_retry", b => {
 				Game.Instance.FadeThenLoadScene("Bounce Arena", "arcade");
 			}, true));
 			list.Add(root);
-			list.Add(save);
-			return new HierarchyGroup(name, list, true);
+			list.Add(exit);
+			return new HierarchyGroup(locId, list, true);
 		};
 		Game.Instance.BeforeSceneLoad += OnBeforeSceneLoad;
 	}

@@ -120,15 +120,15 @@ public class CampaignLevel : StoreConsumer<Save> {
             // leaving the remaining options as a nested group.
             optionsUI.BeforeInstantiate = (root) => {
                 root.ForceVisible = false;
-                HierarchyItem backButton = root.Children.Last();
+                HierarchyItem exitButton = root.Children.Last();
                 HierarchyItem resumeButton = root.Children.First();
-                root.Children.Remove(backButton);
+                root.Children.Remove(exitButton);
                 root.Children.Remove(resumeButton);
 
-                ((HierarchyButton)backButton).Confirm = true;
+                ((HierarchyButton)exitButton).Confirm = true;
                 resumeButton.LocalizationId = "campaign_level_menu_back";
 
-                string sceneName = "campaign_level_menu";
+                string locId = "campaign_level_menu";
                 List<HierarchyItem> children = new List<HierarchyItem>();
                 children.Add(resumeButton);
 
@@ -137,9 +137,9 @@ public class CampaignLevel : StoreConsumer<Save> {
                 children.Add(new HierarchyButton("campaign_level_menu_back_to_map", (b) => Game.Instance.FadeThenLoadScene("Map", ""), true));
 
                 children.Add(root);
-                children.Add(backButton);
+                children.Add(exitButton);
 
-                return new HierarchyGroup(sceneName, children, true);
+                return new HierarchyGroup(locId, children, true);
             };
         }
 

@@ -123,14 +123,14 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 		{
 			optionsUI = Instantiate(OptionsPrefab).GetComponentInChildren<OptionsUI>();
 			// Rebuilds the options menu: the first root child becomes the back item and the last
-			// the options item, with equip and map buttons and the remaining root nested between
+			// the exit item, with equip and map buttons and the remaining root nested between
 			// them.
 			optionsUI.BeforeInstantiate = root =>
 			{
 				root.ForceVisible = false;
-				var optionsItem = root.Children.Last();
+				var exitItem = root.Children.Last();
 				var backItem = root.Children.First();
-				root.Children.Remove(optionsItem);
+				root.Children.Remove(exitItem);
 				root.Children.Remove(backItem);
 				backItem.LocalizationId = "campaign_level_menu_back";
 				return new HierarchyGroup("campaign_level_menu", new List<HierarchyItem>
@@ -145,7 +145,7 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 						Game.Instance.FadeThenLoadScene("Map");
 					}),
 					root,
-					optionsItem
+					exitItem
 				});
 			};
 		}

@@ -63,28 +63,28 @@ public class RogueliteGame : StoreConsumer<Save>, IKillStatCollector
 		Game.Instance.WorldCanvas = GetComponent<Canvas>();
 		optionsUI = Instantiate(OptionsUI);
 		// Rebuilds the pause menu: back first, then retry and character select, then the original
-		// root, with options moved last and needing confirmation.
+		// root, with exit moved last and needing confirmation.
 		optionsUI.BeforeInstantiate = (root) =>
 		{
 			root.ForceVisible = false;
 			
-			var options = root.Children.Last();
+			var exit = root.Children.Last();
 			var back = root.Children.First();
-			root.Children.Remove(options);
+			root.Children.Remove(exit);
 			root.Children.Remove(back);
-			((HierarchyButton)options).Confirm = true;
+			((HierarchyButton)exit).Confirm = true;
 			back.LocalizationId = "campaign_level_menu_back";
 
-			var stateId = "arcade_level_menu";
+			var locId = "arcade_level_menu";
 			var items = new List<HierarchyItem> {
 				back,
 				new HierarchyButton("arcade_level_menu_retry", (b) => Game.Instance.FadeThenLoadScene("Roguelite", "arcade"), true),
 				new HierarchyButton("arcade_level_menu_character_select", (b) => Game.Instance.FadeThenLoadScene("Character Selection", ""), true),
 				root,
-				options
+				exit
 			};
 
-			return new HierarchyGroup(stateId, items, true);
+			return new HierarchyGroup(locId, items, true);
 		};
 		
 		Game.Instance.BeforeSceneLoad += OnBeforeSceneLoad;
