@@ -406,14 +406,14 @@ public class BoneyardBoss : Enemy
         var pool = ObjectPoolManager.GetPool(Laser);
 
         // Eye particles glow as a warning while the boss lines up.
-        var le = LeftEye.GetComponentInChildren<ParticleSystem>();
-        var re = RightEye.GetComponentInChildren<ParticleSystem>();
+        var leftEyeParticles = LeftEye.GetComponentInChildren<ParticleSystem>();
+        var rightEyeParticles = RightEye.GetComponentInChildren<ParticleSystem>();
 
-        var leem = le.emission;
-        var reem = re.emission;
+        var leftEmission = leftEyeParticles.emission;
+        var rightEmission = rightEyeParticles.emission;
 
-        leem.enabled = true;
-        reem.enabled = true;
+        leftEmission.enabled = true;
+        rightEmission.enabled = true;
 
         while (TrackPlayer(speed))
         {
@@ -421,8 +421,8 @@ public class BoneyardBoss : Enemy
             yield return new WaitForFixedUpdate();
         }
 
-        leem.enabled = true;
-        reem.enabled = true;
+        leftEmission.enabled = true;
+        rightEmission.enabled = true;
 
         var canceled = false;
 
@@ -447,10 +447,10 @@ public class BoneyardBoss : Enemy
             pool.Instantiate(RightEye.position, RightEye.rotation);
         }
 
-        leem.enabled = false;
-        reem.enabled = false;
-        le.Clear();
-        re.Clear();
+        leftEmission.enabled = false;
+        rightEmission.enabled = false;
+        leftEyeParticles.Clear();
+        rightEyeParticles.Clear();
     }
 
     public IEnumerator Lasers(int count)
@@ -533,13 +533,13 @@ public class BoneyardBoss : Enemy
         RightEye.GetComponent<Animation>().Play();
     }
 
-    private void EnableColliders(bool v)
+    private void EnableColliders(bool enable)
     {
-        enabledColliders = v;
+        enabledColliders = enable;
 
         foreach (var collider in Colliders)
         {
-            collider.enabled = v;
+            collider.enabled = enable;
         }
     }
 

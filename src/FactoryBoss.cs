@@ -121,7 +121,7 @@ public class FactoryBoss : MonoBehaviour
 
         var pool = ObjectPoolManager.GetPool(ExplosionPrefab);
 
-        var speed = 1f;
+        var speedMultiplier = 1f;
 
         // The list includes this transform itself, which is kept active so the coroutine keeps
         // running; every child segment is hidden in turn.
@@ -150,13 +150,13 @@ public class FactoryBoss : MonoBehaviour
                 yield return new WaitForFixedUpdate();
                 timer += Timeline.fixedDeltaTime;
 
-                if (speed > 0.1f)
+                if (speedMultiplier > 0.1f)
                 {
                     // Speed decays 0.5 per second, floor about 0.1, so the wreck drifts to a near
                     // stop rather than freezing.
-                    speed -= Timeline.fixedDeltaTime * 0.5f;
+                    speedMultiplier -= Timeline.fixedDeltaTime * 0.5f;
                 }
-                Move(speed);
+                Move(speedMultiplier);
             }
 
             if (segment != transform)

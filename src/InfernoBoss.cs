@@ -493,15 +493,15 @@ public class InfernoBoss : Boss
         StoreManager.Load("Save", (s, e) =>
         {
             var save = (Save)s;
-            var overworld = save.GetOrCreateSaveData("Inferno Boss");
+            var levelData = save.GetOrCreateSaveData("Inferno Boss");
             // Stat and achievement are sent only on the first clear; later clears just set the
             // flag again.
-            if (!overworld.Cleared)
+            if (!levelData.Cleared)
             {
                 Game.Instance.Platform.PostStat("stat_beat_the_game", 1);
                 Game.Instance.Platform.UnlockAchievement("beat_the_game");
             }
-            overworld.Cleared = true;
+            levelData.Cleared = true;
         });
 
         yield return Timeline.WaitForSeconds(2f);

@@ -247,16 +247,16 @@ public class PusworksBoss : MonoBehaviour {
 
 			if ( player == null ) { break; }
 
-			var vel = (Vector2)(player.transform.position - transform.position);
-			vel.y = 0;
+			var pull = (Vector2)(player.transform.position - transform.position);
+			pull.y = 0;
 
 			// Horizontal pull is capped at 5 units of distance, so with sideForce 10 the speed
 			// gain is at most 50 per second.
-			if ( vel.magnitude > 5 ) {
-				vel = vel.normalized * 5;
+			if ( pull.magnitude > 5 ) {
+				pull = pull.normalized * 5;
 			}
 
-			velocity.x += vel.x * sideForce * Timeline.fixedDeltaTime;
+			velocity.x += pull.x * sideForce * Timeline.fixedDeltaTime;
 
 		}
 
