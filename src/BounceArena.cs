@@ -91,11 +91,11 @@ public class BounceSegment {
 		}
 	}
 
-	private void OnDespawn(PoolObject po, bool q) {
-		po.DespawnDetails -= OnDespawn;
+	private void OnDespawn(PoolObject poolObject, bool reuseOfActive) {
+		poolObject.DespawnDetails -= OnDespawn;
 		// The replacement goes 3 above the highest spawn position so far, or above the despawned
 		// object if none exist, with x in -5..5.
-		var height = gameMode.SpawnPositions.Count > 0 ? gameMode.SpawnPositions.Max(d => d.y) : po.transform.position.y;
+		var height = gameMode.SpawnPositions.Count > 0 ? gameMode.SpawnPositions.Max(d => d.y) : poolObject.transform.position.y;
 		var position = new Vector3(random.Range(-5, 5), height + 3, 0);
 		gameMode.DespawnPositions.Add(position);
 		gameMode.SpawnPositions.Add(position);
@@ -154,9 +154,9 @@ public class BounceArenaGameMode : StoreConsumer<Save>
 	private void OnValidate() {
 		Segments = new List<BounceSegment>();
 		var i = 0;
-		foreach (var ps in PoolObjectSegments) {
+		foreach (var segmentPoolObjects in PoolObjectSegments) {
 			var chapter = Mathf.FloorToInt(i / 3);
-			var objects = ps.ToList();
+			var objects = segmentPoolObjects.ToList();
 			var segment = new BounceSegment {
 				Chapter = chapter,
 				PoolObjects = objects.ToArray(),
@@ -219,18 +219,18 @@ public class BounceArenaGameMode : StoreConsumer<Save>
 			leaderboard.Initialize("Lava Climb", success => {
 				if (!success) return;
 				var names = new List<string>();
-				var ltuis = new Dictionary<int, LocalizedTextUI>();
+				var labels = new Dictionary<int, LocalizedTextUI>();
 				// Friends and global results share this handler; names already shown are skipped,
 				// and players with equal scores share one marker listing every name.
 				LeaderboardEntriesHandler leaderboardHandler = (entries, error) => {
 					if (error) return;
 					foreach (var entry in entries) {
 						if (!names.Contains(entry.Name)) {
-							if (ltuis.ContainsKey(entry.Score)) {
-								ltuis[entry.Score].Suffix = entry.Name + ", " + ltuis[entry.Score].Suffix;
-								ltuis[entry.Score].SetKey("");
+							if (labels.ContainsKey(entry.Score)) {
+								labels[entry.Score].Suffix = entry.Name + ", " + labels[entry.Score].Suffix;
+								labels[entry.Score].SetKey("");
 							} else {
-								ltuis.Add(entry.Score, AddHighscoreMarker(entry.Name, entry.Score));
+								labels.Add(entry.Score, AddHighscoreMarker(entry.Name, entry.Score));
 							}
 							names.Add(entry.Name);
 						}
@@ -245,10 +245,10 @@ public class BounceArenaGameMode : StoreConsumer<Save>
 	private LocalizedTextUI AddHighscoreMarker(string name, int score)
 	{
 		var marker = Instantiate(ChapterMarkerPrefab, Vector3.up * score, Quaternion.identity, transform);
-		var ltui = marker.GetComponentInChildren<LocalizedTextUI>();
-		ltui.Suffix = string.Format("{0} <color=#FFFFFF>{1}</color>", name, score);
-		ltui.SetKey("");
-		return ltui;
+		var label = marker.GetComponentInChildren<LocalizedTextUI>();
+		label.Suffix = string.Format("{0} <color=#FFFFFF>{1}</color>", name, score);
+		label.SetKey("");
+		return label;
 	}
 
 	IEnumerator Sequence(Save save) {
@@ -359,8 +359,8 @@ public class BounceArenaGameMode : StoreConsumer<Save>
 		PostStats();
 		var explosionPool = ObjectPoolManager.GetPool(ExplosionEffect);
 		// The board clears one object every 0.125 s, each replaced by an explosion.
-		var ppos = FindObjectsOfType<PoolObject>();
-		foreach (var p in ppos) {
+		var poolObjects = FindObjectsOfType<PoolObject>();
+		foreach (var p in poolObjects) {
 			if (p.gameObject.activeInHierarchy) {
 				explosionPool.Instantiate(p.transform.position, Quaternion.identity, transform);
 				p.Despawn();

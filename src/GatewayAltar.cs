@@ -9,11 +9,11 @@ public class GatewayAltar : MonoBehaviour
 	public SpriteRenderer Gem;
 
 	/// <summary>
-	/// The GemVisible flag is only logged; every call fires the Spawn trigger.
+	/// The gemVisible flag is only logged; every call fires the Spawn trigger.
 	/// </summary>
-	public void Set(bool GemVisible)
+	public void Set(bool gemVisible)
 	{
-		Debug.Log(Scene + " : " + GemVisible);
+		Debug.Log(Scene + " : " + gemVisible);
 		Animator.SetTrigger("Spawn");
 	}
 }

@@ -201,7 +201,7 @@ public class LevelGenerator : MonoBehaviour
 		var pieceWidth = availableWidth / PlatformColumns;
 		var heightStep = Bounds.Platforms.size.y / PlatformRows;
 
-		var candids = new List<Vector3>();
+		var candidatePositions = new List<Vector3>();
 
 		// Rows alternate between a half-column offset and none, staggering platforms vertically;
 		// shift is raised once per row.
@@ -227,7 +227,7 @@ public class LevelGenerator : MonoBehaviour
 				if (Vector3.Distance(c, Vector3.up * 2.5f) > 4)
 				{
 					p.Add(c);
-					candids.Add(c);
+					candidatePositions.Add(c);
 				}
 			}
 
@@ -252,15 +252,15 @@ public class LevelGenerator : MonoBehaviour
 			InstantiateMirrored(piece, spawn, root);
 
 			// Used spots and pieces are removed so neither is reused.
-			candids.Remove(spawn);
+			candidatePositions.Remove(spawn);
 			platforms.Remove(piece);
 		}
 
 		foreach (var piece in platforms)
 		{
-			var spawn = random.Item(candids);
+			var spawn = random.Item(candidatePositions);
 			InstantiateMirrored(piece, spawn, root);
-			candids.Remove(spawn);
+			candidatePositions.Remove(spawn);
 		}
 	}
 

@@ -386,9 +386,9 @@ public class LevelSpawnInterpreter : SerializedMonoBehaviour
 			}
 			
 			string[] parts = row.Split('#');
-			string s = parts[0].Trim();
-			string key = s.Split(' ')[0].Trim();
-			string[] arguments = s.Split(' ').Skip(1).ToArray();
+			string instruction = parts[0].Trim();
+			string key = instruction.Split(' ')[0].Trim();
+			string[] arguments = instruction.Split(' ').Skip(1).ToArray();
 
 			if (arguments.Length > 0)
 			{

@@ -122,8 +122,7 @@ public class RogueliteGame : StoreConsumer<Save>, IKillStatCollector
 
     private void FixedUpdate()
     {
-        var c = Game.Instance.Controls;
-        var m = c.MenuActions;
+        var actions = Game.Instance.Controls.MenuActions;
 
         if (!optionsUI.CanvasGroup.interactable)
         {
@@ -137,7 +136,7 @@ public class RogueliteGame : StoreConsumer<Save>, IKillStatCollector
         // A short delay after the options menu closes stops the same press that closed it from
         // reopening it at once.
         if (canPause && showOptionsTimer > 0.125f)
-        if (m.Pause.WasPressed || (m.Back.LastInputType == InControl.BindingSourceType.KeyBindingSource && m.Back.WasPressed))
+        if (actions.Pause.WasPressed || (actions.Back.LastInputType == InControl.BindingSourceType.KeyBindingSource && actions.Back.WasPressed))
         {
             optionsUI.ShowOptions();
         }
@@ -163,11 +162,11 @@ public class RogueliteGame : StoreConsumer<Save>, IKillStatCollector
 		
 		// Every gem goes into three counters: the run score, the pool still waiting to become
 		// experience, and the save-wide total.
-		Player.Currency.UEAddedCurrency.AddListener((a, u) =>
+		Player.Currency.UEAddedCurrency.AddListener((amount, ultimate) =>
 		{
-			gems += a;
-			experienceGems += a;
-			save.AccumulatedGems += a;
+			gems += amount;
+			experienceGems += amount;
+			save.AccumulatedGems += amount;
 		});
         while (true)
         {

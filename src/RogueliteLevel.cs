@@ -287,9 +287,9 @@ public class RogueliteLevel : MonoBehaviour
         return sp;
     }
 
-    public SpawnPoint RandomSpawnPoint(SpawnPointFilter spf)
+    public SpawnPoint RandomSpawnPoint(SpawnPointFilter filter)
     {
-        var spawnPoints = SpawnPoints.Where(sp => spf(sp)).OrderBy(sp => SPWeight(sp)).ToList();
+        var spawnPoints = SpawnPoints.Where(sp => filter(sp)).OrderBy(sp => SPWeight(sp)).ToList();
         var spawnPoint = spawnPoints.FirstOrDefault();
         // When the filter rejects every point, falls back to the first spawn point instead of
         // returning null.

@@ -13,8 +13,8 @@ public class RogueliteLevelEndless : RogueliteLevelWaves
 
     public override IEnumerator PlayLevel()
     {
-		var ldui = FindObjectOfType<LevelDisplayUI>();
-		Debug.Log("LDUI " + ldui);
+		var levelDisplay = FindObjectOfType<LevelDisplayUI>();
+		Debug.Log("LDUI " + levelDisplay);
         // A fixed seed makes endless runs the same every time; the first value is thrown away.
         random = new XRandom(Seed);
         random.Int();
@@ -38,8 +38,8 @@ public class RogueliteLevelEndless : RogueliteLevelWaves
 
             // The banner hides itself until shown, and a scene outside the level list never
             // shows its title, so then there is no banner to find.
-            if (ldui != null)
-                ldui.Show(Game.Instance.LocalizationManager.GetString("endless_wave"), Wave.ToString());
+            if (levelDisplay != null)
+                levelDisplay.Show(Game.Instance.LocalizationManager.GetString("endless_wave"), Wave.ToString());
             
             yield return Timeline.WaitForSeconds(WaveDelay);
 			
