@@ -58,17 +58,17 @@ public class CampaignTutorialLevel : MonoBehaviour {
 	
 	private void FixedUpdate () {
         // The invisible trailing character keeps the line width stable while the text types out.
-        string indent = " <color=#00000000>x</color>";
+        string invisibleTail = " <color=#00000000>x</color>";
         // Reveals one more character of the message per fixed step. A rich-text tag is revealed
         // whole, so partial markup never shows.
-        if (Text.text.Length - indent.Length < message.Length) {
-            string text = message.Substring(0, Mathf.Max(1, Text.text.Length - indent.Length + 1));
+        if (Text.text.Length - invisibleTail.Length < message.Length) {
+            string text = message.Substring(0, Mathf.Max(1, Text.text.Length - invisibleTail.Length + 1));
             if (text.EndsWith("<")) {
                 while (!text.EndsWith(">") && text.Length < message.Length) {
                     text = message.Substring(0, text.Length + 1);
                 }
             }
-            Text.text = text + indent;
+            Text.text = text + invisibleTail;
         }
 	}
 

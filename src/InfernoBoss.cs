@@ -125,17 +125,17 @@ public class InfernoBoss : Boss
         yield return Timeline.WaitForSeconds(0.33f);
         SoundManager.PlayAtPosition(SmallGuy.transform.position, DiveClip, 1f);
 
-        // No ground hit leaves rch.point at zero, so the dive falls to world height 0.
-        var rch = Physics2D.Raycast(SmallGuy.transform.position, Vector2.down, 100f, GroundMask);
+        // No ground hit leaves groundHit.point at zero, so the dive falls to world height 0.
+        var groundHit = Physics2D.Raycast(SmallGuy.transform.position, Vector2.down, 100f, GroundMask);
 
-        while (SmallGuy.transform.position.y > rch.point.y)
+        while (SmallGuy.transform.position.y > groundHit.point.y)
         {
             yield return new WaitForFixedUpdate();
             SmallGuy.transform.position += Vector3.down * DiveSpeed * Timeline.fixedDeltaTime;
         }
 
         // Snaps to the exact ground point, since the last fixed step usually overshoots it.
-        SmallGuy.transform.position = rch.point;
+        SmallGuy.transform.position = groundHit.point;
         SmallGuy.SetTrigger("Land");
         SoundManager.PlayAtPosition(SmallGuy.transform.position, LandClip, 1f);
     }
@@ -213,11 +213,11 @@ public class InfernoBoss : Boss
         yield return Teleport(-d * 8f + Vector3.up * 5f);
         yield return Timeline.WaitForSeconds(0.33f);
 
-        var rch = Physics2D.Raycast(SmallGuy.transform.position, Vector2.down, 100f, GroundMask);
+        var groundHit = Physics2D.Raycast(SmallGuy.transform.position, Vector2.down, 100f, GroundMask);
 
         var timer = 0f;
 
-        while (SmallGuy.transform.position.y > rch.point.y)
+        while (SmallGuy.transform.position.y > groundHit.point.y)
         {
             yield return new WaitForFixedUpdate();
             timer += Timeline.fixedDeltaTime;
@@ -234,7 +234,7 @@ public class InfernoBoss : Boss
             SmallGuy.transform.position += Vector3.down * FallSpeed * Timeline.fixedDeltaTime;
         }
 
-        SmallGuy.transform.position = rch.point;
+        SmallGuy.transform.position = groundHit.point;
         SmallGuy.SetTrigger("Land");
 
     }

@@ -94,12 +94,12 @@ public class RogueliteLevel : MonoBehaviour
 		Game.Instance.ColorReduction.Changed += SetupColors;
 		SetupColors();
 		
-		var cf = Game.Instance.GameCamera.GetComponent<CameraFollow>();
+		var cameraFollow = Game.Instance.GameCamera.GetComponent<CameraFollow>();
         // Widths follow the camera; platforms and spawn points are kept 1 unit inside each side.
-        Bounds.Camera = new Bounds(Bounds.Camera.center, new Vector2(cf.Width, Bounds.Camera.extents.y) * 2);
-        Bounds.Level = new Bounds(Bounds.Level.center, new Vector2(cf.Width, Bounds.Level.extents.y) * 2);
-        Bounds.Platforms = new Bounds(Bounds.Platforms.center, new Vector2(cf.Width - 2.0f, Bounds.Platforms.extents.y) * 2);
-        Bounds.SpawnPoints = new Bounds(Bounds.SpawnPoints.center, new Vector2(cf.Width - 2.0f, Bounds.SpawnPoints.extents.y) * 2);
+        Bounds.Camera = new Bounds(Bounds.Camera.center, new Vector2(cameraFollow.Width, Bounds.Camera.extents.y) * 2);
+        Bounds.Level = new Bounds(Bounds.Level.center, new Vector2(cameraFollow.Width, Bounds.Level.extents.y) * 2);
+        Bounds.Platforms = new Bounds(Bounds.Platforms.center, new Vector2(cameraFollow.Width - 2.0f, Bounds.Platforms.extents.y) * 2);
+        Bounds.SpawnPoints = new Bounds(Bounds.SpawnPoints.center, new Vector2(cameraFollow.Width - 2.0f, Bounds.SpawnPoints.extents.y) * 2);
 
         Game.Instance.GameCamera.GetComponent<CameraFollow>().Bounds = Bounds.Camera;
         MusicManager.CrossFade(Music, false);

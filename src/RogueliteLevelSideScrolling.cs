@@ -45,17 +45,17 @@ public class RogueliteLevelSideScrolling : RogueliteLevel
                 // Slice 0 of a 36 budget gets round(1/36*36) = 1; slice 7 gets round(8/36*36) = 8.
                 int sliceBudget = Mathf.RoundToInt((slice + 1) / shareSum * sectionBudget);
 
-                float sl = section.Left + sliceLength * slice;
+                float sliceLeft = section.Left + sliceLength * slice;
                 // The half-unit gap keeps a spawn point on a shared boundary from landing in two
                 // slices.
-                float sr = section.Left + sliceLength * (slice + 1) - .5f;
+                float sliceRight = section.Left + sliceLength * (slice + 1) - .5f;
 
-                Debug.DrawLine(Vector3.right * sl + Vector3.up * 30, Vector3.right * sl + Vector3.down * 30, Color.black, 10);
-                Debug.DrawLine(Vector3.right * sr + Vector3.up * 30, Vector3.right * sr + Vector3.down * 30, Color.magenta, 10);
+                Debug.DrawLine(Vector3.right * sliceLeft + Vector3.up * 30, Vector3.right * sliceLeft + Vector3.down * 30, Color.black, 10);
+                Debug.DrawLine(Vector3.right * sliceRight + Vector3.up * 30, Vector3.right * sliceRight + Vector3.down * 30, Color.magenta, 10);
 
                 var spawnPositions = 
                     generator.GetComponentsInChildren<SpawnPoint>()
-                    .Where(sp => sp.transform.position.x >= sl && sp.transform.position.x <= sr)
+                    .Where(sp => sp.transform.position.x >= sliceLeft && sp.transform.position.x <= sliceRight)
                     .OrderBy(sp => Random.Float())
                     .Select(sp => sp.transform.position).ToArray()
                     .ToList();
@@ -87,10 +87,10 @@ public class RogueliteLevelSideScrolling : RogueliteLevel
 
         while (Player.Instance != null && !generator.ExitTrigger.Triggered)
         {
-            float px = Player.Instance.Center.x;
+            float playerX = Player.Instance.Center.x;
 
             // When sections overlap at a boundary, the first one in list order wins.
-            this.currentSection = generator.SideScrollingSections.Find(s => s.Left <= px && s.Right >= px);
+            this.currentSection = generator.SideScrollingSections.Find(s => s.Left <= playerX && s.Right >= playerX);
 
             if (this.currentSection == null && lastSection != null)
             {
