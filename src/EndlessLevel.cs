@@ -123,14 +123,14 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 		{
 			optionsUI = Instantiate(OptionsPrefab).GetComponentInChildren<OptionsUI>();
 			// Rebuilds the options menu: the first root child becomes the back item and the last
-			// the options item, with equip and map buttons and the remaining root nested between
+			// the exit item, with equip and map buttons and the remaining root nested between
 			// them.
 			optionsUI.BeforeInstantiate = root =>
 			{
 				root.ForceVisible = false;
-				var optionsItem = root.Children.Last();
+				var exitItem = root.Children.Last();
 				var backItem = root.Children.First();
-				root.Children.Remove(optionsItem);
+				root.Children.Remove(exitItem);
 				root.Children.Remove(backItem);
 				backItem.LocalizationId = "campaign_level_menu_back";
 				return new HierarchyGroup("campaign_level_menu", new List<HierarchyItem>
@@ -145,7 +145,7 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 						Game.Instance.FadeThenLoadScene("Map");
 					}),
 					root,
-					optionsItem
+					exitItem
 				});
 			};
 		}
@@ -230,7 +230,7 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 		// twice.
 		Game.Instance.BeforeSceneLoad -= OnBeforeSceneLoad;
 		PostStats();
-		save.Save(new StorageHandler((s, e) =>
+		save.Save((s, e) =>
 		{
 			hud.GetComponentInChildren<CampaignScoreUI>().gameObject.SetActive(false);
 			resultUI.Show
@@ -240,14 +240,14 @@ public class EndlessLevel : StoreConsumer<Save>, IKillStatCollector
 					LevelEndless.Wave.ToString(),
 					gems.ToString(),
 					save.Gems.ToString(),
-					(Mathf.Round((float) duration * 10) / 10).ToString(),
+					(Mathf.Round(duration * 10) / 10).ToString(),
 					tries.ToString()
 				);
-			StoreManager.Load("Options", new StorageHandler((o, e2) =>
+			StoreManager.Load("Options", (o, e2) =>
 			{
 				ConfirmOnlineLeaderboards(save, o as Options, gems);
-			}));
-		}));
+			});
+		});
 		yield return Timeline.WaitForSeconds(1f);
 	}
 

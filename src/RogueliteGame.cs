@@ -63,28 +63,28 @@ public class RogueliteGame : StoreConsumer<Save>, IKillStatCollector
 		Game.Instance.WorldCanvas = GetComponent<Canvas>();
 		optionsUI = Instantiate(OptionsUI);
 		// Rebuilds the pause menu: back first, then retry and character select, then the original
-		// root, with options moved last and needing confirmation.
+		// root, with exit moved last and needing confirmation.
 		optionsUI.BeforeInstantiate = (root) =>
 		{
 			root.ForceVisible = false;
 			
-			var options = root.Children.Last();
+			var exit = root.Children.Last();
 			var back = root.Children.First();
-			root.Children.Remove(options);
+			root.Children.Remove(exit);
 			root.Children.Remove(back);
-			((HierarchyButton)options).Confirm = true;
+			((HierarchyButton)exit).Confirm = true;
 			back.LocalizationId = "campaign_level_menu_back";
 
-			var stateId = "arcade_level_menu";
+			var locId = "arcade_level_menu";
 			var items = new List<HierarchyItem> {
 				back,
 				new HierarchyButton("arcade_level_menu_retry", (b) => Game.Instance.FadeThenLoadScene("Roguelite", "arcade"), true),
 				new HierarchyButton("arcade_level_menu_character_select", (b) => Game.Instance.FadeThenLoadScene("Character Selection", ""), true),
 				root,
-				options
+				exit
 			};
 
-			return new HierarchyGroup(stateId, items, true);
+			return new HierarchyGroup(locId, items, true);
 		};
 		
 		Game.Instance.BeforeSceneLoad += OnBeforeSceneLoad;
@@ -122,8 +122,7 @@ public class RogueliteGame : StoreConsumer<Save>, IKillStatCollector
 
     private void FixedUpdate()
     {
-        var c = Game.Instance.Controls;
-        var m = c.MenuActions;
+        var actions = Game.Instance.Controls.MenuActions;
 
         if (!optionsUI.CanvasGroup.interactable)
         {
@@ -137,7 +136,7 @@ public class RogueliteGame : StoreConsumer<Save>, IKillStatCollector
         // A short delay after the options menu closes stops the same press that closed it from
         // reopening it at once.
         if (canPause && showOptionsTimer > 0.125f)
-        if (m.Pause.WasPressed || (m.Back.LastInputType == InControl.BindingSourceType.KeyBindingSource && m.Back.WasPressed))
+        if (actions.Pause.WasPressed || (actions.Back.LastInputType == InControl.BindingSourceType.KeyBindingSource && actions.Back.WasPressed))
         {
             optionsUI.ShowOptions();
         }
@@ -163,11 +162,11 @@ public class RogueliteGame : StoreConsumer<Save>, IKillStatCollector
 		
 		// Every gem goes into three counters: the run score, the pool still waiting to become
 		// experience, and the save-wide total.
-		Player.Currency.UEAddedCurrency.AddListener((a, u) =>
+		Player.Currency.UEAddedCurrency.AddListener((amount, ultimate) =>
 		{
-			gems += a;
-			experienceGems += a;
-			save.AccumulatedGems += a;
+			gems += amount;
+			experienceGems += amount;
+			save.AccumulatedGems += amount;
 		});
         while (true)
         {
