@@ -113,13 +113,13 @@ public class HierarchyMulti<T> : HierarchyMultiBase {
 
 		float y = 0;
 		Selectable firstChild = null;
-		foreach (var rectTranform in childRects) {
+		foreach (var childRect in childRects) {
 			if (firstChild == null) {
-				firstChild = rectTranform.GetComponent<Selectable>();
+				firstChild = childRect.GetComponent<Selectable>();
 			}
 
-			y += Mathf.Round(rectTranform.rect.height + 1);
-			rectTranform.localPosition = Vector3.down * y + Vector3.right * Mathf.Round(y * -0.125f);
+			y += Mathf.Round(childRect.rect.height + 1);
+			childRect.localPosition = Vector3.down * y + Vector3.right * Mathf.Round(y * -0.125f);
 		}
 
 		// Up and down wrap within the pane, and right from the selector enters the first row.

@@ -82,7 +82,7 @@ public class OptionsUI : StoreConsumer<Options> {
         return list.IndexOf(first);
     }
 
-    private List<KeyValuePair<string, PerformanceMonitorUILevel>> GetPFMons()
+    private List<KeyValuePair<string, PerformanceMonitorUILevel>> GetPerformanceMonitorLevels()
     {
         return new List<KeyValuePair<string, PerformanceMonitorUILevel>> {
             new KeyValuePair<string, PerformanceMonitorUILevel>("options_debug_level_nothing", PerformanceMonitorUILevel.Nothing),
@@ -143,8 +143,8 @@ public class OptionsUI : StoreConsumer<Options> {
         // Each volume control gets its own list from a separate call instead of sharing one
         // instance.
         var effectsVolumes = GetVolumes();
-        var musicaVolumes = GetVolumes();
-        var pfMons = GetPFMons();
+        var musicVolumes = GetVolumes();
+        var performanceMonitorLevels = GetPerformanceMonitorLevels();
         var modes = new List<KeyValuePair<string, FullScreenMode>> {
             new KeyValuePair<string, FullScreenMode>("options_full_screen_mode_exclusive", FullScreenMode.ExclusiveFullScreen),
             new KeyValuePair<string, FullScreenMode>("options_full_screen_mode_full_window", FullScreenMode.FullScreenWindow),
@@ -160,7 +160,7 @@ public class OptionsUI : StoreConsumer<Options> {
         var screenShakeIndex = Mathf.Max(0, screenShakes.FindIndex(d => d.Value == options.ScreenShake));
         var volumeIndex = GetClosestIndex(volumes, options.MasterVolume);
         var effectsVolumeIndex = GetClosestIndex(effectsVolumes, options.SoundVolume);
-        var musicVolumeIndex = GetClosestIndex(musicaVolumes, options.MusicVolume);
+        var musicVolumeIndex = GetClosestIndex(musicVolumes, options.MusicVolume);
         // Unlike the other lookups this one is not clamped, so an unlisted mode passes -1 to the
         // control.
         var modeIndex = modes.FindIndex(d => d.Value == options.FullScreenMode);
@@ -237,7 +237,7 @@ public class OptionsUI : StoreConsumer<Options> {
             new HierarchyGroup("options_audio", new List<HierarchyItem> {
                 new HierarchyMulti<float>("options_master_volume", volumes, volumeIndex, OnMasterVolume),
                 new HierarchyMulti<float>("options_effects_volume", effectsVolumes, effectsVolumeIndex, OnEffectsVolume),
-                new HierarchyMulti<float>("options_music_volume", musicaVolumes, musicVolumeIndex, OnMusicVolume)
+                new HierarchyMulti<float>("options_music_volume", musicVolumes, musicVolumeIndex, OnMusicVolume)
             }, false),
             new HierarchyGroup("options_controls", new List<HierarchyItem> {
                 new HierarchyGroup("options_controls_keyboard", keyboardPlayerActions, false),

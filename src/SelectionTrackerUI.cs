@@ -49,11 +49,11 @@ public class SelectionTrackerUI : MonoBehaviour
         // ahead is moved, giving a one-frame lag per step.
         for (int i = TrailCount - 1; i >= 1; --i)
         {
-            var rect = trail[i].GetComponent<RectTransform>();
-            var rect2 = trail[i - 1].GetComponent<RectTransform>();
-            rect.position = rect2.position;
-            rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, rect2.rect.width);
-            rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, rect2.rect.height);
+            var trailRect = trail[i].GetComponent<RectTransform>();
+            var aheadRect = trail[i - 1].GetComponent<RectTransform>();
+            trailRect.position = aheadRect.position;
+            trailRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, aheadRect.rect.width);
+            trailRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, aheadRect.rect.height);
             var color = NormalColor;
             // Alpha fades linearly from the highlight's own toward half of it along the trail, e.g.
             // with 10 entries and the highlight fully shown, entry 5 gets 1 - 0.5*0.5 = 0.75; as the
@@ -109,8 +109,8 @@ public class SelectionTrackerUI : MonoBehaviour
             Image.color = Color.Lerp(Image.color, NormalColor, Timeline.fixedDeltaTime * speed);
         }
 
-        var containter = Game.Instance.EventSystem.currentSelectedGameObject.GetComponent<RectTransform>();
-        if (containter == null)
+        var selectedRect = Game.Instance.EventSystem.currentSelectedGameObject.GetComponent<RectTransform>();
+        if (selectedRect == null)
         {
             return;
         }
@@ -122,10 +122,10 @@ public class SelectionTrackerUI : MonoBehaviour
 
         var deltaTime = Timeline.fixedDeltaTime * speed;
         var corners = new Vector3[4];
-        containter.GetWorldCorners(corners);
+        selectedRect.GetWorldCorners(corners);
         var position = (Vector2)Vector2.Lerp((Vector2)corners[0], (Vector2)corners[2], 0.5f);
         rect.position = Vector2.Lerp(rect.position, position, deltaTime);
-        rect.sizeDelta = Vector2.Lerp(rect.sizeDelta, containter.sizeDelta + pulseSize, deltaTime);
+        rect.sizeDelta = Vector2.Lerp(rect.sizeDelta, selectedRect.sizeDelta + pulseSize, deltaTime);
         lastSelected = Game.Instance.EventSystem.currentSelectedGameObject;
     }
 }
