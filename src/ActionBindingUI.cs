@@ -61,13 +61,13 @@ public class ActionBindingUI : MonoBehaviour
   }
 
   /// <summary>
-  /// Replaces the first binding of this device class. If there is none, the found device is null
+  /// Replaces the first binding of this device class. If there is none, the found binding is null
   /// and the new binding is added instead.
   /// </summary>
   public void DoBind()
   {
     BindingText.text = "PRESS A KEY";
-    BindingSource device = action.Bindings.ToList().Find(d => d.DeviceClass == this.deviceClass);
-    action.ListenForBindingReplacing(device);
+    BindingSource binding = action.Bindings.ToList().Find(d => d.DeviceClass == this.deviceClass);
+    action.ListenForBindingReplacing(binding);
   }
 }

@@ -17,9 +17,9 @@ public class ActionSetBindingUI : OptionsGroupUI
     /// </summary>
     void CreateUI()
     {
-        foreach (ActionBindingUI action in Container.GetComponentsInChildren<ActionBindingUI>())
+        foreach (ActionBindingUI row in Container.GetComponentsInChildren<ActionBindingUI>())
         {
-            DestroyImmediate(action.gameObject);
+            DestroyImmediate(row.gameObject);
         }
 
         PlayerActions actionSet = Game.Instance.Controls.PlayerActions;

@@ -33,12 +33,12 @@ public class ArcPreviewUI : MonoBehaviour
     public void Preview(Vector2 force, float drag, float gravity = 1f, float timeStep = -1f)
     {
         gameObject.SetActive(true);
-        var fixedDeltaTime = Player.Instance.Timeline.fixedDeltaTime / 10f;
+        var defaultTimeStep = Player.Instance.Timeline.fixedDeltaTime / 10f;
         Vector2 velocity = force / 2.85f;
         Vector2 position = Source.position;
         if (timeStep == -1f)
         {
-            timeStep = fixedDeltaTime;
+            timeStep = defaultTimeStep;
         }
         for (int i = 0; i < Dots.Length; i++)
         {

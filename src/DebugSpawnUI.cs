@@ -85,11 +85,11 @@ public class DebugSpawnUI : MonoBehaviour
             }
             else
             {
-                var p = FindObjectOfType<GemSpawner>();
+                var gemSpawner = FindObjectOfType<GemSpawner>();
                 if ((string)MethodSelector.Selected == "pool")
                 {
                     // Pooled currency goes through GemSpawner, which picks its own spread.
-                    p.Spawn(CurrencyPoint.transform.position, new Vector2(), (int)CountSelector.Selected);
+                    gemSpawner.Spawn(CurrencyPoint.transform.position, new Vector2(), (int)CountSelector.Selected);
                 }
                 else
                 {
@@ -98,9 +98,9 @@ public class DebugSpawnUI : MonoBehaviour
                         // Random direction scaled by a random length, used for both the offset (up
                         // to 3 units) and the push.
                         Vector2 v = new Vector2(random.Float(), random.Float()).normalized * random.Float();
-                        var gem = Instantiate(random.Float() < p.BigChance ? p.Config.BigGem : p.Config.SmallGem,
+                        var gem = Instantiate(random.Float() < gemSpawner.BigChance ? gemSpawner.Config.BigGem : gemSpawner.Config.SmallGem,
                             (Vector2)CurrencyPoint.transform.position + v * 3, Quaternion.identity).GetComponent<CurrencyPickup>();
-                        gem.GetComponent<Rigidbody2D>().AddForce(v * p.Config.RandomForce);
+                        gem.GetComponent<Rigidbody2D>().AddForce(v * gemSpawner.Config.RandomForce);
                         spawned.Add(gem.gameObject);
                     }
                 }

@@ -234,12 +234,12 @@ public class EquipmentScreen : StoreConsumer<Save>
     /// </summary>
     private bool CanEquip(Equippable equippable, Equippable replace = null)
     {
-        bool load = this.load - (replace == null ? 0 : replace.EquipCost) + equippable.EquipCost <= save.EquipmentLoad;
-        if (!load)
+        bool fits = this.load - (replace == null ? 0 : replace.EquipCost) + equippable.EquipCost <= save.EquipmentLoad;
+        if (!fits)
         {
             Game.Instance.Notify(Game.Instance.LocalizationManager.GetString("equip_overburdened"), OverburdenedSprite);
         }
-        return load;
+        return fits;
     }
 
     private void EquipWeapon(EquipItem equipItem)
@@ -292,8 +292,8 @@ public class EquipmentScreen : StoreConsumer<Save>
 
         // Clicking an equipped upgrade, or one that doesn't fit, removes it; removing one that
         // isn't equipped does nothing.
-        bool e = !upgrades.Contains(equipItem.Equippable) && CanEquip(equipItem.Equippable);
-        if (e)
+        bool equip = !upgrades.Contains(equipItem.Equippable) && CanEquip(equipItem.Equippable);
+        if (equip)
         {
             upgrades.Add(equipItem.Equippable);
             SoundManager.PlayAtPosition(Game.Instance.GameCamera.transform.position, Game.Instance.Sounds.Equip, Game.Instance.Sounds.EquipVolume);
@@ -304,7 +304,7 @@ public class EquipmentScreen : StoreConsumer<Save>
             SoundManager.PlayAtPosition(Game.Instance.GameCamera.transform.position, Game.Instance.Sounds.Unequip, Game.Instance.Sounds.UnequipVolume);
         }
 
-        if (e) save.EquippedUpgrades.Add(equipItem.Equippable.Id);
+        if (equip) save.EquippedUpgrades.Add(equipItem.Equippable.Id);
         else save.EquippedUpgrades.Remove(equipItem.Equippable.Id);
 
 
@@ -320,7 +320,7 @@ public class EquipmentScreen : StoreConsumer<Save>
             return;
         }
 
-        save.Save(delegate (Store e, int s)
+        save.Save(delegate (Store s, int e)
         {
             SoundManager.PlayAtPosition(Game.Instance.GameCamera.transform.position, Game.Instance.Sounds.Confirm, Game.Instance.Sounds.ConfirmVolume);
             Game.Instance.FadeThenLoadScene(save.CurrentLevel, "campaign");

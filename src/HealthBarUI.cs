@@ -7,7 +7,7 @@ public class HealthBarUI : MonoBehaviour {
 
   void Start() {
     WaitForPlayer.Wait(delegate(Player player) {
-      Player.Instance.Health.Changed += delegate(ValueContainer healthContainer, float delta) {
+      Player.Instance.Health.Changed += delegate(ValueContainer healthContainer, float oldValue) {
         UpdateUI();
       };
       UpdateUI();

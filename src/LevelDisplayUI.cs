@@ -17,8 +17,8 @@ public class LevelDisplayUI : MonoBehaviour
             // "chapter_labs" string followed by " +2".
             RogueliteGame.UEStartLevel.AddListener(level =>
             {
-                string roman = RogueliteGame.Loop > 0 ? " +" + RogueliteGame.Loop : "";
-                SmallText.text = Game.Instance.LocalizationManager.GetString("chapter_" + level.AreaText.ToLower()) + roman;
+                string loopSuffix = RogueliteGame.Loop > 0 ? " +" + RogueliteGame.Loop : "";
+                SmallText.text = Game.Instance.LocalizationManager.GetString("chapter_" + level.AreaText.ToLower()) + loopSuffix;
                 BigText.text = level.LevelText;
                 Animator.SetTrigger("Show");
             });

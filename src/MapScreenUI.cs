@@ -121,15 +121,15 @@ public class MapScreenUI : StoreConsumer<Save> {
                     // A gateway shows as active only when every listed chapter boss is cleared;
                     // GetOrCreateSaveData adds an entry for any boss not yet in the save.
                     if (levelObject.Type == LevelObjectType.Gateway) {
-                        string[] chapters = { 
+                        string[] chapterBosses = { 
                             "Boneyard Boss", 
                             "Factory Boss", 
                             "Pusworks Boss",
                             "Labs Boss",
                         };
                         bool activate = true;
-                        foreach (var chapter in chapters) {
-                            if (!s.GetOrCreateSaveData(chapter).Cleared) {
+                        foreach (var boss in chapterBosses) {
+                            if (!s.GetOrCreateSaveData(boss).Cleared) {
                                 activate = false;
                                 break;
                             }

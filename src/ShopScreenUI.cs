@@ -181,8 +181,8 @@ public class ShopScreenUI : StoreConsumer<Save>
                 if (shopItem.ShopId == ShopId || shopItem.ShopId == -1)
                 {
                     shopItem.Owned = save.Bought.Contains(item.Id);
-                    var obj = Instantiate(RowPrefab, Vector3.zero, Quaternion.identity, ItemList);
-                    obj.Initialize(item, this);
+                    var row = Instantiate(RowPrefab, Vector3.zero, Quaternion.identity, ItemList);
+                    row.Initialize(item, this);
                 }
             }
         }
