@@ -26,7 +26,7 @@ public class CenterSelectedChildUI : MonoBehaviour
 		var selectedRect = UIUtils.WorldRect(eventSystem.currentSelectedGameObject.transform.GetComponent<RectTransform>());
 		// The offset is scaled by 16 from world to local units; this assumes a fixed
 		// world-to-canvas ratio.
-		Vector2 adjustment = -((Vector2)(selectedRect.center - (Vector2)transform.position)) * 16;
+		Vector2 adjustment = -(selectedRect.center - (Vector2)transform.position) * 16;
 		// Lerp factor 15 per second gives about 30% of the remaining distance per 0.02 s step.
 		localPosition = Vector2.Lerp(localPosition, adjustment, Time.fixedDeltaTime * 15);
 

@@ -99,8 +99,7 @@ public class EquipmentScreen : StoreConsumer<Save>
 
     private RectTransform CreateRow()
     {
-        RectTransform rt = Instantiate(Row, Vector3.zero, Quaternion.identity, Container.transform);
-        return rt;
+        return Instantiate(Row, Vector3.zero, Quaternion.identity, Container.transform);
     }
 
     /// <summary>

@@ -340,7 +340,7 @@ public class MapScreenUI : StoreConsumer<Save> {
             return;
         }
 
-        var canvasGroup = Instantiate(ObjectivePrefab, Vector3.zero, Quaternion.identity, Objectives.transform) as CanvasGroup;
+        var canvasGroup = Instantiate(ObjectivePrefab, Vector3.zero, Quaternion.identity, Objectives.transform);
         var icon = canvasGroup.GetComponentInChildren<Image>();
         var text = canvasGroup.GetComponent<TextMeshProUGUI>();
         

@@ -106,7 +106,7 @@ public class SegmentedBarUI : MonoBehaviour
 
         for (int i = 0; i < segments.Count; i += 1)
         {
-            var at = (float)i / (float)segments.Count;
+            var at = (float)i / segments.Count;
 
             segments[i].Bar.color = Color.Lerp(segments[i].Bar.color, (i < full) ? FullColor : EmptyColor, Timeline.fixedDeltaTime * ColorSmooth);
 

@@ -123,7 +123,7 @@ public class SelectionTrackerUI : MonoBehaviour
         var deltaTime = Timeline.fixedDeltaTime * speed;
         var corners = new Vector3[4];
         selectedRect.GetWorldCorners(corners);
-        var position = (Vector2)Vector2.Lerp((Vector2)corners[0], (Vector2)corners[2], 0.5f);
+        var position = Vector2.Lerp((Vector2)corners[0], (Vector2)corners[2], 0.5f);
         rect.position = Vector2.Lerp(rect.position, position, deltaTime);
         rect.sizeDelta = Vector2.Lerp(rect.sizeDelta, selectedRect.sizeDelta + pulseSize, deltaTime);
         lastSelected = Game.Instance.EventSystem.currentSelectedGameObject;
