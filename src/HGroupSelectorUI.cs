@@ -40,7 +40,7 @@ public class HGroupSelectorUI : MonoBehaviour {
 			hasPositioned = true;
 		}
 
-		var selected = Button.gameObject == eventSystem.currentSelectedGameObject || (eventSystem.currentSelectedGameObject != null && eventSystem.currentSelectedGameObject.transform.IsChildOf(pane.Contents));;
+		var selected = Button.gameObject == eventSystem.currentSelectedGameObject || (eventSystem.currentSelectedGameObject != null && eventSystem.currentSelectedGameObject.transform.IsChildOf(pane.Contents));
 
 		Image.color = selected ? HilightColor : baseColor;
 	}

@@ -41,7 +41,7 @@ public class HMultiSelectorUI : MonoBehaviour {
 
 		// Still highlighted while focus is on a row inside the pane, not only on the button
 		// itself.
-		var selected = Button.gameObject == eventSystem.currentSelectedGameObject || (eventSystem.currentSelectedGameObject != null && eventSystem.currentSelectedGameObject.transform.IsChildOf(pane.Contents));;
+		var selected = Button.gameObject == eventSystem.currentSelectedGameObject || (eventSystem.currentSelectedGameObject != null && eventSystem.currentSelectedGameObject.transform.IsChildOf(pane.Contents));
 
 		Image.color = selected ? HilightColor : baseColor;
 

@@ -23,7 +23,7 @@ public class HPaneUI : MonoBehaviour {
 	private void FixedUpdate() {
 		var eventSystem = Game.Instance.EventSystem;
 
-		var selected = selectable.gameObject == eventSystem.currentSelectedGameObject || (eventSystem.currentSelectedGameObject != null && eventSystem.currentSelectedGameObject.transform.IsChildOf(transform));;
+		var selected = selectable.gameObject == eventSystem.currentSelectedGameObject || (eventSystem.currentSelectedGameObject != null && eventSystem.currentSelectedGameObject.transform.IsChildOf(transform));
 
 		Animator.SetBool("Visible", ForceVisible || selected);
 
