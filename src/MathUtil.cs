@@ -5,7 +5,7 @@ public static class MathUtil
 {
     public static Quaternion Rotation2DFromDirection(Vector3 direction)
     {
-        // 57.29578 is degrees per radian. Direction (0, 1) gives a rotation of 90 degrees about z.
-        return Quaternion.Euler(0f, 0f, 57.29578f * Mathf.Atan2(direction.y, direction.x));
+        // Direction (0, 1) gives a rotation of 90 degrees about z.
+        return Quaternion.Euler(0f, 0f, Mathf.Rad2Deg * Mathf.Atan2(direction.y, direction.x));
     }
 }
