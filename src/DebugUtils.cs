@@ -28,12 +28,12 @@ public class DebugUtils
         {
             // These hold the fraction of a full turn, not radians; the 2π factor below converts
             // them.
-            var currentRadinas = (float)i / (float)steps;
-            var nextRadinas = (float)(i + 1) / (float)steps;
+            var currentFraction = (float)i / (float)steps;
+            var nextFraction = (float)(i + 1) / (float)steps;
 
             Debug.DrawLine(
-                        center + new Vector2(Mathf.Cos(currentRadinas * Mathf.PI * 2f) * radius, Mathf.Sin(currentRadinas * Mathf.PI * 2f) * radius),
-                        center + new Vector2(Mathf.Cos(nextRadinas * Mathf.PI * 2f) * radius, Mathf.Sin(nextRadinas * Mathf.PI * 2f) * radius),
+                        center + new Vector2(Mathf.Cos(currentFraction * Mathf.PI * 2f) * radius, Mathf.Sin(currentFraction * Mathf.PI * 2f) * radius),
+                        center + new Vector2(Mathf.Cos(nextFraction * Mathf.PI * 2f) * radius, Mathf.Sin(nextFraction * Mathf.PI * 2f) * radius),
                         color,
                         duration
                     );

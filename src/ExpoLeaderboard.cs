@@ -295,12 +295,12 @@ public class ExpoLeaderboard : Leaderboard
 		// Seeds the "Roguelite" board with every name; scores start at 10 and rise by 10 to 99 per
 		// name.
 		string data = "";
-		int index = 10;
+		int score = 10;
 		foreach (var n in Names)
 		{
-			data += n + "," + index + "\n";
+			data += n + "," + score + "\n";
 			
-			index += UnityEngine.Random.Range(10, 100);
+			score += UnityEngine.Random.Range(10, 100);
 		}
 		
 		PlayerPrefs.SetString("expoboard_" + "Roguelite", data);
@@ -340,8 +340,8 @@ public class ExpoLeaderboard : Leaderboard
 
 			var data = PlayerPrefs.GetString("expoboard_" + name);
 			Debug.Log(data);
-			var lins = data.Split('\n');
-			foreach (var l in lins)
+			var lines = data.Split('\n');
+			foreach (var l in lines)
 			{
 				string[] p = l.Split(',');
 				// Lines without a comma, such as the empty one after the trailing newline, are

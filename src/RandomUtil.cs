@@ -56,11 +56,11 @@ public class RandomUtil
         var sum = list.Sum(x => weight(x));
         // dice lies in [0, sum), so the first element whose running sum passes it is chosen.
         var dice = Random.Range(0, sum);
-        float sum2 = 0;
+        float runningSum = 0;
         foreach (var element in list)
         {
-            sum2 += weight(element);
-            if (dice < sum2)
+            runningSum += weight(element);
+            if (dice < runningSum)
             {
                 return element;
             }
