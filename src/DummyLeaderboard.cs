@@ -22,11 +22,10 @@ public class DummyLeaderboard : Leaderboard
 		StoreManager.Load("Save", delegate(Store s, int e) {
 			var save = s as Save;
 
-			var names = Names;
 			var you = Game.Instance.Platform.GetDisplayName();
 			var r = new XRandom(UnityEngine.Random.Range(0, 999));
 			// Nine names are taken from the list, so it must hold at least nine.
-			var chosen = r.ItemTake(names, 9);
+			var chosen = r.ItemTake(Names, 9);
 
 			// With the range 0 to 10 the player is inserted at index 5, though the score sort
 			// afterwards decides the final order.
